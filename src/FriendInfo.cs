@@ -1,0 +1,19 @@
+/// <summary>
+/// Plain data holder for one friend entry; fields carry no validation.
+/// </summary>
+internal class FriendInfo
+{
+	public string mID;
+
+	public string mNickName;
+
+	public int mUserLevel;
+
+	public int mKeepTime;
+
+	public int mFriendLeaderNum;
+
+	public int mFriendLeaderLevel;
+
+	public int mEventSocialPoint;
+}
