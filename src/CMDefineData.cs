@@ -33,6 +33,7 @@ public static class CMDefineData {
 		DCN		= 6,				//디캔
 		UC		= 7,				//UC 
 		BAIDU	= 8,					//Baidu 
+		NAVER	= 9,
 	}
 	
 	public enum OS_TYPE

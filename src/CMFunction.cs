@@ -7,7 +7,7 @@ using System.Text.RegularExpressions;
 public static class CMFunction
 {
 	// fix1 : 정수에 ,달아주기
-	public static string UsrNumericCheck(string strInputData)
+	public static string UsrNumericCheck(this string strInputData)
 	{
 		// Inserts a comma before every run of three digits that reaches the end, e.g. "1234567"
 		// becomes "1,234,567". A sign or decimal part is not treated specially.
@@ -93,7 +93,7 @@ public static class CMFunction
    }
    
    // fix : json string to int
-   public static int GetJsonStringToInt(string strValue)
+   public static int GetJsonStringToInt(this string strValue)
    {
 		int intValue = 0;
 		
@@ -104,7 +104,7 @@ public static class CMFunction
 		return intValue;
    }
    
-   public static long GetJsonStringToLong(string strValue)
+   public static long GetJsonStringToLong(this string strValue)
    {
 		long longValue = 0;
 		

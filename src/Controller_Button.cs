@@ -118,7 +118,7 @@ public class Controller_Button : MonoBehaviour {
 		}
 	}
 
-	public void SetButtonFunction( GameObject ftarget , string fname , string fparam , string fdownname , string fdownparam )
+	public void SetButtonFunction( GameObject ftarget , string fname , string fparam = null , string fdownname = null , string fdownparam = null )
 	{
 		mFunctionTarget = ftarget;
 		mFunctionName = fname;

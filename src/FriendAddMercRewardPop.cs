@@ -1,4 +1,5 @@
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// Popup shown after a battle with a mercenary hero: a friend's hero gives a reward point, a

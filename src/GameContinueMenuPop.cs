@@ -1,4 +1,5 @@
 using UnityEngine;
+using LitJson;
 
 /// <summary>
 /// Offers to continue a lost battle for crystals and sends the use request with a timeout and

@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Data;
+using LitJson;
 
 public class InventoryManager : MonoBehaviour {
 	static public InventoryManager s_instance = null;

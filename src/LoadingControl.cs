@@ -4,11 +4,12 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// One row of the resource list. A first-load flag of "Y" means the bundle is loaded and
-/// instantiated at startup.
+/// One row of the resource list, or of the patch list with the version that brought it. A
+/// first-load flag of "Y" means the bundle is loaded and instantiated at startup.
 /// </summary>
 public class ResourceDB
 {
+    public string m_sVersion;
     public string m_sFileName;
     public string m_sFirstLoad;
     public bool m_bLoadComplete;

@@ -40,7 +40,7 @@ public class NewAppVersionPopControl : MonoBehaviour
 	
 	private void NewAppStart()
 	{
-		if(CMDefineData.IapState == CMDefineData.IAP_STATE.IAP_GG)
+		if(CMDefineData.IapState == CMDefineData.IAP_STATE.IAP_GOOGLE)
 		{
 			Application.OpenURL("market://details?id=kr.lorberia.SummonHeroes");
 		}

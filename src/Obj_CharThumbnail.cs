@@ -110,7 +110,7 @@ public class Obj_CharThumbnail : MonoBehaviour
 	/// <summary>
 	/// The stored parameter is not used on click; OnPress always sends this card's GameObject.
 	/// </summary>
-	public void SetSendMessageFunction(GameObject ftarget, string fname, object fparam)
+	public void SetSendMessageFunction(GameObject ftarget, string fname, object fparam = null)
 	{
 		mFunctionTarget = ftarget;
 		mFunctionName = fname;
@@ -147,7 +147,7 @@ public class Obj_CharThumbnail : MonoBehaviour
 	/// Rebuilds every part of the card from the hero; null gives an empty frame. Order of checks
 	/// matters: unknown step 0 wins over the "empty" and "helper" ids.
 	/// </summary>
-	public void SettingHeroInfo(HeroClass hinfo, bool isdogam)
+	public void SettingHeroInfo(HeroClass hinfo, bool isdogam = false)
 	{
 		mHeroInfo = hinfo;
 		mIsDogam = isdogam;

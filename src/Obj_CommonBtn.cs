@@ -31,7 +31,7 @@ public class Obj_CommonBtn : MonoBehaviour
 	}
 	
 	public void SettingBtnInfo(string titletxt, bool isusealram, string alramtxt, bool isusethumbnail, string thumbnailspritename,
-								GameObject ftarget, string fname, object fparam)
+								GameObject ftarget, string fname, object fparam = null)
 	{
 		mFunctionTarget = ftarget;
 		mFunctionName = fname;

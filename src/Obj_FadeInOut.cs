@@ -21,7 +21,7 @@ public class Obj_FadeInOut : MonoBehaviour
 	/// <summary>
 	/// The callback is invoked at once; no fade animation runs before it.
 	/// </summary>
-	public void StartFadeIn(GameObject target, string fname, object fparam)
+	public void StartFadeIn(GameObject target, string fname, object fparam = null)
 	{
 		
 		mFunctionTarget = target;

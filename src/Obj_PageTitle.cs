@@ -23,7 +23,7 @@ public class Obj_PageTitle : MonoBehaviour
 	{
 	}
 	
-	public void SetTitle( bool usebackbtn, string name, GameObject ftarget, string fname, object fparam )
+	public void SetTitle( bool usebackbtn, string name, GameObject ftarget = null, string fname = null, object fparam = null )
 	{
 		// The button is destroyed, not hidden. A later call with usebackbtn true cannot bring it
 		// back.

@@ -48,7 +48,7 @@ public class Obj_Popup : MonoBehaviour
 	{
 	}
 	
-	public void ShowPopup( string msg, GameObject ftarget, string fname_yes, string fname_no,  string fname_ok, string fname_retry, string fname_cancel )
+	public void ShowPopup( string msg, GameObject ftarget, string fname_yes, string fname_no = null,  string fname_ok = null, string fname_retry = null, string fname_cancel = null )
 	{
 		mFunctionTarget = ftarget;
 

@@ -30,7 +30,7 @@ public class Obj_PvPUser : MonoBehaviour
 	/// Caches the callback target, method name, member key and nickname so ClickMe can report this
 	/// entry later; info1 is accepted but never displayed.
 	/// </summary>
-	public void SettingPvPUser(HeroClass leader, string nickname, string info1, string info2, string mem_sq, GameObject ftarget, string fname)
+	public void SettingPvPUser(HeroClass leader, string nickname, string info1, string info2, string mem_sq, GameObject ftarget = null, string fname = null)
 	{
 		mFunctionTarget = ftarget;
 		mFunctionName = fname;

@@ -182,7 +182,7 @@ public class Page_HeroList : MonoBehaviour {
 	}
 
 	public void ShowHeroList(string listmode,int selectLimit, bool isprotectselect, bool isUseThrow, 
-	                         bool isUseHelp, int helpTxtID, GameObject ftarget,string fname,object fparam)
+	                         bool isUseHelp, int helpTxtID, GameObject ftarget,string fname,object fparam = null)
 	{
 		ArrayList tempList = InventoryManager.instance.GetHeroList_Sort();
 		SetHeroList(tempList);

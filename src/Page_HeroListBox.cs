@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using LitJson;
 
 public class Page_HeroListBox : MonoBehaviour {
 	private static Page_HeroListBox s_instance = null;
@@ -186,7 +187,7 @@ public class Page_HeroListBox : MonoBehaviour {
 		}
 	}
 	
-	public void SetFunctionInfo(GameObject ftarget, string fname, object fparam)
+	public void SetFunctionInfo(GameObject ftarget, string fname, object fparam = null)
 	{
 		mFunctionTarget = ftarget; 
 		mFunctionName = fname; 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections;
+using LitJson;
 
 public class Page_Levelup : MonoBehaviour
 {

@@ -665,9 +665,9 @@ public class Page_PvP : MonoBehaviour {
 				{					
 					for (int i = 0; i < json["en_deck_info"].Count; i++) {	
 						if (json["en_info"]["slot_ld_mhro_sq"].ToString().Trim() == json["en_deck_info"][i]["mhro_sq"].ToString().Trim()) {						
-							HeroClass hero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
-							enemy.m_sAtt1 = hero.m_sAtt;
-							enemy.m_sDeck1Thum = hero.m_sHeroID;
+							HeroClass enemyHero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
+							enemy.m_sAtt1 = enemyHero.m_sAtt;
+							enemy.m_sDeck1Thum = enemyHero.m_sHeroID;
 						}
 					}
 				}	
@@ -675,9 +675,9 @@ public class Page_PvP : MonoBehaviour {
 				{
 					for (int i = 0; i < json["en_deck_info"].Count; i++) {
 						if (json["en_info"]["slot_mhro_2_sq"].ToString().Trim() == json["en_deck_info"][i]["mhro_sq"].ToString().Trim()) {
-							HeroClass hero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
-							enemy.m_sAtt2 = hero.m_sAtt;
-							enemy.m_sDeck2Thum = hero.m_sHeroID;
+							HeroClass enemyHero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
+							enemy.m_sAtt2 = enemyHero.m_sAtt;
+							enemy.m_sDeck2Thum = enemyHero.m_sHeroID;
 						}
 					}
 				}
@@ -685,9 +685,9 @@ public class Page_PvP : MonoBehaviour {
 				{
 					for (int i = 0; i < json["en_deck_info"].Count; i++) {
 						if (json["en_info"]["slot_mhro_3_sq"].ToString().Trim() == json["en_deck_info"][i]["mhro_sq"].ToString().Trim()) {
-							HeroClass hero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
-							enemy.m_sAtt3 = hero.m_sAtt;
-							enemy.m_sDeck3Thum = hero.m_sHeroID;
+							HeroClass enemyHero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
+							enemy.m_sAtt3 = enemyHero.m_sAtt;
+							enemy.m_sDeck3Thum = enemyHero.m_sHeroID;
 						}
 					}
 				}
@@ -695,9 +695,9 @@ public class Page_PvP : MonoBehaviour {
 				{
 					for (int i = 0; i < json["en_deck_info"].Count; i++) {
 						if (json["en_info"]["slot_mhro_4_sq"].ToString().Trim() == json["en_deck_info"][i]["mhro_sq"].ToString().Trim()) {
-							HeroClass hero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
-							enemy.m_sAtt4 = hero.m_sAtt;
-							enemy.m_sDeck4Thum = hero.m_sHeroID;
+							HeroClass enemyHero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
+							enemy.m_sAtt4 = enemyHero.m_sAtt;
+							enemy.m_sDeck4Thum = enemyHero.m_sHeroID;
 						}
 					}
 				}
@@ -705,9 +705,9 @@ public class Page_PvP : MonoBehaviour {
 				{
 					for (int i = 0; i < json["en_deck_info"].Count; i++) {
 						if (json["en_info"]["slot_mhro_5_sq"].ToString().Trim() == json["en_deck_info"][i]["mhro_sq"].ToString().Trim()) {
-							HeroClass hero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
-							enemy.m_sAtt5 = hero.m_sAtt;
-							enemy.m_sDeck5Thum = hero.m_sHeroID;
+							HeroClass enemyHero = InventoryManager.instance.DBLoad_VirtualHero_One(CMFunction.GetJsonStringToInt(json["en_deck_info"][i]["hro_sq"].ToString().Trim()));
+							enemy.m_sAtt5 = enemyHero.m_sAtt;
+							enemy.m_sDeck5Thum = enemyHero.m_sHeroID;
 						}
 					}
 				}

@@ -149,7 +149,7 @@ public class ReviewWritePop : MonoBehaviour
 
 	void YesComplete ()
 	{
-		if (CMDefineData.IapState == CMDefineData.IAP_STATE.GOOGLE) {
+		if (CMDefineData.IapState == CMDefineData.IAP_STATE.IAP_GOOGLE) {
 			// Stores other than these two open no page, but the reward call below is still made.
 			Application.OpenURL ("market://details?id=kr.lorberia.SummonHeroes");
 		} else if (CMDefineData.IapState == CMDefineData.IAP_STATE.IAP_TSTORE) {

@@ -5,6 +5,7 @@ using System.Data;
 using System.Text;
 using Mono.Data.Sqlite;
 using UnityEngine;
+using LitJson;
 
 public class SaveLoadManager : MonoBehaviour
 {

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using LitJson;
 
 public class SelectServerControl:MonoBehaviour
 {	

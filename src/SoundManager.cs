@@ -284,7 +284,7 @@ public class SoundManager : MonoBehaviour
     /// Plays one effect by name; unknown names do nothing. Play restarts a source that is already
     /// playing, so a quick repeat cuts off the previous instance instead of layering on top of it.
     /// </summary>
-    public void PlaySound( string name, bool bLoop )
+    public void PlaySound( string name, bool bLoop = false )
     {
 
         // When effects are muted, nothing starts, and loops that are already running keep playing

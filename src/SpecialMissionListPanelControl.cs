@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
+using LitJson;
 
 
 public class SpecialMissionListPanelControl : MonoBehaviour

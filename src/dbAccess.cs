@@ -461,7 +461,7 @@ public class dbAccess : MonoBehaviour
         // The market code selects which store's price rows apply: "G" for Google and "T" for T
         // store. Rows are ordered by crystal count, so shop items arrive sorted from smallest to
         // largest pack.
-        if (CMDefineData.IapState == CMDefineData.IAP_STATE.IAP_GOOGEL)
+        if (CMDefineData.IapState == CMDefineData.IAP_STATE.IAP_GOOGLE)
         {
             strIapMarketCode = "G";
         }

@@ -1,7 +1,7 @@
 /// <summary>
 /// Plain data holder for one friend entry; fields carry no validation.
 /// </summary>
-internal class FriendInfo
+public class FriendClass
 {
 	public string mID;
 
