@@ -42,6 +42,8 @@ namespace UnityEngine
 		}
 
 		public static void Seed(int seed) { Random.Seed(seed); }
+		public static string DeviceId { set { SystemInfo.deviceUniqueIdentifier = value; } }
+		public static void SetPointer(bool down, Vector3 position) { Input.down = down; Input.position = position; }
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		/// <summary>A prefab that Resources.Load gives for its path; other paths give a blank one.</summary>
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; }
@@ -157,6 +159,7 @@ namespace UnityEngine
 				load.op.isDone = true;
 			}
 			objects.RemoveAll(go => go.destroyed);
+			Input.downBefore = Input.down;
 		}
 
 		/// <summary>Whether the engine waits on anything: a download, a scene load, a timer or a tween.</summary>

@@ -97,14 +97,17 @@ namespace UnityEngine
 
 	public enum KeyCode { None, Escape }
 
-	// No key or mouse button is held: the host delivers taps to the objects, as the UI toolkit does.
+	// One pointer, which the host presses, moves and lifts (EngineHost.SetPointer), given in the
+	// scene's own units; no key is ever pressed.
 	public static class Input
 	{
+		internal static bool down, downBefore;
+		internal static Vector3 position;
 		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
-		public static Vector3 mousePosition { get { return Vector3.zero; } }
+		public static bool GetMouseButton(int button) { return down; }
+		public static bool GetMouseButtonDown(int button) { return down && !downBefore; }
+		public static bool GetMouseButtonUp(int button) { return !down && downBefore; }
+		public static Vector3 mousePosition { get { return position; } }
 	}
 
 	public static class Screen
