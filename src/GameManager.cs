@@ -599,9 +599,12 @@ return false;
 		memStream = new MemoryStream(EncryptArray);
 		cryptoStream = new CryptoStream(memStream, Decryptor, CryptoStreamMode.Read);
 		// The buffer is sized to the ciphertext length because the padded ciphertext is never
-		// shorter than the plaintext. DecryptDataCount then trims off the unused tail.
+		// shorter than the plaintext. One Read may return only part of the data, so it is read
+		// until the stream ends; DecryptDataCount then trims off the unused tail.
 		TempBytes = new Byte[EncryptArray.Length];
-		DecryptDataCount = cryptoStream.Read(TempBytes, 0, TempBytes.Length);
+		int nReadCount;
+		while((nReadCount = cryptoStream.Read(TempBytes, DecryptDataCount, TempBytes.Length - DecryptDataCount)) > 0)
+			DecryptDataCount += nReadCount;
 		memStream.Close();
 		cryptoStream.Close();
 		string strRet = Encoding.Unicode.GetString(TempBytes, 0, DecryptDataCount);

@@ -6,7 +6,7 @@ using System.Net;
 public class ServerListManager : MonoBehaviour
 {
 	
-	string mUseURL = "http://203.0.113.10";
+	public string mUseURL = "http://203.0.113.10";
 	static ServerListManager s_instance = null;
 	
 	public static ServerListManager instance{

@@ -59,13 +59,20 @@ namespace UnityEngine
 			building?.Add(go);
 		}
 
+		/// <summary>The host's inspector: it sets the values the objects of a new scene or asset need.</summary>
+		public static Action<List<GameObject>> Inspector;
+
 		// Objects made inside Build are woken together at its end, as a loaded scene is.
-		public static List<GameObject> Build(Action make, bool asset = false)
+		public static List<GameObject> Build(Action make, bool asset = false, bool inspect = true)
 		{
 			List<GameObject> outer = building;
 			building = new List<GameObject>();
 			List<GameObject> made = building;
-			try { make(); }
+			try
+			{
+				make();
+				if (inspect) Inspector?.Invoke(made);
+			}
 			finally { building = outer; }
 			foreach (GameObject go in made) go.isAsset = asset;
 			if (!asset) foreach (GameObject go in made) if (go.activeSelf) Awaken(go);
@@ -191,11 +198,22 @@ namespace UnityEngine
 
 		internal static void SendMessage(GameObject go, string method, bool hasArg, object arg)
 		{
+			if (!Deliver(go, method, hasArg, arg)) Debug.Log("SendMessage " + method + " has no receiver on " + go.name);
+		}
+
+		/// <summary>A message as the UI toolkit sends it, to whichever components take it.</summary>
+		public static bool Deliver(GameObject go, string method, bool hasArg, object arg)
+		{
 			bool received = false;
 			foreach (Component c in go.components.ToArray())
 				if (c is MonoBehaviour mb && !mb.destroyed) received |= Call(mb, method, hasArg, arg, false);
-			if (!received) Debug.Log("SendMessage " + method + " has no receiver on " + go.name);
+			return received;
 		}
+
+		public static IEnumerable<Component> ComponentsOf(GameObject go) { return go.components.Where(c => !c.destroyed).ToList(); }
+		public static IEnumerable<GameObject> ChildrenOf(GameObject go) { return go.transform.children.Select(t => t.gameObject).ToList(); }
+		public static bool Downloading { get { return WWW.InFlight > 0; } }
+		public static bool IsAsset(GameObject go) { return go.isAsset || go.transform.root.gameObject.isAsset; }
 
 		static bool Call(MonoBehaviour mb, string name, bool hasArg, object arg, bool logMissing = true)
 		{
@@ -316,7 +334,7 @@ namespace UnityEngine
 				if (position.HasValue) copy.transform.position = position.Value;
 				foreach (var pair in map.ToList())
 					if (pair.Key is Component from) CopyFields(from, (Component)pair.Value, map);
-			});
+			}, false, false);
 			return map[original];
 		}
 

@@ -1,0 +1,169 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using Mono.Data.Sqlite;
+using UnityEngine;
+
+/// <summary>
+/// The engine host's part: a fresh data folder with the shipped data installed, the game-server
+/// stand-in, the scenes, the frame loop, and the user's input delivered as the UI toolkit would.
+/// </summary>
+public class GameHost : IDisposable
+{
+	public readonly string DataPath;
+	public readonly GameServer Server;
+	readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
+
+	public GameHost(string serverAddress = null, string deviceId = "device-1", Action<GameHost> before = null)
+	{
+		DataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+		InstallData(DataPath);
+		Server = serverAddress == null ? new GameServer(DataPath) : null;
+		EngineHost.Reset(DataPath);
+		EngineHost.DeviceId = deviceId;
+		EngineHost.Inspector = Scenes.Wire;
+		Scenes.Register(serverAddress ?? Server.Address);
+		before?.Invoke(this);
+		EngineHost.LoadScene(Scenes.Loading);
+	}
+
+	public bool QuitRequested { get { return EngineHost.QuitRequested; } }
+
+	public static void InstallData(string dataPath)
+	{
+		string shipped = Path.Combine(AppContext.BaseDirectory, "data");
+		Directory.CreateDirectory(Path.Combine(dataPath, "Plugins/Android/assets"));
+		File.Copy(Path.Combine(shipped, "APPVERSION.txt"), Path.Combine(dataPath, "Plugins/Android/assets/APPVERSION.txt"));
+		foreach (string name in new[] { "SHDB", "SHDB_DATA", "SHDB_SAVE" })
+		{
+			using (SqliteConnection db = new SqliteConnection("URI=file:" + Path.Combine(dataPath, name + ".db")))
+			{
+				db.Open();
+				using (SqliteCommand command = db.CreateCommand())
+				{
+					command.CommandText = File.ReadAllText(Path.Combine(shipped, name + ".sql"));
+					command.ExecuteNonQuery();
+				}
+			}
+		}
+	}
+
+	/// <summary>
+	/// One line of input: "tap OBJECT", "drag OBJECT OBJECT ...", "wait SECONDS", or
+	/// "OBJECT METHOD [ARGUMENT]" (a message to the object, as a button or a submitted input
+	/// sends it). Objects are named by name or by a path of names ("Parent/Child").
+	/// </summary>
+	public List<string> Input(string line)
+	{
+		string[] words = line.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words[0] == "tap") Tap(Find(line.Substring(4).Trim()));
+		else if (words[0] == "drag") Drag(line.Substring(5).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Find).ToList());
+		else if (words[0] == "wait") Frames(float.Parse(words[1]));
+		else
+		{
+			GameObject target = Find(words[0]);
+			if (!EngineHost.Deliver(target, words[1], words.Length > 2, words.Length > 2 ? words[2] : null))
+				Console.Error.WriteLine("nothing on " + words[0] + " takes " + words[1]);
+		}
+		return RunUntilIdle();
+	}
+
+	public GameObject Find(string path)
+	{
+		string[] names = path.Split('/');
+		List<GameObject> found = EngineHost.SceneObjects().Where(go => go.name == names[names.Length - 1] && Under(go, names)).ToList();
+		GameObject match = found.FirstOrDefault(go => go.activeInHierarchy) ?? found.FirstOrDefault();
+		if (match == null) throw new ArgumentException("no object " + path);
+		return match;
+	}
+
+	static bool Under(GameObject go, string[] names)
+	{
+		Transform t = go.transform;
+		for (int i = names.Length - 1; i >= 0; i--, t = t.parent)
+			if (t == null || t.gameObject.name != names[i]) return false;
+		return true;
+	}
+
+	// A tap: the pointer goes down and up on the object, which gets OnPress and then OnClick.
+	public void Tap(GameObject target)
+	{
+		EngineHost.SetPointer(true, target.transform.position);
+		EngineHost.Deliver(target, "OnPress", true, true);
+		Frames(EngineHost.FrameTime);
+		EngineHost.SetPointer(false, target.transform.position);
+		EngineHost.Deliver(target, "OnPress", true, false);
+		EngineHost.Deliver(target, "OnClick", false, null);
+		Frames(EngineHost.FrameTime);
+	}
+
+	// The pointer goes down on the first object, over each next one, and up on the last.
+	public void Drag(List<GameObject> path)
+	{
+		foreach (GameObject target in path)
+		{
+			EngineHost.SetPointer(true, target.transform.position);
+			Frames(3 * EngineHost.FrameTime);
+		}
+		EngineHost.SetPointer(false, path[path.Count - 1].transform.position);
+		Frames(EngineHost.FrameTime);
+	}
+
+	public void Frames(float seconds)
+	{
+		for (float t = 0; t < seconds && !QuitRequested; t += EngineHost.FrameTime) Frame();
+	}
+
+	// Downloads finish before the next frame, as on a fast network, so no time-out runs out.
+	void Frame()
+	{
+		for (int waited = 0; EngineHost.Downloading && waited < 10000; waited++) Thread.Sleep(1);
+		EngineHost.Step();
+	}
+
+	/// <summary>
+	/// Runs frames until nothing the engine waits on is pending for a second of game time (at
+	/// most two minutes), then gives the texts of the shown labels that changed.
+	/// </summary>
+	public List<string> RunUntilIdle()
+	{
+		List<string> changed = new List<string>();
+		float idle = 0;
+		for (int frame = 1; frame * EngineHost.FrameTime < 120 && idle < 1 && !QuitRequested; frame++)
+		{
+			Frame();
+			idle = EngineHost.Pending(5) ? 0 : idle + EngineHost.FrameTime;
+			if (frame % 5 == 0) changed.AddRange(ChangedLabels());
+		}
+		changed.AddRange(ChangedLabels());
+		return changed;
+	}
+
+	/// <summary>What the screen shows anew: the texts of the shown labels, and the shown sprites.</summary>
+	public List<string> ChangedLabels()
+	{
+		List<string> changed = new List<string>();
+		foreach (GameObject go in EngineHost.SceneObjects())
+		{
+			if (!go.activeInHierarchy || go.name.EndsWith("BG") || go.name.EndsWith("ShadowTxt")) continue;
+			UILabel label = go.GetComponent<UILabel>();
+			UISprite sprite = go.GetComponent<UISprite>();
+			Component shownPart = (Component)label ?? sprite;
+			string text = label != null ? label.text : sprite != null && sprite.spriteName.Length > 0 ? "[" + sprite.spriteName + "]" : null;
+			if (string.IsNullOrEmpty(text) || (shown.TryGetValue(shownPart, out string before) && before == text)) continue;
+			shown[shownPart] = text;
+			Transform parent = go.transform.parent;
+			changed.Add((parent != null ? parent.gameObject.name + "/" : "") + go.name + ": " + text);
+		}
+		return changed;
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Quit();
+		Server?.Dispose();
+		try { Directory.Delete(DataPath, true); } catch (IOException) { }
+	}
+}
