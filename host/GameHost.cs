@@ -15,6 +15,7 @@ public class GameHost : IDisposable
 	public readonly string DataPath;
 	public readonly GameServer Server;
 	readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
+	readonly List<string> changed = new List<string>();
 
 	public GameHost(string serverAddress = null, string deviceId = "device-1", Action<GameHost> before = null)
 	{
@@ -121,6 +122,7 @@ public class GameHost : IDisposable
 	{
 		for (int waited = 0; EngineHost.Downloading && waited < 10000; waited++) Thread.Sleep(1);
 		EngineHost.Step();
+		changed.AddRange(ChangedLabels());
 	}
 
 	/// <summary>
@@ -129,20 +131,20 @@ public class GameHost : IDisposable
 	/// </summary>
 	public List<string> RunUntilIdle()
 	{
-		List<string> changed = new List<string>();
 		float idle = 0;
-		for (int frame = 1; frame * EngineHost.FrameTime < 120 && idle < 1 && !QuitRequested; frame++)
+		for (float t = 0; t < 120 && idle < 1 && !QuitRequested; t += EngineHost.FrameTime)
 		{
 			Frame();
 			idle = EngineHost.Pending(5) ? 0 : idle + EngineHost.FrameTime;
-			if (frame % 5 == 0) changed.AddRange(ChangedLabels());
 		}
 		changed.AddRange(ChangedLabels());
-		return changed;
+		List<string> shownNow = new List<string>(changed);
+		changed.Clear();
+		return shownNow;
 	}
 
 	/// <summary>What the screen shows anew: the texts of the shown labels, and the shown sprites.</summary>
-	public List<string> ChangedLabels()
+	List<string> ChangedLabels()
 	{
 		List<string> changed = new List<string>();
 		foreach (GameObject go in EngineHost.SceneObjects())
