@@ -12,22 +12,49 @@ using UnityEngine;
 /// </summary>
 public class GameHost : IDisposable
 {
-	public readonly string DataPath;
+	public string DataPath { get; private set; }
+	readonly List<string> folders = new List<string>();
 	public readonly GameServer Server;
+	readonly string serverAddress;
 	readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
 	readonly List<string> changed = new List<string>();
 
 	public GameHost(string serverAddress = null, string deviceId = "device-1", Action<GameHost> before = null)
 	{
-		DataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
-		InstallData(DataPath);
+		DataPath = NewDataFolder();
 		Server = serverAddress == null ? new GameServer(DataPath) : null;
+		this.serverAddress = serverAddress ?? Server.Address;
+		before?.Invoke(this);
+		Start(deviceId);
+	}
+
+	string NewDataFolder()
+	{
+		string dataPath = Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N"));
+		InstallData(dataPath);
+		folders.Add(dataPath);
+		return dataPath;
+	}
+
+	void Start(string deviceId)
+	{
 		EngineHost.Reset(DataPath);
 		EngineHost.DeviceId = deviceId;
 		EngineHost.Inspector = Scenes.Wire;
-		Scenes.Register(serverAddress ?? Server.Address);
-		before?.Invoke(this);
+		Scenes.Register(serverAddress);
 		EngineHost.LoadScene(Scenes.Loading);
+	}
+
+	/// <summary>
+	/// The game is quit and started again on the same device and data; given another device, it
+	/// starts on that one, with a fresh data folder. The game server goes on.
+	/// </summary>
+	public void Restart(string otherDevice = null)
+	{
+		EngineHost.Quit();
+		shown.Clear();
+		if (otherDevice != null) DataPath = NewDataFolder();
+		Start(otherDevice ?? SystemInfo.deviceUniqueIdentifier);
 	}
 
 	public bool QuitRequested { get { return EngineHost.QuitRequested; } }
@@ -62,6 +89,7 @@ public class GameHost : IDisposable
 		if (words[0] == "tap") Tap(Find(line.Substring(4).Trim()));
 		else if (words[0] == "drag") Drag(line.Substring(5).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Find).ToList());
 		else if (words[0] == "wait") Frames(float.Parse(words[1]));
+		else if (words[0] == "restart") Restart(words.Length > 1 ? words[1] : null);
 		else
 		{
 			GameObject target = Find(words[0]);
@@ -143,7 +171,15 @@ public class GameHost : IDisposable
 		return shownNow;
 	}
 
-	/// <summary>What the screen shows anew: the texts of the shown labels, and the shown sprites.</summary>
+	// A copy of a prefab, as the rows of a list are: its images are left out of what is printed.
+	static bool Copied(GameObject go)
+	{
+		for (Transform t = go.transform; t != null; t = t.parent)
+			if (t.gameObject.name.EndsWith("(Clone)")) return true;
+		return false;
+	}
+
+	/// <summary>What the screen shows anew: the texts of the shown labels, and the scene's images.</summary>
 	List<string> ChangedLabels()
 	{
 		List<string> changed = new List<string>();
@@ -153,7 +189,7 @@ public class GameHost : IDisposable
 			UILabel label = go.GetComponent<UILabel>();
 			UISprite sprite = go.GetComponent<UISprite>();
 			Component shownPart = (Component)label ?? sprite;
-			string text = label != null ? label.text : sprite != null && sprite.spriteName.Length > 0 ? "[" + sprite.spriteName + "]" : null;
+			string text = label != null ? label.text : sprite != null && sprite.spriteName.Length > 0 && !Copied(go) ? "[" + sprite.spriteName + "]" : null;
 			if (string.IsNullOrEmpty(text) || (shown.TryGetValue(shownPart, out string before) && before == text)) continue;
 			shown[shownPart] = text;
 			Transform parent = go.transform.parent;
@@ -166,6 +202,7 @@ public class GameHost : IDisposable
 	{
 		EngineHost.Quit();
 		Server?.Dispose();
-		try { Directory.Delete(DataPath, true); } catch (IOException) { }
+		foreach (string folder in folders)
+			try { Directory.Delete(folder, true); } catch (IOException) { }
 	}
 }

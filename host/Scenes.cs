@@ -16,9 +16,10 @@ public static class Scenes
 
 	// The types whose instance the code asks for: one object each in the scene that holds them.
 	static readonly HashSet<Type> Singletons = new HashSet<Type>(typeof(GameManager).Assembly.GetTypes()
-		.Where(t => t.GetProperty("instance", BindingFlags.Public | BindingFlags.Static) != null && t != typeof(Obj_Popup) && t != typeof(ObjectLoading) && t != typeof(MenuItemBuyPop)));
+		.Where(t => t.GetProperty("instance", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy) != null && t != typeof(Obj_Popup) && t != typeof(ObjectLoading) && t != typeof(MenuItemBuyPop)));
 
-	// Fields that hold a prefab, which the code copies with Instantiate.
+	// Fields that hold a prefab, which the code copies with Instantiate; each copy is a button in a
+	// list that can be dragged.
 	static readonly HashSet<string> PrefabFields = new HashSet<string> {
 		"EnemyOBJ", "PartyPlayerPrefabs", "FireWorkAOBJ", "PVPEnemyOBJ", "mBaseBombPrefab", "mBaseTwinkleTxtPrifab",
 		"mTxtComboEffect_Good", "mTxtComboEffect_Greate", "mTxtComboEffect_Perfect", "mTxtComboEffect_Excellent",
@@ -28,9 +29,8 @@ public static class Scenes
 	// Components the code takes from the object of a field, beside the field's own.
 	static readonly Dictionary<string, Type[]> Needs = new Dictionary<string, Type[]> {
 		{ "CompanyLogo", new[] { typeof(UISprite) } },
-		{ "ServerListPrefab", new[] { typeof(UIButtonMessage), typeof(UIDragPanelContents) } },
-		{ "QuestListBTN", new[] { typeof(QuestListBTNControl), typeof(UIButtonMessage) } },
-		{ "MercenaryListBTN", new[] { typeof(MercenaryListBTNControl), typeof(UIButtonMessage) } } };
+		{ "QuestListBTN", new[] { typeof(QuestListBTNControl) } },
+		{ "MercenaryListBTN", new[] { typeof(MercenaryListBTNControl) } } };
 
 	// Arrays the code indexes, by field, with their length.
 	static readonly Dictionary<string, int> ArrayLength = new Dictionary<string, int> {
@@ -39,7 +39,11 @@ public static class Scenes
 
 	// Prefabs that Resources.Load gives, by path, with the components the code takes from them.
 	static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]> {
-		{ "UI_OBJ/pObjList_Parent", new[] { typeof(UIPanel) } },
+		{ "UI_OBJ/pObjList_Parent", new[] { typeof(UIPanel), typeof(UIDraggablePanel) } },
+		{ "UI_OBJ/Obj_Gacha/pSheild", new[] { typeof(BoxCollider), typeof(UIButtonMessage) } },
+		{ "objMainChar_1", new[] { typeof(MainCharControl) } },
+		{ "objMainChar_2", new[] { typeof(MainCharControl) } },
+		{ "objMainChar_3", new[] { typeof(MainCharControl) } },
 		{ "UI_OBJ/Obj_UISprite", new[] { typeof(UISprite) } },
 		{ "UI_OBJ/Obj_PageTitle", new[] { typeof(Obj_PageTitle) } },
 		{ "UI_OBJ/Obj_CommonMenuBtn", new[] { typeof(Obj_CommonBtn) } },
@@ -51,12 +55,17 @@ public static class Scenes
 		{ "ThumbnailAtlas", new[] { typeof(UIAtlas), typeof(ThumbnailAtlasControl) } },
 		{ "ThumbnailAtlas2", new[] { typeof(UIAtlas), typeof(ThumbnailAtlasControl) } } };
 
+	// The events at the end of the animation clips: the method each calls on its object.
+	static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> {
+		{ "DisAppear_scaleMax1.1", "DisAppearAni_end" }, { "MissionOut", "NextPage" } };
+
 	public static void Register(string address)
 	{
 		serverAddress = address;
 		EngineHost.RegisterScene(Loading, BuildLoading);
 		EngineHost.RegisterScene("MenuScene", BuildMenu);
 		EngineHost.RegisterScene("GameScene", BuildGame);
+		foreach (var clip in ClipEvents) EngineHost.RegisterAnimationEvent(clip.Key, clip.Value);
 		foreach (var prefab in Prefabs)
 			EngineHost.RegisterPrefab(prefab.Key, () => Add(prefab.Key.Substring(prefab.Key.LastIndexOf('/') + 1), null, prefab.Value));
 	}
@@ -135,6 +144,11 @@ public static class Scenes
 		Page_HeroListBox.instance.mHeroList = heroList;
 		PageManager.instance.mHeroListPage = heroList;
 		Page_Login.instance.mNextPage_PageManger = PageManager.instance.gameObject;
+		Page_SelectMainChar select = Add("Page_SelectMainChar", menu, typeof(Page_SelectMainChar)).GetComponent<Page_SelectMainChar>();
+		Page_Login.instance.mNextPage_SelectNainChar = select.gameObject;
+		select.mBtn_Char1 = Button("Char1", select.gameObject, select.gameObject, "ClickSelectChar");
+		select.mBtn_Char2 = Button("Char2", select.gameObject, select.gameObject, "ClickSelectChar");
+		select.mBtn_Char3 = Button("Char3", select.gameObject, select.gameObject, "ClickSelectChar");
 	}
 
 	// The battle.
@@ -182,7 +196,8 @@ public static class Scenes
 			return type.IsAbstract ? null : (UnityEngine.Object)Activator.CreateInstance(type);
 		if (type.IsAbstract) return null;
 		GameObject go = null;
-		if (prefab || EngineHost.IsAsset(owner.gameObject)) EngineHost.Build(() => go = Add(name, prefab ? null : owner.gameObject), true);
+		if (prefab) EngineHost.Build(() => go = Add(name, null, typeof(UIButtonMessage), typeof(UIDragPanelContents)), true);
+		else if (EngineHost.IsAsset(owner.gameObject)) EngineHost.Build(() => go = Add(name, owner.gameObject), true);
 		else go = Add(name, owner.gameObject);
 		if (Needs.TryGetValue(name, out Type[] needs))
 			foreach (Type need in needs) go.AddComponent(need);

@@ -1064,7 +1064,7 @@ public class Page_Login : MonoBehaviour {
 			
 		} else if( mReserveNextPage == "pagemanager" ) {
 			GameManager.instance.WriteLog("login go home--------- ");
-			PageManager.instance.SetNowPageName("gomainpage_home");
+			PageManager.instance.mNowPageName = "gomainpage_home";
 			PageManager.instance.Click_MainBtn("gomainpage_home");
 		}
 		// Mail data is requested for both destinations. The login page is then moved off screen

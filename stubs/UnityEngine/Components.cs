@@ -53,7 +53,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return false; } }
 		public bool IsPlaying(string name) { return false; }
 		public bool Play() { return true; }
-		public bool Play(string name) { clip = name; return true; }
+		public bool Play(string name) { clip = name; EngineHost.ClipPlayed(gameObject, name); return true; }
 		public void Stop() { }
 	}
 

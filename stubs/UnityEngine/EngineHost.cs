@@ -18,6 +18,8 @@ namespace UnityEngine
 		static readonly List<(Object obj, float due)> destroys = new List<(Object, float)>();
 		static readonly Dictionary<string, Action> scenes = new Dictionary<string, Action>();
 		static readonly Dictionary<string, Func<GameObject>> prefabs = new Dictionary<string, Func<GameObject>>();
+		static readonly Dictionary<string, string> clipEvents = new Dictionary<string, string>();
+		static readonly List<(GameObject target, string method)> firing = new List<(GameObject, string)>();
 		static readonly List<(AsyncOperation op, string scene, bool additive)> loads = new List<(AsyncOperation, string, bool)>();
 		static List<GameObject> building;
 		const BindingFlags Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
@@ -33,9 +35,13 @@ namespace UnityEngine
 
 		public static void Reset(string dataPath)
 		{
-			foreach (GameObject go in objects) go.destroyed = true;
+			foreach (GameObject go in objects)
+			{
+				go.destroyed = true;
+				foreach (Component c in go.components) c.destroyed = true;
+			}
 			objects.Clear(); coroutines.Clear(); invokes.Clear(); destroys.Clear(); loads.Clear();
-			scenes.Clear(); prefabs.Clear(); Errors.Clear(); OpenedURLs.Clear();
+			scenes.Clear(); prefabs.Clear(); Errors.Clear(); OpenedURLs.Clear(); clipEvents.Clear(); firing.Clear();
 			QuitRequested = false; FrameCount = 0; Time.time = 0;
 			Application.dataPath = dataPath;
 			Random.Seed(Environment.TickCount);
@@ -45,6 +51,8 @@ namespace UnityEngine
 		public static string DeviceId { set { SystemInfo.deviceUniqueIdentifier = value; } }
 		public static void SetPointer(bool down, Vector3 position) { Input.down = down; Input.position = position; }
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
+		/// <summary>An animation clip's event: the method it calls on its object when the clip ends.</summary>
+		public static void RegisterAnimationEvent(string clip, string method) { clipEvents[clip] = method; }
 		/// <summary>A prefab that Resources.Load gives for its path; other paths give a blank one.</summary>
 		public static void RegisterPrefab(string path, Func<GameObject> build) { prefabs[path] = build; }
 
@@ -148,6 +156,11 @@ namespace UnityEngine
 				invokes.Remove(inv);
 				if (!inv.owner.destroyed) Call(inv.owner, inv.method, false, null);
 			}
+			foreach (var e in firing.ToList())
+			{
+				firing.Remove(e);
+				if (!e.target.destroyed) Deliver(e.target, e.method, false, null);
+			}
 			foreach (Coroutine co in coroutines.ToList())
 				if (co.done || co.owner.destroyed) coroutines.Remove(co);
 				else if (co.startFrame < FrameCount && Ready(co)) Advance(co);
@@ -172,7 +185,7 @@ namespace UnityEngine
 		/// <summary>Whether the engine waits on anything: a download, a scene load, a timer or a tween.</summary>
 		public static bool Pending(float horizon)
 		{
-			return WWW.InFlight > 0 || loads.Count > 0
+			return WWW.InFlight > 0 || loads.Count > 0 || firing.Count > 0
 				|| invokes.Any(i => !i.owner.destroyed && i.due <= Time.time + horizon)
 				|| destroys.Any(d => d.due <= Time.time + horizon)
 				|| coroutines.Any(c => !c.done && !c.owner.destroyed && c.waitingOn != null)
@@ -300,6 +313,12 @@ namespace UnityEngine
 				return;
 			}
 			co.done = true;
+		}
+
+		// A clip ends as soon as it starts; its event fires in the next frame.
+		internal static void ClipPlayed(GameObject go, string clip)
+		{
+			if (clipEvents.TryGetValue(clip, out string method)) firing.Add((go, method));
 		}
 
 		internal static void Invoke(MonoBehaviour owner, string method, float time) { invokes.Add((owner, method, Time.time + time)); }
