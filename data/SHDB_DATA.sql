@@ -3,8 +3,9 @@ CREATE TABLE TBSH_TXT (TXT_SQ INTEGER PRIMARY KEY, TXT_STR TEXT);
 INSERT INTO TBSH_TXT VALUES (1001, 'Red Knight'), (1002, 'Blue Knight'), (1003, 'Green Knight'), (1004, 'Light Knight'),
   (1005, 'Dark Knight'), (1006, 'Red Lord'), (1101, 'Slash'), (1102, 'Command'),
   (2001, 'Forest'), (2002, 'Lake'), (2003, 'Castle'), (3001, 'Mini'), (3002, 'Kai'), (3003, 'Aria'),
-  (90000, 'Join'), (90001, 'Choose your character'), (92003, 'Is this your nickname?'), (92005, 'Enter a nickname.'), (92059, 'Use letters and digits only.'),
-  (92062, 'The server did not answer. Try again?'), (92272, 'points'), (92273, 'Rank {0}'), (100403, 'Ranking');
+  (90000, 'Join'), (91048, 'Log in by e-mail'), (92214, 'Quit the game?'), (90001, 'Choose your character'), (92003, 'Is this your nickname?'), (92005, 'Enter a nickname.'), (92059, 'Use letters and digits only.'),
+  (92062, 'The server did not answer. Try again?'),
+  (92226, 'Restore this member to this device?'), (92227, 'The member leaves the other device.'), (92272, 'points'), (92273, 'Rank {0}'), (100403, 'Ranking');
 CREATE TABLE TBSH_HERO (HRO_SQ INTEGER PRIMARY KEY, HRO_ID TEXT, HRO_NM_SQ INTEGER, HRO_OD INTEGER, ATTR_CD_NO TEXT,
   CLS_LV_NO INTEGER, TRIBE_TYPE_NO TEXT, CLS_TYPE_NO TEXT, HRO_CMT_SQ INTEGER, BSC_SKL_SQ INTEGER, LDR_SKL_SQ INTEGER,
   LV_UP_TYPE_NO TEXT, LV_UP_MAX INTEGER, LV_UP_MIX_EXP INTEGER, LV_UP_MIX_MONEY INTEGER, SACRI_HRO_1_SQ INTEGER,

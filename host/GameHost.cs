@@ -79,9 +79,11 @@ public class GameHost : IDisposable
 	}
 
 	/// <summary>
-	/// One line of input: "tap OBJECT", "drag OBJECT OBJECT ...", "wait SECONDS", or
-	/// "OBJECT METHOD [ARGUMENT]" (a message to the object, as a button or a submitted input
-	/// sends it). Objects are named by name or by a path of names ("Parent/Child").
+	/// One line of input: "tap OBJECT", "drag OBJECT OBJECT ...", "type INPUT TEXT", "key KEY",
+	/// "wait SECONDS", "restart [DEVICE]", "drop-sessions" (the game server forgets its sessions),
+	/// or "OBJECT METHOD [ARGUMENT]" (a message to the object, as a button or a
+	/// submitted input sends it; "" is an empty argument). Objects are named by name or by a path
+	/// of names ("Parent/Child").
 	/// </summary>
 	public List<string> Input(string line)
 	{
@@ -90,13 +92,22 @@ public class GameHost : IDisposable
 		else if (words[0] == "drag") Drag(line.Substring(5).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Find).ToList());
 		else if (words[0] == "wait") Frames(float.Parse(words[1]));
 		else if (words[0] == "restart") Restart(words.Length > 1 ? words[1] : null);
+		else if (words[0] == "type") Find(words[1]).GetComponent<UIInput>().text = words.Length > 2 ? Unquote(words[2]) : "";
+		else if (words[0] == "key") EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
+		else if (words[0] == "drop-sessions") Server.DropSessions();
 		else
 		{
 			GameObject target = Find(words[0]);
-			if (!EngineHost.Deliver(target, words[1], words.Length > 2, words.Length > 2 ? words[2] : null))
+			if (!EngineHost.Deliver(target, words[1], words.Length > 2, words.Length > 2 ? Unquote(words[2]) : null))
 				Console.Error.WriteLine("nothing on " + words[0] + " takes " + words[1]);
 		}
 		return RunUntilIdle();
+	}
+
+	// Typed text; "" is the empty text.
+	static string Unquote(string text)
+	{
+		return text.Length >= 2 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
 	}
 
 	public GameObject Find(string path)
@@ -200,6 +211,7 @@ public class GameHost : IDisposable
 
 	public void Dispose()
 	{
+		for (int waited = 0; EngineHost.Downloading && waited < 5000; waited++) Thread.Sleep(1);
 		EngineHost.Quit();
 		Server?.Dispose();
 		foreach (string folder in folders)

@@ -291,7 +291,7 @@ public class InventoryManager : MonoBehaviour {
 	public void InHeroDelete(ArrayList deleteherolist)
 	{
 		string Quary = string.Empty;
-		if(deleteherolist.Count > 0) {
+		if(deleteherolist != null && deleteherolist.Count > 0) {
 			Quary = "DELETE FROM TBMB_HERO WHERE MHRO_SQ IN (";
 			for(int i = 0; i < deleteherolist.Count; i++) {
 				Quary += ((long)deleteherolist[i]).ToString();

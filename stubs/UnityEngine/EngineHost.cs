@@ -50,6 +50,7 @@ namespace UnityEngine
 		public static void Seed(int seed) { Random.Seed(seed); }
 		public static string DeviceId { set { SystemInfo.deviceUniqueIdentifier = value; } }
 		public static void SetPointer(bool down, Vector3 position) { Input.down = down; Input.position = position; }
+		public static void PressKey(KeyCode key) { Input.pressed = key; }
 		public static void RegisterScene(string name, Action build) { scenes[name] = build; }
 		/// <summary>An animation clip's event: the method it calls on its object when the clip ends.</summary>
 		public static void RegisterAnimationEvent(string clip, string method) { clipEvents[clip] = method; }
@@ -180,6 +181,7 @@ namespace UnityEngine
 			}
 			objects.RemoveAll(go => go.destroyed);
 			Input.downBefore = Input.down;
+			Input.pressed = KeyCode.None;
 		}
 
 		/// <summary>Whether the engine waits on anything: a download, a scene load, a timer or a tween.</summary>

@@ -98,12 +98,13 @@ namespace UnityEngine
 	public enum KeyCode { None, Escape }
 
 	// One pointer, which the host presses, moves and lifts (EngineHost.SetPointer), given in the
-	// scene's own units; no key is ever pressed.
+	// scene's own units; a key the host presses (EngineHost.PressKey) is down for one frame.
 	public static class Input
 	{
 		internal static bool down, downBefore;
 		internal static Vector3 position;
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		internal static KeyCode pressed;
+		public static bool GetKeyDown(KeyCode key) { return key == pressed; }
 		public static bool GetMouseButton(int button) { return down; }
 		public static bool GetMouseButtonDown(int button) { return down && !downBefore; }
 		public static bool GetMouseButtonUp(int button) { return !down && downBefore; }

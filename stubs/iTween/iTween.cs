@@ -1,6 +1,7 @@
 // Stand-in for the iTween animation library: MoveTo and ScaleTo really move and scale the object
 // over their time (after their delay) in the engine's frame loop, and then send "oncomplete" to
 // "oncompletetarget" (the moved object when none is given). Every ease runs as a straight line.
+// A new move or scale of an object replaces the one it is making.
 using System.Collections;
 using UnityEngine;
 
@@ -31,8 +32,11 @@ public class iTween : MonoBehaviour
 			if (c is iTween tween) { tween.args = null; Destroy(tween); }
 	}
 
+	// A new move ends the move the object is making, and a new scale its scaling.
 	static void Launch(GameObject target, Hashtable args, bool scale)
 	{
+		foreach (Component c in target.components.ToArray())
+			if (c is iTween running && running.args != null && running.scale == scale) { running.args = null; Destroy(running); }
 		iTween tween = target.AddComponent<iTween>();
 		tween.args = args;
 		tween.scale = scale;
