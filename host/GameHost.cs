@@ -165,17 +165,19 @@ public class GameHost : IDisposable
 	}
 
 	/// <summary>
-	/// Runs frames until nothing the engine waits on is pending for a second of game time (at
-	/// most two minutes), then gives the texts of the shown labels that changed.
+	/// Runs frames until the engine waits on nothing and the screen has stood still for three
+	/// seconds of game time (at most five minutes), then gives what the screen shows anew.
 	/// </summary>
 	public List<string> RunUntilIdle()
 	{
 		float idle = 0;
-		for (float t = 0; t < 120 && idle < 1 && !QuitRequested; t += EngineHost.FrameTime)
+		for (float t = 0; t < 300 && idle < 3 && !QuitRequested; t += EngineHost.FrameTime)
 		{
+			int before = changed.Count;
 			Frame();
-			idle = EngineHost.Pending(5) ? 0 : idle + EngineHost.FrameTime;
+			idle = EngineHost.Waiting || changed.Count > before ? 0 : idle + EngineHost.FrameTime;
 		}
+		for (int waited = 0; EngineHost.Downloading && waited < 5000; waited++) Thread.Sleep(1);
 		changed.AddRange(ChangedLabels());
 		List<string> shownNow = new List<string>(changed);
 		changed.Clear();

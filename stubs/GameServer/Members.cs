@@ -143,6 +143,7 @@ public partial class GameServer
 
 	/// <summary>Every session ends, as when the server forgets them; the next call answers "0".</summary>
 	public void DropSessions() { sessions.Clear(); }
+	public bool HasSession(Member member) { lock (gate) return sessions.ContainsValue(member); }
 
 	Member ByNick(string nick) { return Members.FirstOrDefault(m => m["mem_nnm"] == nick); }
 

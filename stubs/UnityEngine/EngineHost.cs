@@ -184,14 +184,14 @@ namespace UnityEngine
 			Input.pressed = KeyCode.None;
 		}
 
-		/// <summary>Whether the engine waits on anything: a download, a scene load, a timer or a tween.</summary>
-		public static bool Pending(float horizon)
+		/// <summary>Whether the engine waits on a download, a scene load, a clip's event or a coroutine's wait.</summary>
+		public static bool Waiting
 		{
-			return WWW.InFlight > 0 || loads.Count > 0 || firing.Count > 0
-				|| invokes.Any(i => !i.owner.destroyed && i.due <= Time.time + horizon)
-				|| destroys.Any(d => d.due <= Time.time + horizon)
-				|| coroutines.Any(c => !c.done && !c.owner.destroyed && c.waitingOn != null)
-				|| Behaviours(true).Any(mb => mb is iTween);
+			get
+			{
+				return WWW.InFlight > 0 || loads.Count > 0 || firing.Count > 0
+					|| coroutines.Any(c => !c.done && !c.owner.destroyed && c.waitingOn != null);
+			}
 		}
 
 		public static void Quit()
