@@ -83,7 +83,7 @@ public class GameHost : IDisposable
 	/// "wait SECONDS", "restart [DEVICE]", "drop-sessions" (the game server forgets its sessions),
 	/// or "OBJECT METHOD [ARGUMENT]" (a message to the object, as a button or a
 	/// submitted input sends it; "" is an empty argument). Objects are named by name or by a path
-	/// of names ("Parent/Child").
+	/// of names ("Parent/Child"), and "NAME#N" is the Nth of a list.
 	/// </summary>
 	public List<string> Input(string line)
 	{
@@ -110,11 +110,14 @@ public class GameHost : IDisposable
 		return text.Length >= 2 && text.StartsWith("\"") && text.EndsWith("\"") ? text.Substring(1, text.Length - 2) : text;
 	}
 
+	// An object by name or path; "NAME#N" is the Nth shown object of that name, as in a list.
 	public GameObject Find(string path)
 	{
-		string[] names = path.Split('/');
+		int index = path.Contains('#') ? int.Parse(path.Substring(path.LastIndexOf('#') + 1)) : 1;
+		string[] names = path.Split('#')[0].Split('/');
 		List<GameObject> found = EngineHost.SceneObjects().Where(go => go.name == names[names.Length - 1] && Under(go, names)).ToList();
-		GameObject match = found.FirstOrDefault(go => go.activeInHierarchy) ?? found.FirstOrDefault();
+		List<GameObject> shownObjects = found.Where(go => go.activeInHierarchy).ToList();
+		GameObject match = shownObjects.Count >= index ? shownObjects[index - 1] : found.Count >= index ? found[index - 1] : null;
 		if (match == null) throw new ArgumentException("no object " + path);
 		return match;
 	}

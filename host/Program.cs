@@ -16,7 +16,8 @@ public static class Program
 			{
 				if (line.Trim().Length == 0 || line.StartsWith("#")) continue;
 				Console.WriteLine("> " + line);
-				foreach (string text in host.Input(line)) Console.WriteLine(text);
+				try { foreach (string text in host.Input(line)) Console.WriteLine(text); }
+				catch (ArgumentException e) { Console.WriteLine(e.Message); }
 			}
 		}
 	}

@@ -29,8 +29,22 @@ public static class Scenes
 	// Components the code takes from the object of a field, beside the field's own.
 	static readonly Dictionary<string, Type[]> Needs = new Dictionary<string, Type[]> {
 		{ "CompanyLogo", new[] { typeof(UISprite) } },
-		{ "QuestListBTN", new[] { typeof(QuestListBTNControl) } },
-		{ "MercenaryListBTN", new[] { typeof(MercenaryListBTNControl) } } };
+		{ "QuestListBTN", new[] { typeof(QuestListBTNControl), typeof(UIImageButton) } },
+		{ "MercenaryListBTN", new[] { typeof(MercenaryListBTNControl) } },
+		{ "mParent_ThumbnailList", new[] { typeof(UIPanel), typeof(UIDraggablePanel) } },
+		{ "mObj_PvPUserListParent", new[] { typeof(UIPanel) } },
+		{ "mSheild", new[] { typeof(BoxCollider), typeof(UIButtonMessage) } },
+		{ "mObj_PageTitle_Right", new[] { typeof(BoxCollider), typeof(UIButtonMessage) } },
+		{ "Button_OK", new[] { typeof(BoxCollider) } },
+		{ "Button_NO", new[] { typeof(BoxCollider) } },
+		{ "mlb_Contents", new[] { typeof(BoxCollider) } },
+		{ "Stone_Effect", new[] { typeof(Animation) } },
+		{ "CharImg", new[] { typeof(TweenColor) } },
+		{ "scr_turnTextNumMesh", new[] { typeof(TweenColor) } },
+		{ "mBGTest_scale", new[] { typeof(TweenColor) } },
+		{ "TweenArea", new[] { typeof(UISprite) } },
+		{ "ThumbnailBTN", new[] { typeof(ClickThumbnail) } },
+		{ "MercThumnail", new[] { typeof(ClickThumbnail) } } };
 
 	// Arrays the code indexes, by field, with their length.
 	static readonly Dictionary<string, int> ArrayLength = new Dictionary<string, int> {
@@ -41,6 +55,7 @@ public static class Scenes
 	static readonly Dictionary<string, Type[]> Prefabs = new Dictionary<string, Type[]> {
 		{ "UI_OBJ/pObjList_Parent", new[] { typeof(UIPanel), typeof(UIDraggablePanel) } },
 		{ "UI_OBJ/Obj_Gacha/pSheild", new[] { typeof(BoxCollider), typeof(UIButtonMessage) } },
+		{ "UI_OBJ/ControllBTN", new[] { typeof(Controller_Button), typeof(BoxCollider) } },
 		{ "objMainChar_1", new[] { typeof(MainCharControl) } },
 		{ "objMainChar_2", new[] { typeof(MainCharControl) } },
 		{ "objMainChar_3", new[] { typeof(MainCharControl) } },

@@ -141,6 +141,7 @@ public partial class GameServer : IDisposable
 		On("channel_list", call => Result("1", "ch_list", ChannelList()));
 		RegisterAccount();
 		RegisterHome();
+		RegisterHeroes();
 	}
 
 	JsonData ChannelList()

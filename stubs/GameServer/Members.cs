@@ -23,6 +23,7 @@ public partial class GameServer
 		public List<Dictionary<string, string>> Missions = new List<Dictionary<string, string>>();
 		public List<Dictionary<string, string>> Quests = new List<Dictionary<string, string>>();
 		public List<Dictionary<string, string>> Mails = new List<Dictionary<string, string>>();
+		public Dictionary<string, JsonData> Processes = new Dictionary<string, JsonData>();
 		public string Uid, Email, EmailPassword;
 		public string this[string key] { get { return Data.TryGetValue(key, out string v) ? v : "0"; } set { Data[key] = value; } }
 		public int Int(string key) { return int.TryParse(this[key], out int v) ? v : 0; }
@@ -166,11 +167,11 @@ public partial class GameServer
 			Member member = Members.LastOrDefault(m => m.Uid == call["mem_uid"]);
 			return member == null ? Join(call) : StartSession(call, member, false);
 		});
-		// The main character's hero leads the deck, the other two follow.
+		// The main character's hero leads the deck, the next two heroes follow.
 		OnMember("main_character_update", (call, member) =>
 		{
 			member["char_sq"] = call["char_sq"];
-			List<string> deck = member.Heroes.OrderBy(h => h["hro_sq"] == call["char_sq"] ? 0 : 1).Select(h => h["mhro_sq"]).ToList();
+			List<string> deck = member.Heroes.OrderBy(h => h["hro_sq"] == call["char_sq"] ? 0 : 1).Select(h => h["mhro_sq"]).Take(3).ToList();
 			SetDeck(member, deck.Concat(Enumerable.Repeat("0", 5)).Take(5).ToArray());
 			JsonData answer = Result("1", "mem_data", MemData(member));
 			answer["mem_data"]["curr_atk"] = member["avr_atk"];
@@ -212,8 +213,8 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// A new member: the plainest start, 1000 gold, 10 crystals, full mana, and the fire, water and
-	/// tree heroes of the hero table. The e-mail account of the web site, which is not here, is
+	/// A new member: the plainest start, 1000 gold, 10 crystals, full mana, and the fire, water,
+	/// tree, light and dark heroes of the hero table. The e-mail account of the web site, which is not here, is
 	/// NICKNAME@example.com with the nickname as its password.
 	/// </summary>
 	JsonData Join(Call call)
@@ -230,7 +231,7 @@ public partial class GameServer
 			member[field.Key] = field.Value.ToString();
 		SetDeck(member, new[] { "0", "0", "0", "0", "0" });
 		Members.Add(member);
-		foreach (int heroSq in new[] { 1, 2, 3 }) GiveHero(member, heroSq);
+		foreach (int heroSq in new[] { 1, 2, 3, 4, 5 }) GiveHero(member, heroSq);
 		return StartSession(call, member, false);
 	}
 
