@@ -14,11 +14,11 @@ CREATE TABLE TBSH_HERO (HRO_SQ INTEGER PRIMARY KEY, HRO_ID TEXT, HRO_NM_SQ INTEG
   BSC_HP INTEGER, BSC_ATK INTEGER, BSC_HEAL INTEGER, MAX_HP INTEGER, MAX_ATK INTEGER, MAX_HEAL INTEGER, THUMB_ATLAS TEXT,
   HRO_COST INTEGER, SELL_GOLD INTEGER);
 INSERT INTO TBSH_HERO VALUES
-  (1, 'hero_f1', 1001, 1, 'F', 1, 'H', 'A', 0, 1, 2, 'A', 5, 100, 10, 2, 0, 0, 0, 0, 6, 500, 0, 'M', 2, 'M', 'HeroAtlas1', 300, 60, 20, 600, 120, 40, 'ThumbnailAtlas', 3, 50),
-  (2, 'hero_w1', 1002, 2, 'W', 1, 'H', 'A', 0, 1, 0, 'A', 5, 100, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'M', 'HeroAtlas1', 320, 55, 22, 640, 110, 44, 'ThumbnailAtlas', 3, 50),
-  (3, 'hero_t1', 1003, 3, 'T', 1, 'H', 'A', 0, 1, 0, 'A', 5, 100, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'F', 2, 'M', 'HeroAtlas1', 340, 50, 24, 680, 100, 48, 'ThumbnailAtlas', 3, 50),
-  (4, 'hero_l1', 1004, 4, 'L', 1, 'H', 'A', 0, 0, 0, 'A', 5, 100, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'F', 2, 'M', 'HeroAtlas1', 280, 65, 18, 560, 130, 36, 'ThumbnailAtlas', 3, 50),
-  (5, 'hero_d1', 1005, 5, 'D', 1, 'H', 'A', 0, 0, 0, 'A', 5, 100, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 3, 'M', 'HeroAtlas1', 290, 70, 16, 580, 140, 32, 'ThumbnailAtlas', 3, 50),
+  (1, 'hero_f1', 1001, 1, 'F', 1, 'H', 'A', 0, 1, 2, 'A', 5, 100, 10, 4, 0, 0, 0, 0, 6, 500, 0, 'M', 2, 'M', 'HeroAtlas1', 300, 60, 20, 600, 120, 40, 'ThumbnailAtlas', 3, 50),
+  (2, 'hero_w1', 1002, 2, 'W', 1, 'H', 'A', 0, 1, 0, 'A', 5, 100, 2000, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'M', 'HeroAtlas1', 320, 55, 22, 640, 110, 44, 'ThumbnailAtlas', 3, 50),
+  (3, 'hero_t1', 1003, 3, 'T', 1, 'H', 'A', 0, 1, 0, 'A', 1, 100, 10, 5, 0, 0, 0, 0, 6, 5000, 0, 'F', 2, 'M', 'HeroAtlas1', 340, 50, 24, 340, 50, 24, 'ThumbnailAtlas', 3, 50),
+  (4, 'hero_l1', 1004, 4, 'L', 1, 'H', 'A', 0, 0, 0, 'A', 5, 100, 10, 3, 0, 0, 0, 0, 6, 500, 0, 'F', 2, 'M', 'HeroAtlas1', 280, 65, 18, 560, 130, 36, 'ThumbnailAtlas', 3, 50),
+  (5, 'hero_d1', 1005, 5, 'D', 1, 'H', 'A', 0, 0, 0, 'A', 5, 400, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 3, 'M', 'HeroAtlas1', 290, 70, 16, 580, 140, 32, 'ThumbnailAtlas', 3, 50),
   (6, 'hero_f2', 1006, 6, 'F', 2, 'H', 'A', 0, 1, 2, 'A', 10, 200, 20, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'L', 'HeroAtlas1', 600, 120, 40, 1200, 240, 80, 'ThumbnailAtlas', 5, 100);
 CREATE TABLE TBSH_EXP_HERO (LV_UP_TYPE_NO TEXT, HRO_LV_NO INTEGER, NEED_EXP INTEGER, MAX_EXP INTEGER);
 INSERT INTO TBSH_EXP_HERO VALUES ('A', 1, 0, 100), ('A', 2, 100, 200), ('A', 3, 200, 300), ('A', 4, 300, 400), ('A', 5, 400, 500),

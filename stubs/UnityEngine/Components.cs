@@ -37,7 +37,8 @@ namespace UnityEngine
 	{
 		// A prefab the host registered for the path, or a blank placeholder of the asked type.
 		public static Object Load(string path, Type type) { return EngineHost.LoadResource(path, type); }
-		public static Object Load(string path) { return new Texture2D { name = path }; }
+		// With no type, the asset at the path is taken for a prefab.
+		public static Object Load(string path) { return EngineHost.LoadResource(path, typeof(GameObject)); }
 	}
 
 	public class AssetBundle : Object
