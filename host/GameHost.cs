@@ -98,10 +98,19 @@ public class GameHost : IDisposable
 		else
 		{
 			GameObject target = Find(words[0]);
-			if (!EngineHost.Deliver(target, words[1], words.Length > 2, words.Length > 2 ? Unquote(words[2]) : null))
+			object argument = words.Length > 2 ? Unquote(words[2]) : null;
+			// A button's message names the button: an object, found by its name.
+			if (argument != null && TakesObject(target, words[1])) argument = Find((string)argument);
+			if (!EngineHost.Deliver(target, words[1], words.Length > 2, argument))
 				Console.Error.WriteLine("nothing on " + words[0] + " takes " + words[1]);
 		}
 		return RunUntilIdle();
+	}
+
+	static bool TakesObject(GameObject target, string method)
+	{
+		return EngineHost.ComponentsOf(target).SelectMany(c => c.GetType().GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+			.Any(m => m.Name == method && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType == typeof(GameObject));
 	}
 
 	// Typed text; "" is the empty text.

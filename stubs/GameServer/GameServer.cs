@@ -142,6 +142,8 @@ public partial class GameServer : IDisposable
 		RegisterAccount();
 		RegisterHome();
 		RegisterHeroes();
+		RegisterMail();
+		RegisterGacha();
 	}
 
 	JsonData ChannelList()

@@ -213,8 +213,8 @@ public partial class GameServer
 	}
 
 	/// <summary>
-	/// A new member: the plainest start, 1000 gold, 10 crystals, full mana, and the fire, water,
-	/// tree, light and dark heroes of the hero table. The e-mail account of the web site, which is not here, is
+	/// A new member: the plainest start, 1000 gold, 10 crystals, full mana, the fire, water,
+	/// tree, light and dark heroes of the hero table, a welcome mail and two welcome gifts. The e-mail account of the web site, which is not here, is
 	/// NICKNAME@example.com with the nickname as its password.
 	/// </summary>
 	JsonData Join(Call call)
@@ -232,6 +232,9 @@ public partial class GameServer
 		SetDeck(member, new[] { "0", "0", "0", "0", "0" });
 		Members.Add(member);
 		foreach (int heroSq in new[] { 1, 2, 3, 4, 5 }) GiveHero(member, heroSq);
+		SendMail(member, null, "N", "Welcome, " + nick + "!");
+		SendMail(member, null, "T", "A welcome gift: 5 crystals.", crystal: 5);
+		SendMail(member, null, "T", "A welcome gift: a hero.", heroSq: 4);
 		return StartSession(call, member, false);
 	}
 
