@@ -29,7 +29,7 @@ public static class Scenes
 	// Components the code takes from the object of a field, beside the field's own.
 	static readonly Dictionary<string, Type[]> Needs = new Dictionary<string, Type[]> {
 		{ "CompanyLogo", new[] { typeof(UISprite) } },
-		{ "QuestListBTN", new[] { typeof(QuestListBTNControl), typeof(UIImageButton) } },
+		{ "QuestListBTN", new[] { typeof(QuestListBTNControl) } },
 		{ "MercenaryListBTN", new[] { typeof(MercenaryListBTNControl) } },
 		{ "mParent_ThumbnailList", new[] { typeof(UIPanel), typeof(UIDraggablePanel) } },
 		{ "mObj_PvPUserListParent", new[] { typeof(UIPanel) } },
@@ -211,7 +211,7 @@ public static class Scenes
 			return type.IsAbstract ? null : (UnityEngine.Object)Activator.CreateInstance(type);
 		if (type.IsAbstract) return null;
 		GameObject go = null;
-		if (prefab) EngineHost.Build(() => go = Add(name, null, typeof(UIButtonMessage), typeof(UIDragPanelContents)), true);
+		if (prefab) EngineHost.Build(() => go = Add(name, null, typeof(UIButtonMessage), typeof(UIDragPanelContents), typeof(UIImageButton)), true);
 		else if (EngineHost.IsAsset(owner.gameObject)) EngineHost.Build(() => go = Add(name, owner.gameObject), true);
 		else go = Add(name, owner.gameObject);
 		if (Needs.TryGetValue(name, out Type[] needs))
