@@ -1,9 +1,10 @@
 -- The game's static data (attached as SHD): texts, heroes, levels, missions, quests, skills, goods.
 CREATE TABLE TBSH_TXT (TXT_SQ INTEGER PRIMARY KEY, TXT_STR TEXT);
 INSERT INTO TBSH_TXT VALUES (1001, 'Red Knight'), (1002, 'Blue Knight'), (1003, 'Green Knight'), (1004, 'Light Knight'),
-  (1005, 'Dark Knight'), (1006, 'Red Lord'), (1101, 'Slash'), (1102, 'Command'),
-  (2001, 'Forest'), (2002, 'Lake'), (2003, 'Castle'), (3001, 'Mini'), (3002, 'Kai'), (3003, 'Aria'),
-  (90000, 'Join'), (91048, 'Log in by e-mail'), (92214, 'Quit the game?'), (90001, 'Choose your character'), (92003, 'Is this your nickname?'), (92005, 'Enter a nickname.'), (92059, 'Use letters and digits only.'),
+  (1005, 'Dark Knight'), (1006, 'Red Lord'), (1007, 'Slime'), (1008, 'Goblin'),
+  (1009, 'Ogre'), (1010, 'Dragon'), (1101, 'Slash'), (1102, 'Command'),
+  (2001, 'Forest'), (2002, 'Lake'), (2003, 'Castle'), (2004, 'Tower'), (2101, 'Gold x{0}'), (3001, 'Mini'), (3002, 'Kai'), (3003, 'Aria'),
+  (90000, 'Join'), (90093, 'Ends in'), (90095, '{0} h'), (91048, 'Log in by e-mail'), (92214, 'Quit the game?'), (90001, 'Choose your character'), (92003, 'Is this your nickname?'), (92005, 'Enter a nickname.'), (92059, 'Use letters and digits only.'),
   (92062, 'The server did not answer. Try again?'),
   (92226, 'Restore this member to this device?'), (92227, 'The member leaves the other device.'), (92272, 'points'), (92273, 'Rank {0}'), (100403, 'Ranking');
 CREATE TABLE TBSH_HERO (HRO_SQ INTEGER PRIMARY KEY, HRO_ID TEXT, HRO_NM_SQ INTEGER, HRO_OD INTEGER, ATTR_CD_NO TEXT,
@@ -14,12 +15,16 @@ CREATE TABLE TBSH_HERO (HRO_SQ INTEGER PRIMARY KEY, HRO_ID TEXT, HRO_NM_SQ INTEG
   BSC_HP INTEGER, BSC_ATK INTEGER, BSC_HEAL INTEGER, MAX_HP INTEGER, MAX_ATK INTEGER, MAX_HEAL INTEGER, THUMB_ATLAS TEXT,
   HRO_COST INTEGER, SELL_GOLD INTEGER);
 INSERT INTO TBSH_HERO VALUES
-  (1, 'hero_f1', 1001, 1, 'F', 1, 'H', 'A', 0, 1, 2, 'A', 5, 100, 10, 4, 0, 0, 0, 0, 6, 500, 0, 'M', 2, 'M', 'HeroAtlas1', 300, 60, 20, 600, 120, 40, 'ThumbnailAtlas', 3, 50),
-  (2, 'hero_w1', 1002, 2, 'W', 1, 'H', 'A', 0, 1, 0, 'A', 5, 100, 2000, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'M', 'HeroAtlas1', 320, 55, 22, 640, 110, 44, 'ThumbnailAtlas', 3, 50),
-  (3, 'hero_t1', 1003, 3, 'T', 1, 'H', 'A', 0, 1, 0, 'A', 1, 100, 10, 5, 0, 0, 0, 0, 6, 5000, 0, 'F', 2, 'M', 'HeroAtlas1', 340, 50, 24, 340, 50, 24, 'ThumbnailAtlas', 3, 50),
-  (4, 'hero_l1', 1004, 4, 'L', 1, 'H', 'A', 0, 0, 0, 'A', 5, 100, 10, 3, 0, 0, 0, 0, 6, 500, 0, 'F', 2, 'M', 'HeroAtlas1', 280, 65, 18, 560, 130, 36, 'ThumbnailAtlas', 3, 50),
-  (5, 'hero_d1', 1005, 5, 'D', 1, 'H', 'A', 0, 0, 0, 'A', 5, 400, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 3, 'M', 'HeroAtlas1', 290, 70, 16, 580, 140, 32, 'ThumbnailAtlas', 3, 50),
-  (6, 'hero_f2', 1006, 6, 'F', 2, 'H', 'A', 0, 1, 2, 'A', 10, 200, 20, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'L', 'HeroAtlas1', 600, 120, 40, 1200, 240, 80, 'ThumbnailAtlas', 5, 100);
+  (1, 'hero_f1', 1001, 1, 'F', 1, 'H', 'A', 0, 1, 2, 'A', 5, 100, 10, 4, 0, 0, 0, 0, 6, 500, 0, 'M', 2, 'T3', 'HeroAtlas1', 300, 60, 20, 600, 120, 40, 'ThumbnailAtlas', 3, 50),
+  (2, 'hero_w1', 1002, 2, 'W', 1, 'H', 'A', 0, 1, 0, 'A', 5, 100, 2000, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'T3', 'HeroAtlas1', 320, 55, 22, 640, 110, 44, 'ThumbnailAtlas', 3, 50),
+  (3, 'hero_t1', 1003, 3, 'T', 1, 'H', 'A', 0, 1, 0, 'A', 1, 100, 10, 5, 0, 0, 0, 0, 6, 5000, 0, 'F', 2, 'T3', 'HeroAtlas1', 340, 50, 24, 340, 50, 24, 'ThumbnailAtlas', 3, 50),
+  (4, 'hero_l1', 1004, 4, 'L', 1, 'H', 'A', 0, 0, 0, 'A', 5, 100, 10, 3, 0, 0, 0, 0, 6, 500, 0, 'F', 2, 'T3', 'HeroAtlas1', 280, 65, 18, 560, 130, 36, 'ThumbnailAtlas', 3, 50),
+  (5, 'hero_d1', 1005, 5, 'D', 1, 'H', 'A', 0, 0, 0, 'A', 5, 400, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 3, 'T3', 'HeroAtlas1', 290, 70, 16, 580, 140, 32, 'ThumbnailAtlas', 3, 50),
+  (6, 'hero_f2', 1006, 6, 'F', 2, 'H', 'A', 0, 1, 2, 'A', 10, 200, 20, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'T2', 'HeroAtlas1', 600, 120, 40, 1200, 240, 80, 'ThumbnailAtlas', 5, 100),
+  (7, 'mon_t1', 1007, 7, 'T', 1, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'T4', 'MonsterAtlas1', 40, 8, 5, 400, 80, 50, 'ThumbnailAtlas', 1, 20),
+  (8, 'mon_w1', 1008, 8, 'W', 1, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'T3', 'MonsterAtlas1', 60, 10, 5, 600, 100, 50, 'ThumbnailAtlas', 1, 20),
+  (9, 'mon_f1', 1009, 9, 'F', 1, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 3, 'T2', 'MonsterAtlas1', 90, 12, 5, 900, 120, 50, 'ThumbnailAtlas', 1, 20),
+  (10, 'mon_d1', 1010, 10, 'D', 3, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'F', 1, 'T1', 'MonsterAtlas1', 5000, 3000, 5, 50000, 30000, 50, 'ThumbnailAtlas', 1, 20);
 CREATE TABLE TBSH_EXP_HERO (LV_UP_TYPE_NO TEXT, HRO_LV_NO INTEGER, NEED_EXP INTEGER, MAX_EXP INTEGER);
 INSERT INTO TBSH_EXP_HERO VALUES ('A', 1, 0, 100), ('A', 2, 100, 200), ('A', 3, 200, 300), ('A', 4, 300, 400), ('A', 5, 400, 500),
   ('A', 6, 500, 600), ('A', 7, 600, 700), ('A', 8, 700, 800), ('A', 9, 800, 900), ('A', 10, 900, 1000);
@@ -30,16 +35,17 @@ INSERT INTO TBSH_CHARACTER VALUES (1, 3001, 'F', 'MainChar_mini'), (2, 3002, 'W'
 CREATE TABLE TBSH_MISSION (MIS_SQ INTEGER PRIMARY KEY, MIS_NO INTEGER, MIS_NM_SQ INTEGER, MIS_TYPE TEXT, QST_CNT INTEGER,
   OPEN_YN TEXT, REWRD_CRYSTAL INTEGER, REWRD_GOLD INTEGER, MIS_THUM TEXT);
 INSERT INTO TBSH_MISSION VALUES (1, 1, 2001, 'N', 2, 'Y', 1, 100, 'mission_1'), (2, 2, 2002, 'N', 2, 'Y', 1, 200, 'mission_2'),
-  (3, 3, 2003, 'N', 2, 'Y', 1, 300, 'mission_3');
+  (3, 3, 2003, 'N', 2, 'Y', 1, 300, 'mission_3'), (4, 4, 2004, 'S', 1, 'Y', 1, 300, 'mission_4');
 CREATE TABLE TBSH_QUEST (QST_SQ INTEGER PRIMARY KEY, MIS_SQ INTEGER, QST_NO INTEGER, QST_NM_SQ INTEGER, QST_ATTR TEXT,
   QST_RULE_OP TEXT, ENTER_MANA INTEGER, QST_RANK INTEGER, STG_CNT INTEGER, REWRD_CRYSTAL INTEGER, REWRD_GOLD INTEGER,
   REWRD_EXP INTEGER, HS_REWRD_POINT INTEGER, QST_OPEN_YN TEXT);
-INSERT INTO TBSH_QUEST VALUES (1, 1, 1, 2001, 'G', 'ARQ00', 1, 1, 3, 0, 50, 20, 5, 'Y'), (2, 1, 2, 2001, 'G', 'ARQ00', 2, 2, 3, 0, 60, 25, 5, 'Y'),
-  (3, 2, 1, 2002, 'B', 'ARQ00', 2, 3, 3, 0, 70, 30, 5, 'Y'), (4, 2, 2, 2002, 'B', 'ARQ00', 2, 4, 3, 0, 80, 35, 5, 'Y'),
-  (5, 3, 1, 2003, 'R', 'ARQ00', 3, 5, 3, 0, 90, 40, 5, 'Y'), (6, 3, 2, 2003, 'R', 'ARQ00', 3, 6, 3, 0, 100, 45, 5, 'Y');
+INSERT INTO TBSH_QUEST VALUES (1, 1, 1, 2001, 'F', 'ARQ00', 1, 1, 3, 0, 50, 20, 5, 'Y'), (2, 1, 2, 2001, 'F', 'ARQ00', 9, 2, 3, 0, 60, 25, 5, 'Y'),
+  (3, 2, 1, 2002, 'W', 'ARQ00', 2, 3, 3, 0, 70, 30, 5, 'Y'), (4, 2, 2, 2002, 'W', 'ARQ00', 2, 4, 3, 0, 80, 35, 5, 'Y'),
+  (5, 3, 1, 2003, 'T', 'ARQ00', 3, 5, 3, 0, 90, 40, 5, 'Y'), (6, 3, 2, 2003, 'T', 'ARQ00', 3, 6, 3, 0, 100, 45, 5, 'Y'),
+  (7, 4, 1, 2004, 'M', 'ARQ00', 2, 1, 3, 1, 100, 30, 5, 'Y');
 CREATE TABLE TBSH_SKILL (SKL_SQ INTEGER PRIMARY KEY, SKL_NM_SQ INTEGER, SKL_CTGR TEXT, SKL_MAX_LV INTEGER, LV_UP_REWRD TEXT,
   SKL_TURN INTEGER, SKL_TYPE TEXT, SKL_CAL_OP INTEGER, SKL_EFCT_VAL INTEGER, SKL_DOT_TURN INTEGER, SKL_CMT_SQ INTEGER);
 INSERT INTO TBSH_SKILL VALUES (1, 1101, 'AS', 5, 'N', 3, 'AT01', 0, 200, 0, 1101), (2, 1102, 'LS', 1, 'N', 0, 'LS01', 0, 150, 0, 1102);
 CREATE TABLE TBSH_CHARGE (CHG_ID TEXT, CHG_NM_SQ INTEGER, CHG_PRICE TEXT, CRYSTAL_CNT INTEGER, MARKET_ID TEXT);
 CREATE TABLE TBSH_GOODS (GD_SQ INTEGER PRIMARY KEY, GD_CD TEXT, GD_NM_SQ INTEGER, GD_CRYSTAL INTEGER, GD_VALUE INTEGER, GD_POINT INTEGER);
-INSERT INTO TBSH_GOODS VALUES (1, 'G_HON', 0, 0, 1, 100), (2, 'G_CRT', 0, 5, 1, 0), (3, 'M_REC', 0, 1, 0, 0), (4, 'IN_EX', 0, 1, 5, 0);
+INSERT INTO TBSH_GOODS VALUES (1, 'G_HON', 0, 0, 1, 100), (2, 'G_CRT', 0, 5, 1, 0), (3, 'M_REC', 0, 1, 0, 0), (4, 'IN_EX', 0, 1, 5, 0), (5, 'CONTI', 0, 3, 0, 0);

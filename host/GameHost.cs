@@ -17,7 +17,9 @@ public class GameHost : IDisposable
 	public readonly GameServer Server;
 	readonly string serverAddress;
 	readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
-	readonly List<string> changed = new List<string>();
+	// What changed on the screen since the last input, by the label or image that shows it.
+	readonly List<(object part, string text)> changed = new List<(object, string)>();
+	string shownBoard = "";
 
 	public GameHost(string serverAddress = null, string deviceId = "device-1", Action<GameHost> before = null)
 	{
@@ -178,7 +180,8 @@ public class GameHost : IDisposable
 
 	/// <summary>
 	/// Runs frames until the engine waits on nothing and the screen has stood still for three
-	/// seconds of game time (at most five minutes), then gives what the screen shows anew.
+	/// seconds of game time (at most five minutes), then gives what the screen shows anew: each
+	/// label or image that changed, as it is at the end.
 	/// </summary>
 	public List<string> RunUntilIdle()
 	{
@@ -191,7 +194,8 @@ public class GameHost : IDisposable
 		}
 		for (int waited = 0; EngineHost.Downloading && waited < 5000; waited++) Thread.Sleep(1);
 		changed.AddRange(ChangedLabels());
-		List<string> shownNow = new List<string>(changed);
+		// Each changed label once, as it shows now, in the order they first changed.
+		List<string> shownNow = changed.GroupBy(c => c.part).Select(g => g.Last().text).ToList();
 		changed.Clear();
 		return shownNow;
 	}
@@ -204,23 +208,40 @@ public class GameHost : IDisposable
 		return false;
 	}
 
-	/// <summary>What the screen shows anew: the texts of the shown labels, and the scene's images.</summary>
-	List<string> ChangedLabels()
+	/// <summary>What the screen shows anew: the texts of the shown labels, the scene's images, and the puzzle board.</summary>
+	List<(object, string)> ChangedLabels()
 	{
-		List<string> changed = new List<string>();
+		List<(object, string)> changed = new List<(object, string)>();
+		string board = Board();
+		if (board != shownBoard && !board.Contains('.')) changed.Add((this, "board: " + board));
+		shownBoard = board;
 		foreach (GameObject go in EngineHost.SceneObjects())
 		{
 			if (!go.activeInHierarchy || go.name.EndsWith("BG") || go.name.EndsWith("ShadowTxt")) continue;
 			UILabel label = go.GetComponent<UILabel>();
+			tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
 			UISprite sprite = go.GetComponent<UISprite>();
-			Component shownPart = (Component)label ?? sprite;
-			string text = label != null ? label.text : sprite != null && sprite.spriteName.Length > 0 && !Copied(go) ? "[" + sprite.spriteName + "]" : null;
+			Component shownPart = (Component)label ?? (Component)mesh ?? sprite;
+			string text = label != null ? label.text : mesh != null ? mesh.text : sprite != null && sprite.spriteName.Length > 0 && !Copied(go) ? "[" + sprite.spriteName + "]" : null;
 			if (string.IsNullOrEmpty(text) || (shown.TryGetValue(shownPart, out string before) && before == text)) continue;
 			shown[shownPart] = text;
 			Transform parent = go.transform.parent;
-			changed.Add((parent != null ? parent.gameObject.name + "/" : "") + go.name + ": " + text);
+			changed.Add((shownPart, (parent != null ? parent.gameObject.name + "/" : "") + go.name + ": " + text));
 		}
 		return changed;
+	}
+
+	// The bubbles of the puzzle board, a row at a time, each by its image's first letter after
+	// "bubble_" (Fire, Water, Tree, Light, Dark, Heal); a drag names them Bubble_X_Y.
+	string Board()
+	{
+		Dictionary<string, GameObject> bubbles = EngineHost.SceneObjects().Where(go => go.activeInHierarchy && go.name.StartsWith("Bubble_")).GroupBy(go => go.name).ToDictionary(g => g.Key, g => g.First());
+		return string.Join(" / ", Enumerable.Range(0, PuzzleBoard.ROW).Select(y => string.Concat(Enumerable.Range(0, PuzzleBoard.COLUMN).Select(x =>
+		{
+			GameObject image = bubbles.TryGetValue("Bubble_" + x + "_" + y, out GameObject bubble) ? EngineHost.ChildrenOf(bubble).FirstOrDefault(c => c.name == "mBaseBubbleImge") : null;
+			string name = image != null ? EngineHost.SpriteOf(image) : "";
+			return name.StartsWith("bubble_") ? char.ToUpper(name[7]) : '.';
+		}))));
 	}
 
 	public void Dispose()

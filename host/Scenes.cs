@@ -48,7 +48,7 @@ public static class Scenes
 
 	// Arrays the code indexes, by field, with their length.
 	static readonly Dictionary<string, int> ArrayLength = new Dictionary<string, int> {
-		{ "m_EnemyDebuffSprList", 5 }, { "m_PlayerBuffSprList", 5 }, { "FeverMat", 5 }, { "HeroThumnailList", 6 },
+		{ "m_EnemyDebuffSprList", 6 }, { "m_PlayerBuffSprList", 5 }, { "FeverMat", 5 }, { "HeroThumnailList", 6 },
 		{ "Stone_Spr", 6 }, { "Hero_Thumnail", 6 }, { "BallEffect", 6 }, { "MapMat", 5 } };
 
 	// Prefabs that Resources.Load gives, by path, with the components the code takes from them.
@@ -72,7 +72,9 @@ public static class Scenes
 
 	// The events at the end of the animation clips: the method each calls on its object.
 	static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> {
-		{ "DisAppear_scaleMax1.1", "DisAppearAni_end" }, { "MissionOut", "NextPage" } };
+		{ "DisAppear_scaleMax1.1", "DisAppearAni_end" }, { "MissionOut", "NextPage" },
+		{ "QuestOut", "NextPage" }, { "MercenaryOut", "NextPage" }, { "PartyBossOut", "NextPage" },
+		{ "ResultPanelControl", "StartResult" } };
 
 	public static void Register(string address)
 	{
@@ -155,6 +157,7 @@ public static class Scenes
 		foreach (Type type in Singletons.Except(LoadingTypes).Except(GameTypes).OrderBy(t => t.Name))
 			Add(Names.TryGetValue(type, out string name) ? name : type.Name, menu, type);
 		Add("Obj_Popup_RetryCancel", menu, typeof(Obj_Popup));
+		ResultPanelControl.instance.gameObject.AddComponent<Animation>();
 		Page_HeroList heroList = Add("Page_HeroList", menu, typeof(Page_HeroList)).GetComponent<Page_HeroList>();
 		Page_HeroListBox.instance.mHeroList = heroList;
 		PageManager.instance.mHeroListPage = heroList;
@@ -173,6 +176,8 @@ public static class Scenes
 		foreach (Type type in GameTypes.Concat(SharedTypes))
 			Add(type.Name, game, type);
 		Add("UICamera", game, typeof(CameraShake));
+		// The targets of the gold and runes that fall from enemies, found by their tags.
+		foreach (string tag in new[] { "RuneSpr", "MoneySpr" }) Add(tag, game).tag = tag;
 	}
 
 	/// <summary>
@@ -215,7 +220,7 @@ public static class Scenes
 		else if (EngineHost.IsAsset(owner.gameObject)) EngineHost.Build(() => go = Add(name, owner.gameObject), true);
 		else go = Add(name, owner.gameObject);
 		if (Needs.TryGetValue(name, out Type[] needs))
-			foreach (Type need in needs) go.AddComponent(need);
+			foreach (Type need in needs) open.Enqueue((go.AddComponent(need), depth + 1));
 		if (type == typeof(GameObject)) return go;
 		Component made = type == typeof(Transform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
 		open.Enqueue((made, depth + 1));

@@ -286,6 +286,7 @@ public class PartyBossPanelControl : MonoBehaviour
 		m_bStartBossCheck = true;
 		
 		ShowPartyBossStart();
+		CallServer_BossData();
 	}
 	
 	/// <summary>

@@ -75,7 +75,7 @@ public class mg_puzzle_cross : PuzzleBoard
 	/// <summary>
 	/// dropAtt: the attributes that fall onto the board; boardAtt: those a bubble may hold, so a
 	/// saved board or a skill may bring in the others. A battle that is resumed gets its saved
-	/// board back.
+	/// board back; a new one gets a new board, and its first stage begins.
 	/// </summary>
 	public void Show(string dropAtt, string boardAtt)
 	{
@@ -89,6 +89,7 @@ public class mg_puzzle_cross : PuzzleBoard
 			return;
 		}
 		FillBoard();
+		mDungeon.SetStageTextSetting();
 	}
 
 	private bool LoadBoard(string bubbleData)

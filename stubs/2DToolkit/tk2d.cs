@@ -5,7 +5,7 @@ using UnityEngine;
 
 public class tk2dBaseSprite : MonoBehaviour
 {
-	static readonly List<string> names = new List<string>();
+	internal static readonly List<string> names = new List<string>();
 	public Color color { get; set; }
 	public int spriteId { get; set; }
 

@@ -6,7 +6,7 @@ using LitJson;
 
 public partial class GameServer
 {
-	/// <summary>The draws: a hero of the shipped hero table, each as likely as the others.</summary>
+	/// <summary>The draws: a hero of the shipped hero table, monsters (tribe M) aside, each as likely as the others.</summary>
 	public Random Draws = new Random();
 
 	JsonData Draw(Member member, string goodCode, string balance, string priceColumn)
@@ -14,7 +14,7 @@ public partial class GameServer
 		int price = ToInt(Query("SELECT * FROM TBSH_GOODS WHERE GD_CD=@p0", goodCode)[0][priceColumn]);
 		if (member.Int(balance) < price) return Error("-12", "Not enough to draw.");
 		if (member.Heroes.Count >= member.Int("inven_size")) return Error("-12", "The hero inventory is full.");
-		List<Dictionary<string, string>> table = Query("SELECT HRO_SQ FROM TBSH_HERO ORDER BY HRO_SQ");
+		List<Dictionary<string, string>> table = Query("SELECT HRO_SQ FROM TBSH_HERO WHERE TRIBE_TYPE_NO<>'M' ORDER BY HRO_SQ");
 		member.Add(balance, -price);
 		Dictionary<string, string> hero = GiveHero(member, ToInt(table[Draws.Next(table.Count)]["HRO_SQ"]));
 		return Remember(member, "G", Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { hero })[0]));

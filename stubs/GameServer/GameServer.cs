@@ -144,6 +144,7 @@ public partial class GameServer : IDisposable
 		RegisterHeroes();
 		RegisterMail();
 		RegisterGacha();
+		RegisterBattle();
 	}
 
 	JsonData ChannelList()

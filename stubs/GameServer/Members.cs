@@ -24,6 +24,7 @@ public partial class GameServer
 		public List<Dictionary<string, string>> Quests = new List<Dictionary<string, string>>();
 		public List<Dictionary<string, string>> Mails = new List<Dictionary<string, string>>();
 		public Dictionary<string, JsonData> Processes = new Dictionary<string, JsonData>();
+		public List<Member> Friends = new List<Member>();
 		public string Uid, Email, EmailPassword;
 		public string this[string key] { get { return Data.TryGetValue(key, out string v) ? v : "0"; } set { Data[key] = value; } }
 		public int Int(string key) { return int.TryParse(this[key], out int v) ? v : 0; }

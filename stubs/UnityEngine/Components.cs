@@ -53,7 +53,8 @@ namespace UnityEngine
 		// A clip ends as soon as it starts: nothing is drawn.
 		public bool isPlaying { get { return false; } }
 		public bool IsPlaying(string name) { return false; }
-		public bool Play() { return true; }
+		// The object's own clip, played with no name, is named after the object.
+		public bool Play() { return Play(gameObject.name); }
 		public bool Play(string name) { clip = name; EngineHost.ClipPlayed(gameObject, name); return true; }
 		public void Stop() { }
 	}

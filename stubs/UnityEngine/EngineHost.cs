@@ -44,10 +44,12 @@ namespace UnityEngine
 			scenes.Clear(); prefabs.Clear(); Errors.Clear(); OpenedURLs.Clear(); clipEvents.Clear(); firing.Clear();
 			QuitRequested = false; FrameCount = 0; Time.time = 0;
 			Application.dataPath = dataPath;
-			Random.Seed(Environment.TickCount);
+			Random.Seed(seed ?? Environment.TickCount);
 		}
 
-		public static void Seed(int seed) { Random.Seed(seed); }
+		// A seed given stays for each start after it, so a run can be played again.
+		static int? seed;
+		public static void Seed(int value) { seed = value; Random.Seed(value); }
 		public static string DeviceId { set { SystemInfo.deviceUniqueIdentifier = value; } }
 		public static void SetPointer(bool down, Vector3 position) { Input.down = down; Input.position = position; }
 		public static void PressKey(KeyCode key) { Input.pressed = key; }
@@ -228,6 +230,12 @@ namespace UnityEngine
 		public static IEnumerable<Component> ComponentsOf(GameObject go) { return go.components.Where(c => !c.destroyed).ToList(); }
 		public static IEnumerable<GameObject> ChildrenOf(GameObject go) { return go.transform.children.Select(t => t.gameObject).ToList(); }
 		public static bool Downloading { get { return WWW.InFlight > 0; } }
+		/// <summary>The name of the 2D Toolkit sprite an object shows, as the screen would draw it.</summary>
+		public static string SpriteOf(GameObject go)
+		{
+			tk2dBaseSprite sprite = go.GetComponent<tk2dBaseSprite>();
+			return sprite != null && sprite.spriteId < tk2dBaseSprite.names.Count ? tk2dBaseSprite.names[sprite.spriteId] : "";
+		}
 		public static bool IsAsset(GameObject go) { return go.isAsset || go.transform.root.gameObject.isAsset; }
 
 		static bool Call(MonoBehaviour mb, string name, bool hasArg, object arg, bool logMissing = true)
