@@ -14,6 +14,7 @@ public class GameHost : IDisposable
 {
 	public string DataPath { get; private set; }
 	readonly List<string> folders = new List<string>();
+	readonly Dictionary<string, string> devices = new Dictionary<string, string>();
 	public readonly GameServer Server;
 	readonly string serverAddress;
 	readonly Dictionary<Component, string> shown = new Dictionary<Component, string>();
@@ -49,13 +50,16 @@ public class GameHost : IDisposable
 
 	/// <summary>
 	/// The game is quit and started again on the same device and data; given another device, it
-	/// starts on that one, with a fresh data folder. The game server goes on.
+	/// starts on that one, with that device's data folder (a fresh one the first time). The game
+	/// server goes on.
 	/// </summary>
 	public void Restart(string otherDevice = null)
 	{
 		EngineHost.Quit();
 		shown.Clear();
-		if (otherDevice != null) DataPath = NewDataFolder();
+		shownBoard = "";
+		devices[SystemInfo.deviceUniqueIdentifier] = DataPath;
+		if (otherDevice != null) DataPath = devices.TryGetValue(otherDevice, out string folder) ? folder : NewDataFolder();
 		Start(otherDevice ?? SystemInfo.deviceUniqueIdentifier);
 	}
 

@@ -65,6 +65,7 @@ public static class Scenes
 		{ "UI_OBJ/Obj_CharThumbnail", new[] { typeof(Obj_CharThumbnail) } },
 		{ "UI_OBJ/Obj_Label", new[] { typeof(MultiLanguageLabel) } },
 		{ "UI_OBJ/Obj_MailBox/Obj_MailListbtn", new[] { typeof(Obj_MailListBtn) } },
+		{ "UI_OBJ/Obj_FriendListBtn", new[] { typeof(Obj_FriendListBtn), typeof(UIButtonMessage) } },
 		{ "SoundManager", new[] { typeof(SoundManager) } },
 		{ "VoiceManager", new[] { typeof(VoiceManager) } },
 		{ "ThumbnailAtlas", new[] { typeof(UIAtlas), typeof(ThumbnailAtlasControl) } },
@@ -223,6 +224,8 @@ public static class Scenes
 			foreach (Type need in needs) open.Enqueue((go.AddComponent(need), depth + 1));
 		if (type == typeof(GameObject)) return go;
 		Component made = type == typeof(Transform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
+		// A button of a component's own sends to that component's object.
+		if (made is UIButtonMessage button) button.target = owner.gameObject;
 		open.Enqueue((made, depth + 1));
 		return made;
 	}

@@ -145,6 +145,7 @@ public partial class GameServer : IDisposable
 		RegisterMail();
 		RegisterGacha();
 		RegisterBattle();
+		RegisterFriends();
 	}
 
 	JsonData ChannelList()
