@@ -183,14 +183,14 @@ public class GameHost : IDisposable
 	}
 
 	/// <summary>
-	/// Runs frames until the engine waits on nothing and the screen has stood still for three
+	/// Runs frames until the engine waits on nothing and the screen has stood still for seven
 	/// seconds of game time (at most five minutes), then gives what the screen shows anew: each
 	/// label or image that changed, as it is at the end.
 	/// </summary>
 	public List<string> RunUntilIdle()
 	{
 		float idle = 0;
-		for (float t = 0; t < 300 && idle < 3 && !QuitRequested; t += EngineHost.FrameTime)
+		for (float t = 0; t < 300 && idle < 7 && !QuitRequested; t += EngineHost.FrameTime)
 		{
 			int before = changed.Count;
 			Frame();

@@ -26,6 +26,8 @@ public static class Scenes
 		"MissionListBTN", "QuestListBTN", "MercenaryListBTN", "ItemBtnLayer", "ServerListPrefab", "mPowerTextAni", "RuneOBJ",
 		"mCharThumbnail_prefab", "prefab_BaseHeroFullSize", "mObj_Sprite", "mBubblePrefab", "mPartyPlayer_prefab", "mDeleteBtn_prefab" };
 
+	static readonly HashSet<string> OwnerLinks = new HashSet<string> { "ShopInvenExtendCon", "ShopManaRecuCon", "PartyBossCon" };
+
 	// Components the code takes from the object of a field, beside the field's own.
 	static readonly Dictionary<string, Type[]> Needs = new Dictionary<string, Type[]> {
 		{ "CompanyLogo", new[] { typeof(UISprite) } },
@@ -212,6 +214,8 @@ public static class Scenes
 
 	static UnityEngine.Object Make(Component owner, string name, Type type, bool prefab, Queue<(Component, int)> open, int depth)
 	{
+		// A popup's link back to the page it belongs to is set on that page's popup only.
+		if (OwnerLinks.Contains(name)) return owner.transform.parent?.gameObject.GetComponent(type);
 		if (Singletons.Contains(type)) return UnityEngine.Object.FindObjectOfType(type);
 		if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type))
 			return type.IsAbstract ? null : (UnityEngine.Object)Activator.CreateInstance(type);

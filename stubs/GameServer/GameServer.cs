@@ -146,6 +146,7 @@ public partial class GameServer : IDisposable
 		RegisterGacha();
 		RegisterBattle();
 		RegisterFriends();
+		RegisterShop();
 	}
 
 	JsonData ChannelList()
