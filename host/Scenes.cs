@@ -79,6 +79,9 @@ public static class Scenes
 		{ "QuestOut", "NextPage" }, { "MercenaryOut", "NextPage" }, { "PartyBossOut", "NextPage" },
 		{ "ResultPanelControl", "StartResult" } };
 
+	/// <summary>The inspector's GameManager.m_bNormalLogin: off, the game signs in through the store SDK.</summary>
+	public static bool NormalLogin = true;
+
 	public static void Register(string address)
 	{
 		serverAddress = address;
@@ -117,7 +120,7 @@ public static class Scenes
 	static void BuildLoading()
 	{
 		GameObject game = Add("GameManager", null, typeof(GameManager), typeof(dbAccess), typeof(SkillManager));
-		game.GetComponent<GameManager>().m_bNormalLogin = true;
+		game.GetComponent<GameManager>().m_bNormalLogin = NormalLogin;
 		foreach (Type type in new[] { typeof(ServerManager), typeof(CMData), typeof(SaveLoadManager), typeof(UIManager),
 			typeof(PaymentManager), typeof(InventoryManager), typeof(PartyManager), typeof(MissionQuestManager), typeof(ShopManager),
 			typeof(ExptableManager), typeof(EnemyManager), typeof(ResultDataManager), typeof(PlayerBuffManager), typeof(FriendManager),

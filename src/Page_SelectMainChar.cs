@@ -4,7 +4,8 @@ using LitJson;
 /// <summary>
 /// The page where a new member chooses the main character (1, 2 or 3), which Page_Login opens
 /// after the join. The choice goes to the server; its answer sets the member and the deck, and the
-/// home page opens as it does after a login.
+/// home page opens as it does after a login, or the tutorial battle for a member new to the store
+/// account.
 /// </summary>
 public class Page_SelectMainChar : MonoBehaviour
 {
@@ -50,6 +51,12 @@ public class Page_SelectMainChar : MonoBehaviour
 
 				gameObject.transform.localPosition = new Vector3(3000f, 0f, -50f);
 				gameObject.SetActiveRecursively(false);
+				// A member new to the store account plays the tutorial battle first.
+				if (CMDefineData.OPT_Game_tuto == "Y")
+				{
+					UIManager.instance.TutoAutoEnter(gameObject);
+					return;
+				}
 				PageManager.instance.mNowPageName = "gomainpage_home";
 				PageManager.instance.Click_MainBtn("gomainpage_home");
 				return;

@@ -25,7 +25,7 @@ public partial class GameServer
 		public List<Dictionary<string, string>> Mails = new List<Dictionary<string, string>>();
 		public Dictionary<string, JsonData> Processes = new Dictionary<string, JsonData>();
 		public List<Member> Friends = new List<Member>();
-		public string Uid, Email, EmailPassword;
+		public string Uid, Uin, Email, EmailPassword;
 		public string this[string key] { get { return Data.TryGetValue(key, out string v) ? v : "0"; } set { Data[key] = value; } }
 		public int Int(string key) { return int.TryParse(this[key], out int v) ? v : 0; }
 		public void Add(string key, int amount) { this[key] = (Int(key) + amount).ToString(); }
@@ -206,6 +206,27 @@ public partial class GameServer
 			member.Uid = call["mem_uid"];
 			return StartSession(call, member, true);
 		});
+		// A store account: "-2" is no member yet, else the member and whether this device is its own.
+		On("mem_check", call =>
+		{
+			Member member = Members.FirstOrDefault(m => m.Uin == call["mem_uin"]);
+			if (member == null) return Error("-2", "No member has this account.");
+			return Result("1", "mem_data", Rows(new[] { new Dictionary<string, string> { ["mem_cd"] = member["mem_cd"], ["char_sq"] = member["char_sq"],
+				["same_uid"] = member.Uid == call["mem_uid"] ? "Y" : "N" } })[0]);
+		});
+		// The store account's member moves to this device, with its heroes.
+		On("change_member", call =>
+		{
+			Member member = Members.FirstOrDefault(m => Hash(m.Uin) == call["mem_uin_en"]);
+			if (member == null) return Error("-11", "No member has this account.");
+			member.Uid = call["mem_uid"];
+			return StartSession(call, member, true);
+		});
+		On("login_n", call =>
+		{
+			Member member = Members.FirstOrDefault(m => Hash(m.Uin) == call["mem_uin_en"] && Hash(m.Uid) == call["mem_auth"]);
+			return member == null ? Error("-11", "No such member.") : StartSession(call, member, false);
+		});
 		OnMember("logout", (call, member) =>
 		{
 			foreach (string id in sessions.Where(s => s.Value == member).Select(s => s.Key).ToList()) sessions.Remove(id);
@@ -222,7 +243,7 @@ public partial class GameServer
 	{
 		string nick = call["mem_nnm"];
 		if (ByNick(nick) != null) return Error("-12", "That nickname is taken.");
-		Member member = new Member { Uid = call["mem_uid"], Email = nick + "@example.com", EmailPassword = nick };
+		Member member = new Member { Uid = call["mem_uid"], Uin = call["mem_uin"], Email = nick + "@example.com", EmailPassword = nick };
 		foreach (var field in new Dictionary<string, object> {
 			["mem_cd"] = "M" + (1001 + Members.Count), ["mem_nnm"] = nick, ["mem_gold"] = 1000, ["mem_crystal"] = 10, ["mem_exp_sq"] = 1,
 			["mem_exp"] = 0, ["curr_max_exp"] = 100, ["curr_mana"] = 10, ["max_mana"] = 10, ["mana_chan_dttm"] = Now(),
