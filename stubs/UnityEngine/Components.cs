@@ -43,8 +43,13 @@ namespace UnityEngine
 
 	public class AssetBundle : Object
 	{
-		// Each asset of a bundle is a blank placeholder object named as asked.
-		public Object Load(string name, Type type) { return EngineHost.LoadResource(name, type); }
+		// Each asset of a bundle is a blank placeholder object named as asked, and a blank atlas.
+		public Object Load(string name, Type type)
+		{
+			Object asset = EngineHost.LoadResource(name, type);
+			if (asset is GameObject go && !go.GetComponent<UIAtlas>()) go.AddComponent<UIAtlas>();
+			return asset;
+		}
 	}
 
 	public class Animation : Behaviour
