@@ -68,10 +68,13 @@ public static class Scenes
 		{ "UI_OBJ/Obj_Label", new[] { typeof(MultiLanguageLabel) } },
 		{ "UI_OBJ/Obj_MailBox/Obj_MailListbtn", new[] { typeof(Obj_MailListBtn) } },
 		{ "UI_OBJ/Obj_FriendListBtn", new[] { typeof(Obj_FriendListBtn), typeof(UIButtonMessage) } },
+		{ "UI_OBJ/PvP/Obj_PvPUser", new[] { typeof(Obj_PvPUser), typeof(UIButtonMessage) } },
 		{ "SoundManager", new[] { typeof(SoundManager) } },
 		{ "VoiceManager", new[] { typeof(VoiceManager) } },
 		{ "ThumbnailAtlas", new[] { typeof(UIAtlas), typeof(ThumbnailAtlasControl) } },
 		{ "ThumbnailAtlas2", new[] { typeof(UIAtlas), typeof(ThumbnailAtlasControl) } } };
+
+	static readonly Dictionary<string, string> RowClicks = new Dictionary<string, string> { { "UI_OBJ/PvP/Obj_PvPUser", "ClickMe" } };
 
 	// The events at the end of the animation clips: the method each calls on its object.
 	static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> {
@@ -90,7 +93,17 @@ public static class Scenes
 		EngineHost.RegisterScene("GameScene", BuildGame);
 		foreach (var clip in ClipEvents) EngineHost.RegisterAnimationEvent(clip.Key, clip.Value);
 		foreach (var prefab in Prefabs)
-			EngineHost.RegisterPrefab(prefab.Key, () => Add(prefab.Key.Substring(prefab.Key.LastIndexOf('/') + 1), null, prefab.Value));
+			EngineHost.RegisterPrefab(prefab.Key, () =>
+			{
+				GameObject go = Add(prefab.Key.Substring(prefab.Key.LastIndexOf('/') + 1), null, prefab.Value);
+				// A row that is a button sends its click to itself.
+				if (RowClicks.TryGetValue(prefab.Key, out string click))
+				{
+					go.GetComponent<UIButtonMessage>().target = go;
+					go.GetComponent<UIButtonMessage>().functionName = click;
+				}
+				return go;
+			});
 	}
 
 	public static GameObject Add(string name, GameObject parent, params Type[] types)
@@ -119,12 +132,12 @@ public static class Scenes
 	// The loading scene: the managers that live through the whole game, and the loading screen.
 	static void BuildLoading()
 	{
-		GameObject game = Add("GameManager", null, typeof(GameManager), typeof(dbAccess), typeof(SkillManager));
+		GameObject game = Add("GameManager", null, typeof(GameManager), typeof(dbAccess), typeof(SkillManager), typeof(PVPEnemyManager));
 		game.GetComponent<GameManager>().m_bNormalLogin = NormalLogin;
 		foreach (Type type in new[] { typeof(ServerManager), typeof(CMData), typeof(SaveLoadManager), typeof(UIManager),
 			typeof(PaymentManager), typeof(InventoryManager), typeof(PartyManager), typeof(MissionQuestManager), typeof(ShopManager),
 			typeof(ExptableManager), typeof(EnemyManager), typeof(ResultDataManager), typeof(PlayerBuffManager), typeof(FriendManager),
-			typeof(MercenaryManager), typeof(PVPEnemyManager), typeof(API91COMEventListener), typeof(DownJoyEventListener),
+			typeof(MercenaryManager), typeof(API91COMEventListener), typeof(DownJoyEventListener),
 			typeof(BaiduEventListener), typeof(UCGameSdk), typeof(DownLoadAssetBudle) })
 			Add(type.Name, null, type);
 		Add("ServerListManager", null, typeof(ServerListManager)).GetComponent<ServerListManager>().mUseURL = serverAddress;

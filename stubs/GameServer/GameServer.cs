@@ -147,6 +147,7 @@ public partial class GameServer : IDisposable
 		RegisterBattle();
 		RegisterFriends();
 		RegisterShop();
+		RegisterPvp();
 	}
 
 	JsonData ChannelList()
