@@ -3,7 +3,7 @@ CREATE TABLE TBSH_TXT (TXT_SQ INTEGER PRIMARY KEY, TXT_STR TEXT);
 INSERT INTO TBSH_TXT VALUES (1001, 'Red Knight'), (1002, 'Blue Knight'), (1003, 'Green Knight'), (1004, 'Light Knight'),
   (1005, 'Dark Knight'), (1006, 'Red Lord'), (1007, 'Slime'), (1008, 'Goblin'),
   (1009, 'Ogre'), (1010, 'Dragon'), (1101, 'Slash'), (1102, 'Command'),
-  (2001, 'Forest'), (2002, 'Lake'), (2003, 'Castle'), (2004, 'Tower'), (2101, 'Gold x{0}'), (3001, 'Mini'), (3002, 'Kai'), (3003, 'Aria'),
+  (2001, 'Forest'), (2002, 'Lake'), (2003, 'Castle'), (2004, 'Tower'), (2101, 'Gold x{0}'), (2201, '10 crystals'), (2202, '60 crystals'), (3001, 'Mini'), (3002, 'Kai'), (3003, 'Aria'),
   (90000, 'Join'), (90093, 'Ends in'), (90095, '{0} h'), (91048, 'Log in by e-mail'), (92214, 'Quit the game?'), (90001, 'Choose your character'), (92003, 'Is this your nickname?'), (92005, 'Enter a nickname.'), (92059, 'Use letters and digits only.'),
   (92062, 'The server did not answer. Try again?'),
   (92226, 'Restore this member to this device?'), (92227, 'The member leaves the other device.'), (92272, 'points'), (92273, 'Rank {0}'), (100403, 'Ranking');
@@ -47,5 +47,6 @@ CREATE TABLE TBSH_SKILL (SKL_SQ INTEGER PRIMARY KEY, SKL_NM_SQ INTEGER, SKL_CTGR
   SKL_TURN INTEGER, SKL_TYPE TEXT, SKL_CAL_OP INTEGER, SKL_EFCT_VAL INTEGER, SKL_DOT_TURN INTEGER, SKL_CMT_SQ INTEGER);
 INSERT INTO TBSH_SKILL VALUES (1, 1101, 'AS', 5, 'N', 3, 'AT01', 0, 200, 0, 1101), (2, 1102, 'LS', 1, 'N', 0, 'LS01', 0, 150, 0, 1102);
 CREATE TABLE TBSH_CHARGE (CHG_ID TEXT, CHG_NM_SQ INTEGER, CHG_PRICE TEXT, CRYSTAL_CNT INTEGER, MARKET_ID TEXT);
+INSERT INTO TBSH_CHARGE VALUES ('crystal_10', 2201, '1', 10, 'BAIDU'), ('crystal_60', 2202, '5', 60, 'BAIDU');
 CREATE TABLE TBSH_GOODS (GD_SQ INTEGER PRIMARY KEY, GD_CD TEXT, GD_NM_SQ INTEGER, GD_CRYSTAL INTEGER, GD_VALUE INTEGER, GD_POINT INTEGER);
 INSERT INTO TBSH_GOODS VALUES (1, 'G_HON', 0, 0, 1, 100), (2, 'G_CRT', 0, 5, 1, 0), (3, 'M_REC', 0, 1, 0, 0), (4, 'IN_EX', 0, 1, 5, 0), (5, 'CONTI', 0, 3, 0, 0);

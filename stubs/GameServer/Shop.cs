@@ -1,10 +1,20 @@
-// Stand-in for the game server (see GameServer.cs): what crystals buy (mana, hero inventory).
+// Stand-in for the game server (see GameServer.cs): what crystals buy (mana, hero inventory), and
+// crystal packs bought through the store, whose billing is not rebuilt: the store reports no order
+// paid, so each stays pending ("R"), unless a test sets StorePays.
+using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 public partial class GameServer
 {
 	/// <summary>The most heroes an inventory can be extended to hold.</summary>
 	public const int MostInventory = 100;
+	/// <summary>Set by a test only: the store reports each order paid ("W").</summary>
+	public bool StorePays;
+
+	// Store orders by their hashed access key: the member, the pack and the state.
+	class Order { public Member Member; public Dictionary<string, string> Pack; public string State = "R"; }
+	readonly Dictionary<string, Order> orders = new Dictionary<string, Order>();
 
 	int Price(string goodCode, string column = "GD_CRYSTAL")
 	{
@@ -22,8 +32,48 @@ public partial class GameServer
 		return Remember(member, "I", Result("1", "mem_data", MemData(member)));
 	}
 
+	// The packs of the shipped charge table for the store the member buys through.
+	List<Dictionary<string, string>> Packs(string market)
+	{
+		return Query("SELECT TBSH_CHARGE.rowid AS chg_sq, CHG_ID AS chg_id, CHG_NM_SQ AS chg_nm_sq, CHG_PRICE AS chg_price, CRYSTAL_CNT AS crystal_cnt, "
+			+ "TXT_STR AS txt_str, CHG_ID AS chg_img_1, CHG_ID AS chg_img_2 FROM TBSH_CHARGE LEFT JOIN TBSH_TXT ON TXT_SQ=CHG_NM_SQ WHERE MARKET_ID=@p0 ORDER BY CRYSTAL_CNT", market);
+	}
+
+	// An order for a pack: its access key goes to the store with the payment.
+	JsonData Ready(Member member, Dictionary<string, string> pack)
+	{
+		if (pack == null) return Error("-12", "No such pack.");
+		string key = System.Guid.NewGuid().ToString("N");
+		orders[Hash(key)] = new Order { Member = member, Pack = pack };
+		return Result("1", "charge_data", Rows(new[] { new Dictionary<string, string>(pack) { ["access_key"] = key } })[0]);
+	}
+
+	// The store is asked about an order: paid, its crystals reach the member once.
+	JsonData ChargeState(Call call, Member member)
+	{
+		if (!orders.TryGetValue(call["server_key"] != "" ? call["server_key"] : call["access_key"], out Order order) || order.Member != member) return Error("-12", "No such order.");
+		int added = 0;
+		if (order.State == "R" && StorePays)
+		{
+			order.State = "W";
+			added = ToInt(order.Pack["crystal_cnt"]);
+			member.Add("mem_crystal", added);
+			member["avail_pcharge"] = "N";
+		}
+		return Result("1", "chg_state", order.State, "crystal_value", member["mem_crystal"], "add_crystal_value", added,
+			"chg_group", member["order_type"], "avail_pcharge", member["avail_pcharge"], "order_type", member["order_type"],
+			"t_mail_cnt", member.Mails.Count(m => m["send_type"] == "T"), "f_mail_cnt", member.Mails.Count(m => m["send_type"] == "F"));
+	}
+
 	void RegisterShop()
 	{
+		OnMember("charge_list", (call, member) => Result("1", "goods_data", Rows(Packs("BAIDU"))));
+		OnMember("charge_ready_n", (call, member) => Ready(member, Packs("BAIDU").FirstOrDefault(p => p["chg_sq"] == call["chg_sq"])));
+		// The first-purchase offer is the largest pack, once.
+		OnMember("charge_ready_special", (call, member) =>
+			member["avail_pcharge"] == "Y" ? Ready(member, Packs("BAIDU").LastOrDefault()) : Error("-12", "The offer is gone."));
+		foreach (string check in new[] { "charge_result_n", "charge_result_re_n", "charge_check_baidu", "charge_check_nineone", "charge_check_dcn", "charge_check_uc" })
+			OnMember(check, ChargeState);
 		// Mana is filled up to the most.
 		OnMember("mana_buy", (call, member) => Buy(member, "M_REC", member.Int("curr_mana") >= member.Int("max_mana"), () =>
 		{
