@@ -62,6 +62,7 @@ public static class Scenes
 		{ "objMainChar_2", new[] { typeof(MainCharControl) } },
 		{ "objMainChar_3", new[] { typeof(MainCharControl) } },
 		{ "UI_OBJ/Obj_UISprite", new[] { typeof(UISprite) } },
+		{ "UI_OBJ/ObjSliceSprite_MainUI", new[] { typeof(UISlicedSprite) } },
 		{ "UI_OBJ/Obj_PageTitle", new[] { typeof(Obj_PageTitle) } },
 		{ "UI_OBJ/Obj_CommonMenuBtn", new[] { typeof(Obj_CommonBtn) } },
 		{ "UI_OBJ/Obj_CharThumbnail", new[] { typeof(Obj_CharThumbnail) } },

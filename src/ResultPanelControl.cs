@@ -156,6 +156,14 @@ public class ResultPanelControl : MonoBehaviour
                     ResetResultPanel();
                     PageManager.instance.ShowMissionMenu();
                 }
+                else if (m_bReviewCheck && !CMData.instance.mPlayerInfo.m_isReview)
+                {
+                    // A member who has not reviewed the game is asked to, first; the review popup
+                    // then opens the friend reward popup itself.
+                    m_bReviewCheck = false;
+                    ReviewWriteCon.ShowReviewPopup();
+                    ResetResultPanel();
+                }
                 else
                 {
                     ShowFriendAddMercReward();

@@ -34,18 +34,20 @@ public partial class GameServer
 
 	/// <summary>
 	/// The enemies of a quest: each stage sends one monster (a hero of tribe M in the hero table),
-	/// taken in turn from the quest's rank on, at the quest's rank as its level, its stats grown as
-	/// a member's hero's are; the last stage's is the boss, which drops itself as a hero, and the
-	/// others drop gold.
+	/// at the quest's rank as its level, its stats grown as a member's hero's are. A normal quest
+	/// climbs the monsters from the weakest, starting one further for each rank, but never sends
+	/// the strongest; a special mission sends the strongest on every stage. The last stage's enemy
+	/// is the boss, which drops itself as a hero; the others drop gold.
 	/// </summary>
 	List<Dictionary<string, string>> Enemies(Dictionary<string, string> quest)
 	{
-		List<Dictionary<string, string>> monsters = Query("SELECT * FROM TBSH_HERO WHERE TRIBE_TYPE_NO='M' ORDER BY HRO_SQ");
+		List<Dictionary<string, string>> monsters = Query("SELECT * FROM TBSH_HERO WHERE TRIBE_TYPE_NO='M' ORDER BY BSC_HP");
 		int rank = ToInt(quest["QST_RANK"]), stages = ToInt(quest["STG_CNT"]);
+		bool special = IsSpecial(quest);
 		List<Dictionary<string, string>> enemies = new List<Dictionary<string, string>>();
 		for (int stage = 1; stage <= stages; stage++)
 		{
-			Dictionary<string, string> table = monsters[(rank + stage - 2) % monsters.Count];
+			Dictionary<string, string> table = monsters[special ? monsters.Count - 1 : System.Math.Min(rank + stage - 2, monsters.Count - 2)];
 			Dictionary<string, string> enemy = new Dictionary<string, string> { ["hro_sq"] = table["HRO_SQ"] };
 			SetLevel(enemy, rank, 0);
 			foreach (string column in new[] { "HRO_ID", "HRO_NM_SQ", "ATTR_CD_NO", "CLS_LV_NO", "TRIBE_TYPE_NO", "CLS_TYPE_NO", "HRO_SEX", "ATK_TURN", "ENMY_POS", "ATLAS_NM" })
@@ -57,6 +59,11 @@ public partial class GameServer
 			enemies.Add(enemy);
 		}
 		return enemies;
+	}
+
+	bool IsSpecial(Dictionary<string, string> quest)
+	{
+		return Query("SELECT MIS_TYPE FROM TBSH_MISSION WHERE MIS_SQ=@p0", ToInt(quest["MIS_SQ"]))[0]["MIS_TYPE"] == "S";
 	}
 
 	Dictionary<string, string> QuestTable(int questSq)
@@ -90,7 +97,7 @@ public partial class GameServer
 	{
 		Dictionary<string, string> quest = QuestTable(call.Int("qst_sq"));
 		if (quest == null || quest["MIS_SQ"] != call["mis_sq"]) return Error("-12", "No such quest.");
-		bool special = Query("SELECT MIS_TYPE FROM TBSH_MISSION WHERE MIS_SQ=@p0", ToInt(quest["MIS_SQ"]))[0]["MIS_TYPE"] == "S";
+		bool special = IsSpecial(quest);
 		int mana = ToInt(quest["ENTER_MANA"]);
 		if (member.Int("curr_mana") < mana) return Error("-14", "Not enough mana.");
 		if (member.Int("curr_mana") >= member.Int("max_mana")) member["mana_chan_dttm"] = Now();

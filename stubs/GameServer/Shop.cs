@@ -12,6 +12,10 @@ public partial class GameServer
 	/// <summary>Set by a test only: the store reports each order paid ("W").</summary>
 	public bool StorePays;
 
+	/// <summary>The coupon codes the stand-in knows: each draws a hero, as the crystal gacha does, once for each member.</summary>
+	public readonly HashSet<string> Coupons = new HashSet<string> { "WELCOME" };
+	readonly HashSet<(Member, string)> usedCoupons = new HashSet<(Member, string)>();
+
 	// Store orders by their hashed access key: the member, the pack and the state.
 	class Order { public Member Member; public Dictionary<string, string> Pack; public string State = "R"; }
 	readonly Dictionary<string, Order> orders = new Dictionary<string, Order>();
@@ -67,6 +71,32 @@ public partial class GameServer
 
 	void RegisterShop()
 	{
+		OnMember("code_gacha_process", (call, member) =>
+		{
+			if (!Coupons.Contains(call["code"]) || !usedCoupons.Add((member, call["code"]))) return Error("-11", "That code is not valid.");
+			List<Dictionary<string, string>> table = Query("SELECT HRO_SQ FROM TBSH_HERO WHERE TRIBE_TYPE_NO<>'M'");
+			Dictionary<string, string> hero = GiveHero(member, ToInt(table[Draws.Next(table.Count)]["HRO_SQ"]));
+			return Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { hero }), "mail_msg", "The code gave you " + hero["hro_nm"] + ".");
+		});
+		// A member recommended by another (once) and the one who recommended get a gift of 5 crystals each.
+		OnMember("recomm_reward", (call, member) =>
+		{
+			Member other = ByCode(call["recomm_mem_cd"]);
+			if (other == null || other == member || member["recomm_yn"] == "Y") return Error("-11", "That recommendation can't be taken.");
+			member["recomm_yn"] = "Y";
+			SendMail(member, null, "T", "A gift for joining on " + other["mem_nnm"] + "'s word: 5 crystals.", crystal: 5);
+			SendMail(other, null, "T", "A gift for recommending " + member["mem_nnm"] + ": 5 crystals.", crystal: 5);
+			return Result("1", "t_mail_cnt", member.Mails.Count(m => m["send_type"] == "T"));
+		});
+		// A review is rewarded once: 100 gold and 50 honor points.
+		OnMember("review_reward", (call, member) =>
+		{
+			if (member["review_yn"] == "Y") return Error("-11", "The review was rewarded already.");
+			member["review_yn"] = "Y";
+			member.Add("mem_gold", 100);
+			member.Add("honor_point", 50);
+			return Result("1", "code_data", Rows(new[] { new Dictionary<string, string> { ["evt_gold"] = "100", ["evt_point"] = "50" } })[0], "rmem_data", MemData(member));
+		});
 		OnMember("charge_list", (call, member) => Result("1", "goods_data", Rows(Packs("BAIDU"))));
 		OnMember("charge_ready_n", (call, member) => Ready(member, Packs("BAIDU").FirstOrDefault(p => p["chg_sq"] == call["chg_sq"])));
 		// The first-purchase offer is the largest pack, once.
