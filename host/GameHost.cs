@@ -87,6 +87,7 @@ public class GameHost : IDisposable
 	/// <summary>
 	/// One line of input: "tap OBJECT", "drag OBJECT OBJECT ...", "type INPUT TEXT", "key KEY",
 	/// "wait SECONDS", "restart [DEVICE]", "drop-sessions" (the game server forgets its sessions),
+	/// "clock MINUTES" (the game server's clock moves on),
 	/// or "OBJECT METHOD [ARGUMENT]" (a message to the object, as a button or a
 	/// submitted input sends it; "" is an empty argument). Objects are named by name or by a path
 	/// of names ("Parent/Child"), and "NAME#N" is the Nth of a list.
@@ -101,6 +102,7 @@ public class GameHost : IDisposable
 		else if (words[0] == "type") Find(words[1]).GetComponent<UIInput>().text = words.Length > 2 ? Unquote(words[2]) : "";
 		else if (words[0] == "key") EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 		else if (words[0] == "drop-sessions") Server.DropSessions();
+		else if (words[0] == "clock") Server.MoveClock(TimeSpan.FromMinutes(double.Parse(words[1])));
 		else
 		{
 			GameObject target = Find(words[0]);
@@ -226,7 +228,7 @@ public class GameHost : IDisposable
 			tk2dTextMesh mesh = go.GetComponent<tk2dTextMesh>();
 			UISprite sprite = go.GetComponent<UISprite>();
 			Component shownPart = (Component)label ?? (Component)mesh ?? sprite;
-			string text = label != null ? label.text : mesh != null ? mesh.text : sprite != null && sprite.spriteName.Length > 0 && !Copied(go) ? "[" + sprite.spriteName + "]" : null;
+			string text = label != null ? label.text : mesh != null ? mesh.text : sprite != null && !string.IsNullOrEmpty(sprite.spriteName) && !Copied(go) ? "[" + sprite.spriteName + "]" : null;
 			if (string.IsNullOrEmpty(text) || (shown.TryGetValue(shownPart, out string before) && before == text)) continue;
 			shown[shownPart] = text;
 			Transform parent = go.transform.parent;

@@ -29,6 +29,7 @@ public partial class GameServer : IDisposable
 
 	public GameServer(string dataFolder)
 	{
+		later = TimeSpan.Zero;
 		OpenData(dataFolder);
 		TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
 		probe.Start();

@@ -61,7 +61,10 @@ public partial class GameServer
 	}
 
 	static int ToInt(string text) { return int.TryParse(text, out int v) ? v : 0; }
-	static string Now() { return DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"); }
+	// The server's clock, which a test or the host may move on as if time had passed.
+	static TimeSpan later;
+	public void MoveClock(TimeSpan span) { later += span; }
+	static string Now() { return (DateTime.Now + later).ToString("yyyy-MM-dd HH:mm:ss"); }
 
 	/// <summary>The client's hash of a device id or password: SHA-1 of "ks" + hex MD5 + "su".</summary>
 	public static string Hash(string text)
@@ -120,6 +123,14 @@ public partial class GameServer
 
 	JsonData MemData(Member member)
 	{
+		// Mana comes back, a point for each ten minutes since it was last spent, up to the most.
+		if (member.Int("curr_mana") < member.Int("max_mana"))
+		{
+			DateTime since = DateTime.Parse(member["mana_chan_dttm"]);
+			int points = (int)((DateTime.Parse(Now()) - since).TotalMinutes / 10);
+			member["curr_mana"] = Math.Min(member.Int("max_mana"), member.Int("curr_mana") + points).ToString();
+			member["mana_chan_dttm"] = since.AddMinutes(10 * points).ToString("yyyy-MM-dd HH:mm:ss");
+		}
 		member["server_dttm"] = Now();
 		member["active_hero"] = string.Join(",", member.Heroes.Select(h => h["mhro_sq"]));
 		return Rows(new[] { member.Data })[0];
