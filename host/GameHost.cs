@@ -87,7 +87,8 @@ public class GameHost : IDisposable
 	/// <summary>
 	/// One line of input: "tap OBJECT", "drag OBJECT OBJECT ...", "type INPUT TEXT", "key KEY",
 	/// "wait SECONDS", "restart [DEVICE]", "drop-sessions" (the game server forgets its sessions),
-	/// "clock MINUTES" (the game server's clock moves on),
+	/// "clock MINUTES" (the game server's clock moves on), "server SETTING [VALUE]" (a setting of the
+	/// game server: AppVersion, PatchVersion, Maintenance, or a line added to PatchList),
 	/// or "OBJECT METHOD [ARGUMENT]" (a message to the object, as a button or a
 	/// submitted input sends it; "" is an empty argument). Objects are named by name or by a path
 	/// of names ("Parent/Child"), and "NAME#N" is the Nth of a list.
@@ -103,6 +104,7 @@ public class GameHost : IDisposable
 		else if (words[0] == "key") EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 		else if (words[0] == "drop-sessions") Server.DropSessions();
 		else if (words[0] == "clock") Server.MoveClock(TimeSpan.FromMinutes(double.Parse(words[1])));
+		else if (words[0] == "server") SetServer(words[1], words.Length > 2 ? Unquote(words[2]) : null);
 		else
 		{
 			GameObject target = Find(words[0]);
@@ -113,6 +115,13 @@ public class GameHost : IDisposable
 				Console.Error.WriteLine("nothing on " + words[0] + " takes " + words[1]);
 		}
 		return RunUntilIdle();
+	}
+
+	void SetServer(string name, string value)
+	{
+		System.Reflection.FieldInfo field = typeof(GameServer).GetField(name) ?? throw new ArgumentException("no server setting " + name);
+		if (field.GetValue(Server) is List<string> list) list.Add(value);
+		else field.SetValue(Server, value);
 	}
 
 	static bool TakesObject(GameObject target, string method)

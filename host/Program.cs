@@ -23,6 +23,8 @@ public static class Program
 				try { foreach (string text in host.Input(line)) Console.WriteLine(text); }
 				catch (ArgumentException e) { Console.WriteLine(e.Message); }
 			}
+			foreach (string url in UnityEngine.EngineHost.OpenedURLs) Console.WriteLine("opened " + url);
+			if (host.QuitRequested) Console.WriteLine("the game quit");
 		}
 	}
 }

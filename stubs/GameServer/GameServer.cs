@@ -24,7 +24,7 @@ public partial class GameServer : IDisposable
 	public string AppVersion = "1.0";
 	public string PatchVersion = "1.0";
 	public readonly List<string> PatchList = new List<string>();
-	/// <summary>An answer "-201" with this message to every call while it is set.</summary>
+	/// <summary>An answer "-201" with this message to every call but the channel list while it is set.</summary>
 	public string Maintenance;
 
 	public GameServer(string dataFolder)
@@ -109,7 +109,7 @@ public partial class GameServer : IDisposable
 		string cookie = context.Request.Headers["Cookie"];
 		if (cookie != null && cookie.StartsWith("SID=")) sessions.TryGetValue(cookie.Substring(4), out call.Member);
 
-		JsonData answer = Maintenance != null ? Result("-201", "msg", Maintenance) : handler(call);
+		JsonData answer = Maintenance != null && name != "channel_list" ? Result("-201", "msg", Maintenance) : handler(call);
 		if (call.SetCookie != null) context.Response.Headers.Add("Set-Cookie", "SID=" + call.SetCookie + "; path=/");
 		Console.Error.WriteLine("game server: " + name + " " + form + " -> " + answer.ToJson());
 		return Encoding.UTF8.GetBytes(answer.ToJson());
