@@ -53,7 +53,7 @@ public class AccountTests
 		{
 			play.Join().Do("restart", "tap 1", "tap StartImg");
 			Assert.Equal("gomainpage_home", PageManager.instance.mNowPageName);
-			Assert.Equal(3, InventoryManager.instance.GetHeroList_Sort().Count);
+			Assert.Equal(5, InventoryManager.instance.GetHeroList_Sort().Count);
 			play.Do("drop-sessions", "PageManager Click_MainBtn gomainpage_home");
 			Assert.True(play.Host.Server.HasSession(play.Host.Server.Members[0]));
 			Assert.True(play.Shows("Rank 1"));
@@ -68,13 +68,13 @@ public class AccountTests
 			play.Join("hero1").Do("restart dev2", "tap 1", "tap StartImg",
 				"Page_Login ClickTab_Restore", "type mInput_RestoreNickName hero1", "Page_Login ClickBtn_Restore", "mComfirmPopup_yesno ClickYes");
 			Assert.Equal("hero1", play.Rows("SELECT MEM_NNM FROM TBMB_MEMBER").Single()[0]);
-			Assert.Equal(3, play.Rows("SELECT * FROM TBMB_HERO").Count);
+			Assert.Equal(5, play.Rows("SELECT * FROM TBMB_HERO").Count);
 
 			play.Do("restart dev3", "tap 1", "tap StartImg", "Page_Login StartNickNameInputPopup_ShowOutAni",
 				"type mObj_EmailInput hero1@example.com", "type mObj_EmailPassInput wrong", "Page_Login ServerCall_LoginByEMail");
 			Assert.True(play.Shows("The e-mail or the password is wrong."));
 			play.Do("mWarning_Ok ClickOk", "type mObj_EmailPassInput hero1", "Page_Login ServerCall_LoginByEMail");
-			Assert.Equal(3, play.Rows("SELECT * FROM TBMB_HERO").Count);
+			Assert.Equal(5, play.Rows("SELECT * FROM TBMB_HERO").Count);
 			Assert.Equal("gomainpage_home", PageManager.instance.mNowPageName);
 		}
 	}

@@ -17,8 +17,7 @@ public sealed class Play : IDisposable
 
 	public Play(int seed = 1)
 	{
-		Host = new GameHost();
-		EngineHost.Seed(seed);
+		Host = new GameHost(before: host => EngineHost.Seed(seed));
 		Lines(Host.RunUntilIdle());
 	}
 
@@ -35,6 +34,67 @@ public sealed class Play : IDisposable
 	}
 
 	public bool Shows(string text) { return Screen.Any(s => s.Contains(text)); }
+
+	/// <summary>Moves on the board until the screen shows the text (at most 15 moves): each lines up
+	/// bubbles of the wanted attributes if it can; with none wanted, it lines up nothing.</summary>
+	public Play MoveUntil(string text, string wanted = "WFT")
+	{
+		int from = Screen.Count;
+		for (int i = 0; i < 15 && !Screen.Skip(from).Any(s => s.Contains(text)); i++) Do(Move(wanted));
+		Assert.Contains(Screen.Skip(from), s => s.Contains(text));
+		return this;
+	}
+
+	public char[][] Board() { return Screen.Last(s => s.StartsWith("board: ")).Substring(7).Split(" / ").Select(r => r.ToCharArray()).ToArray(); }
+
+	string Move(string wanted)
+	{
+		(int score, List<(int x, int y)> path) best = (-1, null);
+		for (int y = 0; y < 5; y++)
+			for (int x = 0; x < 6; x++)
+				Search(Board(), new List<(int, int)> { (x, y) }, wanted, ref best);
+		return "drag " + string.Join(" ", best.path.Select(p => "Bubble_" + p.x + "_" + p.y));
+	}
+
+	// Paths of up to three steps, each swapping the held bubble with a neighbour.
+	static void Search(char[][] board, List<(int x, int y)> path, string wanted, ref (int score, List<(int x, int y)> path) best)
+	{
+		(int x, int y) = path[path.Count - 1];
+		for (int dx = -1; dx <= 1; dx++)
+			for (int dy = -1; dy <= 1; dy++)
+			{
+				int nx = x + dx, ny = y + dy;
+				if (nx < 0 || nx > 5 || ny < 0 || ny > 4 || path.Contains((nx, ny))) continue;
+				char[][] moved = board.Select(r => (char[])r.Clone()).ToArray();
+				(moved[y][x], moved[ny][nx]) = (moved[ny][nx], moved[y][x]);
+				List<(int, int)> next = new List<(int, int)>(path) { (nx, ny) };
+				List<char> lines = Lines(moved);
+				int score = wanted == "" ? (lines.Count == 0 ? 1 : 0) : lines.Count * 10 + lines.Count(wanted.Contains) * 20 - next.Count;
+				if ((wanted == "" || lines.Count > 0) && score > best.score) best = (score, next);
+				if (path.Count < 3 && wanted != "") Search(moved, next, wanted, ref best);
+			}
+	}
+
+	static List<char> Lines(char[][] b)
+	{
+		List<char> lines = new List<char>();
+		for (int y = 0; y < 5; y++)
+			for (int x = 0; x < 6; x++)
+			{
+				if (x < 4 && b[y][x] == b[y][x + 1] && b[y][x] == b[y][x + 2]) lines.Add(b[y][x]);
+				if (y < 3 && b[y][x] == b[y + 1][x] && b[y][x] == b[y + 2][x]) lines.Add(b[y][x]);
+			}
+		return lines;
+	}
+
+	/// <summary>Two members: "helper", whose leader helps in battles, then "hero2" on another device, at home.</summary>
+	public Play TwoMembers() { return Join("helper").Do("restart dev2").Join("hero2"); }
+
+	/// <summary>From home into quest QUEST of the mission row MISSION with the first helper, to the battle.</summary>
+	public Play EnterQuest(string mission, string quest)
+	{
+		return Do("PageManager Click_MainBtn gomainpage_play", "tap " + mission, "tap " + quest, "tap 0", "PartyBossPanelControl ClickEnterBattle");
+	}
 
 	/// <summary>The start, to the login page.</summary>
 	public Play ToLogin() { return Do("tap 1", "tap StartImg"); }
