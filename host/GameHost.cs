@@ -88,7 +88,7 @@ public class GameHost : IDisposable
 	/// One line of input: "tap OBJECT", "drag OBJECT OBJECT ...", "type INPUT TEXT", "key KEY",
 	/// "wait SECONDS", "restart [DEVICE]", "drop-sessions" (the game server forgets its sessions),
 	/// "clock MINUTES" (the game server's clock moves on), "server SETTING [VALUE]" (a setting of the
-	/// game server: AppVersion, PatchVersion, Maintenance, or a line added to PatchList),
+	/// game server: AppVersion, PatchVersion, Maintenance, LoseAnswerTo, or a line added to PatchList),
 	/// or "OBJECT METHOD [ARGUMENT]" (a message to the object, as a button or a
 	/// submitted input sends it; "" is an empty argument). Objects are named by name or by a path
 	/// of names ("Parent/Child"), and "NAME#N" is the Nth of a list.

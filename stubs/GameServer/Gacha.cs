@@ -17,7 +17,7 @@ public partial class GameServer
 		List<Dictionary<string, string>> table = Query("SELECT HRO_SQ FROM TBSH_HERO WHERE TRIBE_TYPE_NO<>'M' ORDER BY HRO_SQ");
 		member.Add(balance, -price);
 		Dictionary<string, string> hero = GiveHero(member, ToInt(table[Draws.Next(table.Count)]["HRO_SQ"]));
-		return Remember(member, "G", Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { hero })[0]));
+		return Remember(member, "G", Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { hero })[0]), hero);
 	}
 
 	void RegisterGacha()

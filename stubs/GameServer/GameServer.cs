@@ -26,6 +26,8 @@ public partial class GameServer : IDisposable
 	public readonly List<string> PatchList = new List<string>();
 	/// <summary>An answer "-201" with this message to every call but the channel list while it is set.</summary>
 	public string Maintenance;
+	/// <summary>The next answer to this call is lost on its way (a dropped connection), after the server did the work.</summary>
+	public string LoseAnswerTo;
 
 	public GameServer(string dataFolder)
 	{
@@ -112,6 +114,7 @@ public partial class GameServer : IDisposable
 		JsonData answer = Maintenance != null && name != "channel_list" ? Result("-201", "msg", Maintenance) : handler(call);
 		if (call.SetCookie != null) context.Response.Headers.Add("Set-Cookie", "SID=" + call.SetCookie + "; path=/");
 		Console.Error.WriteLine("game server: " + name + " " + form + " -> " + answer.ToJson());
+		if (LoseAnswerTo == name) { LoseAnswerTo = null; return null; }
 		return Encoding.UTF8.GetBytes(answer.ToJson());
 	}
 

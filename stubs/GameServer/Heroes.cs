@@ -50,7 +50,7 @@ public partial class GameServer
 			SetLevel(hero, level, exp);
 			JsonData heroData = Rows(new[] { hero })[0];
 			heroData["success_cd"] = "N";
-			return Remember(member, "L", Result("1", "rmem_data", MemData(member), "rhero_data", heroData));
+			return Remember(member, "L", Result("1", "rmem_data", MemData(member), "rhero_data", heroData), hero);
 		});
 		// Evolving takes the base hero and its fuel heroes and gives the hero they evolve into, at
 		// level 1, in the base hero's deck slot, for the evolve gold.
@@ -68,7 +68,7 @@ public partial class GameServer
 			member.Heroes.RemoveAll(h => h == hero || fuel.Contains(h));
 			Dictionary<string, string> evolved = GiveHero(member, ToInt(table["CHNG_HRO_SQ"]));
 			SetDeck(member, DeckKeys.Select(k => member[k] == hero["mhro_sq"] ? evolved["mhro_sq"] : member[k]).ToArray());
-			return Remember(member, "E", Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { evolved })[0]));
+			return Remember(member, "E", Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { evolved })[0]), evolved);
 		});
 		// An answer the client did not get is given again, for the process it names.
 		OnMember("hero_process_re", (call, member) =>
@@ -80,9 +80,11 @@ public partial class GameServer
 		return Query("SELECT * FROM TBSH_HERO WHERE HRO_SQ=@p0", ToInt(hero["hro_sq"]))[0];
 	}
 
-	JsonData Remember(Member member, string process, JsonData answer)
+	// What the member may ask again for a process whose answer it did not get: an item bought, its
+	// answer; a hero process, the member and the heroes it made or changed.
+	JsonData Remember(Member member, string process, JsonData answer, params Dictionary<string, string>[] heroes)
 	{
-		member.Processes[process] = answer;
+		member.Processes[process] = process == "I" ? answer : Result("1", "mem_data", MemData(member), "hero_data", Rows(heroes));
 		return answer;
 	}
 }
