@@ -34,15 +34,16 @@ namespace UnityEngine
 					Send("RecvLoginData", Account + ";N"); break;
 				case "Logout":
 					if (Listener == "BaiduEventListener") Send("DuokuLogoutResult", ""); break;
-				case "BaiduPayment": case "NDRequestPayment": case "Payment":
-					Pay(method == "Payment" ? args[1].ToString() : args[2].ToString()); break;
+				case "BaiduPayment": Pay(args[1].ToString(), args[2].ToString()); break;
+				case "NDRequestPayment": Pay(args[2].ToString(), args[0].ToString()); break;
+				case "Payment": Pay(args[1].ToString(), "order-" + (++orders)); break;
 			}
 		}
 
-		// The order is numbered first (Baidu and 91 keep it), then paid or cancelled.
-		static void Pay(string product)
+		// The order (the server's key for Baidu and 91, the store's own number for the others) is
+		// told first where the listener keeps it, then it is paid or cancelled.
+		static void Pay(string product, string order)
 		{
-			string order = "order-" + (++orders);
 			if (Listener == "BaiduEventListener" || Listener == "API91COMEventListener") Send("recvSaveItemOrderNumber", order);
 			if (Paid) Send("recvItemBuySuccess", Listener == "BaiduEventListener" || Listener == "API91COMEventListener" ? order : product + ";" + order);
 			else Send("recvItemBuyCancel", Listener == "DownJoyEventListener" ? product + ";" + order + ";103" : order);

@@ -1,0 +1,108 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class ShopTests
+{
+	static Play Buy(Play play)
+	{
+		return play.Join().Do("PageManager Click_MainBtn gomainpage_shop", "Page_CommonMenuBtnList Btn_BuyCrystal", "tap 1/1", "BuyItemPop ClickYesBTN");
+	}
+
+	[Fact]
+	public void ACrystalPurchaseEndsUnpaidAndIsRecorded()
+	{
+		using (Play play = new Play())
+		{
+			Buy(play);
+			Assert.Equal("C", play.Rows("SELECT PM_STATE FROM TBMB_PAYMENT").Single()[0]);
+			Assert.Equal("10", play.Rows("SELECT MEM_CRYSTAL FROM TBMB_MEMBER").Single()[0]);
+			Assert.Equal("10", play.Host.Server.Members[0]["mem_crystal"]);
+		}
+	}
+
+	[Fact]
+	public void APaidPurchaseBringsTheCrystalsTheServerAnswers()
+	{
+		StoreSdk.Paid = true;
+		try
+		{
+			using (Play play = new Play())
+			{
+				play.Host.Server.StorePays = true;
+				Buy(play);
+				Assert.Equal("W", play.Rows("SELECT PM_STATE FROM TBMB_PAYMENT").Single()[0]);
+				Assert.Equal(20, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
+			}
+		}
+		finally { StoreSdk.Paid = false; }
+	}
+
+	[Fact]
+	public void TheFirstPurchaseOfferEndsUnpaid()
+	{
+		using (Play play = new Play())
+		{
+			play.Join().Do("Page_Home Click_FirstPay", "FirstVIPPopup BuyPop");
+			Assert.Equal("C", play.Rows("SELECT PM_STATE FROM TBMB_PAYMENT").Single()[0]);
+			Assert.Equal("Y", play.Host.Server.Members[0]["avail_pcharge"]);
+		}
+	}
+
+	[Fact]
+	public void CrystalsExtendTheInventoryUpToTheMost()
+	{
+		using (Play play = new Play())
+		{
+			play.Join().Do("PageManager Click_MainBtn gomainpage_shop", "Page_CommonMenuBtnList Btn_InventoryExtend", "ShopInvenExtendControl/InvenExtendPop ClickYesBTN");
+			Assert.Equal(35, CMData.instance.mPlayerInfo.m_nMaxHeroInven);
+			Assert.Equal("9", play.Host.Server.Members[0]["mem_crystal"]);
+			play.Host.Server.Members[0]["inven_size"] = "100";
+			play.Do("ShopInvenExtendControl/InvenExtendPop ClickYesBTN");
+			Assert.True(MaxInvenOverPop.instance.m_bShow);
+			Assert.Equal("9", play.Host.Server.Members[0]["mem_crystal"]);
+		}
+	}
+
+	[Fact]
+	public void ManaComesBackAPointEachTenMinutes()
+	{
+		using (Play play = new Play())
+		{
+			play.Join().Do("restart dev2").Join("hero2").Do("PageManager Click_MainBtn gomainpage_pvp", "tap Obj_PvPUser(Clone)", "mObj_ServerCallYesNoPopup ClickYes");
+			play.Host.Server.Members[1]["curr_mana"] = "3";
+			play.Do("clock 25", "restart", "tap 1", "tap StartImg");
+			Assert.Equal(5, CMData.instance.mPlayerInfo.m_nCurrentMana);
+			play.Do("clock 100", "restart", "tap 1", "tap StartImg");
+			Assert.Equal(10, CMData.instance.mPlayerInfo.m_nCurrentMana);
+		}
+	}
+
+	[Fact]
+	public void CouponAndReferralGiveTheirRewardsOnce()
+	{
+		using (Play play = new Play())
+		{
+			play.Join("amy").Do("restart dev2").Join("bob").Do("PageManager Click_MainBtn gomainpage_etc", "Page_ETC Click_CodeEvent",
+				"Page_ETC Click_CheckEventCode", "type InputBox(Clone) WELCOME", "Page_ETC Click_CheckEventCode");
+			Assert.Equal(6, play.Rows("SELECT * FROM TBMB_HERO").Count);
+			play.Do("mObj_WarningPopup_ok ClickOk", "Page_ETC Click_CodeEvent", "type InputBox(Clone) WELCOME", "Page_ETC Click_CheckEventCode");
+			Assert.True(play.Shows("That code is not valid."));
+			play.Do("mObj_WarningPopup_ok ClickOk", "Page_ETC Click_Recommend", "type InputBox(Clone) M1001", "Page_ETC Click_RecommendCheck");
+			Assert.Equal(3, play.Host.Server.Members[0].Mails.Count(m => m["send_type"] == "T"));
+			Assert.Equal(3, CMData.instance.mNewGiftMailCount);
+		}
+	}
+
+	[Fact]
+	public void OptionsAreSavedAndApplied()
+	{
+		using (Play play = new Play())
+		{
+			play.Join().Do("PageManager Click_MainBtn gomainpage_etc", "Page_ETC Click_Option", "mOptionPopup ClickBGM_Off x", "mOptionPopup ClickAutoSkill_On x", "mOptionPopup ClickOk");
+			Assert.Equal(new[] { "N", "Y", "Y" }, play.Rows("SELECT BG_SOUND, EFFECT_SOUND, AUTO_SKILL FROM TBMB_OPTION").Single());
+			Assert.False(SoundManager.instance.m_bPlaySoundBG);
+			Assert.True(GameManager.instance.m_bAutoSkill);
+		}
+	}
+}
