@@ -26,6 +26,26 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void AMoveBurstsEachLineItMakesIntoTheBattle()
+	{
+		using (Play play = new Play())
+		{
+			play.TwoMembers().EnterQuest("1", "1");
+			char[][] board = play.Board();
+			(board[2][4], board[3][3]) = (board[3][3], board[2][4]);
+			(board[3][3], board[3][2]) = (board[3][2], board[3][3]);
+			(board[3][2], board[4][2]) = (board[4][2], board[3][2]);
+			int lines = Play.Lines(board).Count;
+			play.Do("drag Bubble_4_2 Bubble_3_3 Bubble_2_3 Bubble_2_4");
+
+			// Each line bursts into the battle, is counted as a combo, and the first enemy falls.
+			Assert.True(lines > 0);
+			Assert.True(play.Shows("m_TextTxt: 2 Combo"));
+			Assert.Equal("2/3", mg_dungeon.instance.MenuAreaCon.StageText.text);
+		}
+	}
+
+	[Fact]
 	public void ALostBattleGoesOnForCrystalsOrEndsAndTooLittleManaIsRefused()
 	{
 		using (Play play = new Play())

@@ -75,7 +75,7 @@ public sealed class Play : IDisposable
 			}
 	}
 
-	static List<char> Lines(char[][] b)
+	public static List<char> Lines(char[][] b)
 	{
 		List<char> lines = new List<char>();
 		for (int y = 0; y < 5; y++)
