@@ -14,6 +14,11 @@ public class HeroTests
 			Assert.Equal(5, InventoryManager.instance.GetHeroList_Sort().Count);
 			play.Do("Page_HeroList ClickSort", Thumb + "1");
 			Assert.True(play.Shows("Red Knight"));
+
+			// More heroes than the inventory holds: the missions wait for the warning.
+			play.Host.Server.Members[0]["inven_size"] = "4";
+			play.Do("restart", "tap 1", "tap StartImg", "PageManager Click_MainBtn gomainpage_play");
+			Assert.True(play.Shows("[FD0000]5[FFFFFF]/4"));
 		}
 	}
 
