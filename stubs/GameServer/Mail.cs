@@ -15,7 +15,7 @@ public partial class GameServer
 			["mail_sq"] = (++lastMailSq).ToString(), ["mail_type"] = from == null ? "A" : "N", ["send_type"] = sendType,
 			["mail_subject"] = content, ["mail_content"] = content, ["gift_crystal"] = crystal.ToString(), ["gift_gold"] = gold.ToString(),
 			["gift_point"] = point.ToString(), ["gift_hro_sq"] = heroSq.ToString(), ["mem_cd"] = from?["mem_cd"] ?? "",
-			["mem_nnm"] = from?["mem_nnm"] ?? "", ["mem_exp_sq"] = from?["mem_exp_sq"] ?? "0", ["send_dttm"] = Now() };
+			["mem_nnm"] = from?["mem_nnm"] ?? "", ["mem_exp_sq"] = from?["mem_exp_sq"] ?? "0", ["order_type"] = from?["order_type"] ?? "G", ["send_dttm"] = Now() };
 		foreach (string key in new[] { "hro_sq", "curr_lv", "curr_exp", "max_exp", "curr_skl_lv", "curr_cost", "curr_hp", "curr_atk", "curr_heal", "ad_hp", "ad_atk", "ad_heal" })
 			mail[key] = leader.TryGetValue(key, out string value) ? value : "0";
 		to.Mails.Add(mail);
