@@ -111,13 +111,17 @@ public class HeroTests
 	}
 
 	[Fact]
-	public void AGiftMailGivesItsCrystals()
+	public void GiftsAreTakenOneOrAllAndAMailIsDeleted()
 	{
 		using (Play play = new Play())
 		{
 			play.Join().Do("PageManager Click_MainBtn gomainpage_mail", "Page_MailBox ShowMenu_GiftMailList False", "Page_MailBox TakeGift Obj_MailListbtn(Clone)#1");
 			Assert.Equal("15", play.Rows("SELECT MEM_CRYSTAL FROM TBMB_MEMBER").Single()[0]);
 			Assert.Single(play.Host.Server.Members[0].Mails.Where(m => m["send_type"] == "T"));
+			play.Do("Page_MailBox Click_GiftAllReceive");
+			Assert.Single(play.Rows("SELECT * FROM TBMB_HERO WHERE HRO_SQ=4 AND MHRO_SQ>1005"));
+			play.Do("Page_MailBox ShowMenu_NormalMailList", "Page_MailBox MailDelete Obj_MailListbtn(Clone)#1", "Page_MailBox/mObj_ConfirmPopup_yesno ClickYes");
+			Assert.Empty(play.Host.Server.Members[0].Mails);
 		}
 	}
 }
