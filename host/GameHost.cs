@@ -25,6 +25,7 @@ public class GameHost : IDisposable
 	public GameHost(string serverAddress = null, string deviceId = "device-1", Action<GameHost> before = null)
 	{
 		DataPath = NewDataFolder();
+		StoreSdk.Forget();
 		Server = serverAddress == null ? new GameServer(DataPath) : null;
 		this.serverAddress = serverAddress ?? Server.Address;
 		before?.Invoke(this);

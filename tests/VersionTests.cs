@@ -50,6 +50,29 @@ public class VersionTests
 	}
 
 	[Fact]
+	public void TheOtherStoresSignInTheSameWay()
+	{
+		using (Play play = new Play())
+		{
+			try
+			{
+				StoreSdk.Listener = "API91COMEventListener";
+				API91COMEventListener.instance.NormalLogin();
+				StoreSdk.Listener = "DownJoyEventListener";
+				DownJoyEventListener.instance.Login();
+				StoreSdk.Listener = "UCGameSdk";
+				UCGameSdk.instance.login(false, string.Empty);
+				UCGameSdk.instance.login(true, string.Empty);
+			}
+			finally { StoreSdk.Listener = "BaiduEventListener"; }
+			Assert.Equal("device-1", API91COMEventListener.instance.m_sLoginUin);
+			Assert.Equal("device-1", DownJoyEventListener.instance.m_sLoginUin);
+			Assert.Equal("device-1-1", UCGameSdk.instance.m_sLoginUin);
+			Assert.True(UCGameSdk.instance.m_bChangeAccount);
+		}
+	}
+
+	[Fact]
 	public void MaintenanceShowsItsMessageAndQuits()
 	{
 		using (Play play = new Play())

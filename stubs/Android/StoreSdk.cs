@@ -14,6 +14,9 @@ namespace UnityEngine
 		public static bool Paid;
 		static int switches, orders;
 
+		/// <summary>A new device: no account has been switched to yet.</summary>
+		public static void Forget() { switches = 0; }
+
 		static string Account { get { return SystemInfo.deviceUniqueIdentifier + (switches > 0 ? "-" + switches : ""); } }
 
 		internal static void Call(string method, object[] args)
