@@ -95,6 +95,24 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void AQuestOfMissionThreeClearedAsksForAReviewThatIsRewarded()
+	{
+		using (Play play = new Play())
+		{
+			play.TwoMembers();
+			play.Host.Server.Members[1]["mem_curr_rank"] = "5";
+			play.Host.Server.Members[1]["mem_curr_mis"] = "3";
+			play.Do("restart", "tap 1", "tap StartImg").EnterQuest("3", "5")
+				.MoveUntil("StageText: 2/3").MoveUntil("StageText: 3/3").MoveUntil("StageClearPop/Contents")
+				.Do("StageClearPop ClickYesBTN StageClearPop", "tap ResultPanelControl", "tap ResultPanelControl");
+			Assert.True(play.Shows("ReviewWriteCon_Contents"));
+			play.Do("ResultPanelControl/ReviewWriteCon BTN_YES");
+			Assert.Equal("Y", play.Host.Server.Members[1]["review_yn"]);
+			Assert.True(CMData.instance.mPlayerInfo.m_isReview);
+		}
+	}
+
+	[Fact]
 	public void OptionsAreSavedAndApplied()
 	{
 		using (Play play = new Play())
