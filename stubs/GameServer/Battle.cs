@@ -132,22 +132,33 @@ public partial class GameServer
 			["max_fnd_cnt"] = level["MAX_FND_DECK"], ["mem_curr_rank"] = Math.Max(member.Int("mem_curr_rank"), rank + 1).ToString(),
 			["mem_curr_mis"] = next != null ? next["MIS_SQ"] : member["mem_curr_mis"], ["mem_curr_qst"] = next != null ? next["QST_SQ"] : member["mem_curr_qst"] };
 
-		List<Dictionary<string, string>> questsOfMission = Query("SELECT QST_SQ FROM TBSH_QUEST WHERE MIS_SQ=@p0", ToInt(quest["MIS_SQ"]));
-		int cleared = questsOfMission.Count(q => q["QST_SQ"] == quest["QST_SQ"] || member.Quests.Any(m => m["qst_sq"] == q["QST_SQ"] && m["qst_state"] == "CLR"));
+		List<string> questsOfMission = QuestsOf(quest["MIS_SQ"]);
+		int cleared = questsOfMission.Count(q => q == quest["QST_SQ"] || Cleared(member, q));
 		JsonData answer = Result("1", "bt_uuid", uuid, "mem_data", MemData(member), "fighter_data", NewArray());
-		foreach (string key in DeckKeys)
-			if (member.Hero(member[key]) != null) answer["fighter_data"].Add(Fighter(member.Hero(member[key])));
+		foreach (Dictionary<string, string> hero in Deck(member)) answer["fighter_data"].Add(Fighter(hero));
 		answer["qst_data"] = Rows(new[] { new Dictionary<string, string> { ["qst_attr"] = quest["QST_ATTR"], ["qst_rule_op"] = quest["QST_RULE_OP"],
 			["enter_mana"] = quest["ENTER_MANA"], ["stg_cnt"] = quest["STG_CNT"], ["hs_rewrd_point"] = quest["HS_REWRD_POINT"] } })[0];
 		answer["stg_data"] = stageData;
 		answer["hero_data"] = Rows(enemies);
 		answer["battle_data"] = Rows(new[] { new Dictionary<string, string> { ["bt_gold"] = gold.ToString(), ["bt_exp"] = quest["REWRD_EXP"],
 			["bt_crystal"] = quest["REWRD_CRYSTAL"], ["clr_qst_cnt"] = cleared.ToString(), ["mission_clear"] = cleared == questsOfMission.Count ? "Y" : "N" } })[0];
-		answer["mem_result_data"] = Rows(new[] { new Dictionary<string, string>(member.Data.Concat(battle.Won).GroupBy(f => f.Key).ToDictionary(g => g.Key, g => g.Last().Value)) })[0];
+		Dictionary<string, string> result = new Dictionary<string, string>(member.Data);
+		foreach (var value in battle.Won) result[value.Key] = value.Value;
+		answer["mem_result_data"] = Rows(new[] { result })[0];
 		answer["thero_result_data"] = Rows(battle.Drops);
 		SetState(member.Missions, "mis_sq", quest["MIS_SQ"], null, "ING");
 		SetState(member.Quests, "qst_sq", quest["QST_SQ"], quest["MIS_SQ"], "ING");
 		return answer;
+	}
+
+	List<string> QuestsOf(string missionSq)
+	{
+		return Query("SELECT QST_SQ FROM TBSH_QUEST WHERE MIS_SQ=@p0", ToInt(missionSq)).Select(q => q["QST_SQ"]).ToList();
+	}
+
+	static bool Cleared(Member member, string questSq)
+	{
+		return member.Quests.Any(m => m["qst_sq"] == questSq && m["qst_state"] == "CLR");
 	}
 
 	// The quest after this one, in its mission or the next.
@@ -195,8 +206,7 @@ public partial class GameServer
 			heroes.Add(Rows(new[] { new Dictionary<string, string> { ["thro_sq"] = drop["thro_sq"], ["mhro_sq"] = hero["mhro_sq"] } })[0]);
 		}
 		SetState(member.Quests, "qst_sq", battle.Quest["QST_SQ"], battle.Quest["MIS_SQ"], "CLR");
-		List<Dictionary<string, string>> questsOfMission = Query("SELECT QST_SQ FROM TBSH_QUEST WHERE MIS_SQ=@p0", ToInt(battle.Quest["MIS_SQ"]));
-		if (questsOfMission.All(q => member.Quests.Any(m => m["qst_sq"] == q["QST_SQ"] && m["qst_state"] == "CLR")))
+		if (QuestsOf(battle.Quest["MIS_SQ"]).All(q => Cleared(member, q)))
 			SetState(member.Missions, "mis_sq", battle.Quest["MIS_SQ"], null, "CLR");
 		battle.Result = Result("1", "hero_data", heroes, "mem_data", MemData(member));
 		return battle.Result;
@@ -212,10 +222,9 @@ public partial class GameServer
 			JsonData helpers = NewArray();
 			foreach (Member other in Members.Where(m => m != member && m.Hero(m["slot_ld_mhro_sq"]) != null).OrderBy(m => member.Friends.Contains(m) ? 0 : 1).Take(10))
 			{
-				Dictionary<string, string> hero = new Dictionary<string, string>(other.Hero(other["slot_ld_mhro_sq"]));
+				Dictionary<string, string> hero = FriendRow(member, other);
 				Dictionary<string, string> table = HeroTable(hero);
-				hero["friend"] = member.Friends.Contains(other) ? "F" : "O";
-				foreach (string key in new[] { "mem_nnm", "mem_exp_sq", "mem_cd", "fnd_help_cnt", "order_type" }) hero[key] = other[key];
+				if (hero["friend"] != "F") hero["friend"] = "O";
 				hero["bsc_skl_sq"] = table["BSC_SKL_SQ"];
 				hero["ldr_skl_sq"] = table["LDR_SKL_SQ"];
 				helpers.Add(Rows(new[] { hero })[0]);
@@ -240,10 +249,7 @@ public partial class GameServer
 		OnMember("continue_buy2", (call, member) =>
 		{
 			if (!battles.ContainsKey(call["bt_uuid"])) return Error("-12", "No such battle.");
-			int price = ToInt(Query("SELECT GD_CRYSTAL FROM TBSH_GOODS WHERE GD_CD='CONTI'")[0]["GD_CRYSTAL"]);
-			if (member.Int("mem_crystal") < price) return Error("-11", "Not enough crystals.");
-			member.Add("mem_crystal", -price);
-			return Remember(member, "I", Result("1", "mem_data", MemData(member)));
+			return Buy(member, "CONTI", false, () => { });
 		});
 	}
 }

@@ -11,13 +11,18 @@ public partial class GameServer
 
 	JsonData Draw(Member member, string goodCode, string balance, string priceColumn)
 	{
-		int price = ToInt(Query("SELECT * FROM TBSH_GOODS WHERE GD_CD=@p0", goodCode)[0][priceColumn]);
+		int price = Price(goodCode, priceColumn);
 		if (member.Int(balance) < price) return Error("-12", "Not enough to draw.");
 		if (member.Heroes.Count >= member.Int("inven_size")) return Error("-12", "The hero inventory is full.");
-		List<Dictionary<string, string>> table = Query("SELECT HRO_SQ FROM TBSH_HERO WHERE TRIBE_TYPE_NO<>'M' ORDER BY HRO_SQ");
 		member.Add(balance, -price);
-		Dictionary<string, string> hero = GiveHero(member, ToInt(table[Draws.Next(table.Count)]["HRO_SQ"]));
+		Dictionary<string, string> hero = DrawHero(member);
 		return Remember(member, "G", Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { hero })[0]), hero);
+	}
+
+	Dictionary<string, string> DrawHero(Member member)
+	{
+		List<Dictionary<string, string>> table = Query("SELECT HRO_SQ FROM TBSH_HERO WHERE TRIBE_TYPE_NO<>'M' ORDER BY HRO_SQ");
+		return GiveHero(member, ToInt(table[Draws.Next(table.Count)]["HRO_SQ"]));
 	}
 
 	void RegisterGacha()

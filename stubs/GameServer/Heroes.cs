@@ -7,6 +7,12 @@ public partial class GameServer
 {
 	static readonly string[] DeckKeys = { "slot_ld_mhro_sq", "slot_mhro_2_sq", "slot_mhro_3_sq", "slot_mhro_4_sq", "slot_mhro_5_sq" };
 
+	// The heroes of the member's deck, leader first.
+	static List<Dictionary<string, string>> Deck(Member member)
+	{
+		return DeckKeys.Select(k => member.Hero(member[k])).Where(h => h != null).ToList();
+	}
+
 	// The heroes a call names by these fields, that the member holds.
 	static List<Dictionary<string, string>> Named(Call call, Member member, IEnumerable<string> fields)
 	{

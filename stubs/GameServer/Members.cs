@@ -273,9 +273,8 @@ public partial class GameServer
 
 	void SetDeck(Member member, string[] deck)
 	{
-		string[] keys = { "slot_ld_mhro_sq", "slot_mhro_2_sq", "slot_mhro_3_sq", "slot_mhro_4_sq", "slot_mhro_5_sq" };
-		for (int i = 0; i < 5; i++) member[keys[i]] = deck[i];
-		List<Dictionary<string, string>> heroes = deck.Select(member.Hero).Where(h => h != null).ToList();
+		for (int i = 0; i < 5; i++) member[DeckKeys[i]] = deck[i];
+		List<Dictionary<string, string>> heroes = Deck(member);
 		member["curr_slot_cnt"] = heroes.Count.ToString();
 		member["avr_cost"] = (heroes.Count == 0 ? 0 : heroes.Sum(h => ToInt(h["curr_cost"])) / heroes.Count).ToString();
 		member["avr_atk"] = (heroes.Count == 0 ? 0 : heroes.Sum(h => ToInt(h["curr_atk"])) / heroes.Count).ToString();

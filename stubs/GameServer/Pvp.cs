@@ -20,11 +20,6 @@ public partial class GameServer
 			["join_msg"] = "Challenge {0}?", ["win_msg"] = "You beat {0}!", ["lose_msg"] = "{0} beat you." } })[0];
 	}
 
-	List<Dictionary<string, string>> Deck(Member member)
-	{
-		return DeckKeys.Select(k => member.Hero(member[k])).Where(h => h != null).ToList();
-	}
-
 	void RegisterPvp()
 	{
 		OnMember("pvp_list", (call, member) =>
@@ -33,8 +28,9 @@ public partial class GameServer
 			foreach (Member other in Members.Where(m => m != member && Deck(m).Count > 0)
 				.OrderBy(m => System.Math.Abs(m.Int("rank_point") - member.Int("rank_point"))).Take(5))
 			{
-				Dictionary<string, string> row = new Dictionary<string, string>(Deck(other)[0]) {
-					["ldr_hro_sq"] = Deck(other)[0]["hro_sq"], ["mem_nnm"] = other["mem_nnm"], ["avr_cost"] = other["avr_cost"],
+				Dictionary<string, string> leader = Deck(other)[0];
+				Dictionary<string, string> row = new Dictionary<string, string>(leader) {
+					["ldr_hro_sq"] = leader["hro_sq"], ["mem_nnm"] = other["mem_nnm"], ["avr_cost"] = other["avr_cost"],
 					["display_1"] = other.Int("rank_point") + " points", ["mem_sq"] = other["mem_cd"].Substring(1) };
 				list.Add(Rows(new[] { row })[0]);
 			}
@@ -43,19 +39,20 @@ public partial class GameServer
 		OnMember("pvp_start", (call, member) =>
 		{
 			Member opponent = Members.FirstOrDefault(m => m["mem_cd"] == "M" + call["en_mem_sq"] && m != member);
-			if (opponent == null || Deck(opponent).Count == 0) return Error("-12", "That player can't be challenged.");
+			List<Dictionary<string, string>> deck = opponent == null ? new List<Dictionary<string, string>>() : Deck(opponent);
+			if (deck.Count == 0) return Error("-12", "That player can't be challenged.");
 			if (member.Int("curr_mana") < PvpMana) return Error("-12", "Not enough mana.");
 			if (member.Int("curr_mana") >= member.Int("max_mana")) member["mana_chan_dttm"] = Now();
 			member.Add("curr_mana", -PvpMana);
 			string sq = (++lastMatch).ToString();
 			matches[sq] = (member, opponent);
 			JsonData enemy = Rows(new[] { new Dictionary<string, string>(opponent.Data) {
-				["avr_hp"] = Deck(opponent).Sum(h => ToInt(h["curr_hp"]) + ToInt(h["ad_hp"])).ToString(),
-				["avr_atk"] = Deck(opponent).Sum(h => ToInt(h["curr_atk"]) + ToInt(h["ad_atk"])).ToString() } })[0];
+				["avr_hp"] = deck.Sum(h => ToInt(h["curr_hp"]) + ToInt(h["ad_hp"])).ToString(),
+				["avr_atk"] = deck.Sum(h => ToInt(h["curr_atk"]) + ToInt(h["ad_atk"])).ToString() } })[0];
 			JsonData myDeck = NewArray();
 			foreach (Dictionary<string, string> hero in Deck(member)) myDeck.Add(Fighter(hero));
 			return Result("1", "bt_sq", sq, "my_info", MemData(member), "my_deck_info", myDeck, "en_info", enemy,
-				"en_deck_info", Rows(Deck(opponent)), "pvp_setting", PvpSetting());
+				"en_deck_info", Rows(deck), "pvp_setting", PvpSetting());
 		});
 		OnMember("pvp_result", (call, member) =>
 		{

@@ -30,8 +30,9 @@ public partial class GameServer
 	JsonData Buy(Member member, string goodCode, bool atMost, System.Action give)
 	{
 		if (atMost) return Error("-13", "There is no more to buy.");
-		if (member.Int("mem_crystal") < Price(goodCode)) return Error("-11", "Not enough crystals.");
-		member.Add("mem_crystal", -Price(goodCode));
+		int price = Price(goodCode);
+		if (member.Int("mem_crystal") < price) return Error("-11", "Not enough crystals.");
+		member.Add("mem_crystal", -price);
 		give();
 		return Remember(member, "I", Result("1", "mem_data", MemData(member)));
 	}
@@ -74,8 +75,7 @@ public partial class GameServer
 		OnMember("code_gacha_process", (call, member) =>
 		{
 			if (!Coupons.Contains(call["code"]) || !usedCoupons.Add((member, call["code"]))) return Error("-11", "That code is not valid.");
-			List<Dictionary<string, string>> table = Query("SELECT HRO_SQ FROM TBSH_HERO WHERE TRIBE_TYPE_NO<>'M'");
-			Dictionary<string, string> hero = GiveHero(member, ToInt(table[Draws.Next(table.Count)]["HRO_SQ"]));
+			Dictionary<string, string> hero = DrawHero(member);
 			return Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { hero }), "mail_msg", "The code gave you " + hero["hro_nm"] + ".");
 		});
 		// A member recommended by another (once) and the one who recommended get a gift of 5 crystals each.
