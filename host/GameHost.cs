@@ -89,7 +89,8 @@ public class GameHost : IDisposable
 	/// One line of input: "tap OBJECT", "drag OBJECT OBJECT ...", "type INPUT TEXT", "key KEY",
 	/// "wait SECONDS", "restart [DEVICE]", "drop-sessions" (the game server forgets its sessions),
 	/// "clock MINUTES" (the game server's clock moves on), "server SETTING [VALUE]" (a setting of the
-	/// game server: AppVersion, PatchVersion, Maintenance, LoseAnswerTo, or a line added to PatchList),
+	/// game server: AppVersion, PatchVersion, Maintenance, LoseAnswerTo, or a line added to PatchList,
+	/// Notice, MiniNotice or Channel),
 	/// or "OBJECT METHOD [ARGUMENT]" (a message to the object, as a button or a
 	/// submitted input sends it; "" is an empty argument). Objects are named by name or by a path
 	/// of names ("Parent/Child"), and "NAME#N" is the Nth of a list.
@@ -101,7 +102,7 @@ public class GameHost : IDisposable
 		else if (words[0] == "drag") Drag(line.Substring(5).Split(' ', StringSplitOptions.RemoveEmptyEntries).Select(Find).ToList());
 		else if (words[0] == "wait") Frames(float.Parse(words[1]));
 		else if (words[0] == "restart") Restart(words.Length > 1 ? words[1] : null);
-		else if (words[0] == "type") Find(words[1]).GetComponent<UIInput>().text = words.Length > 2 ? Unquote(words[2]) : "";
+		else if (words[0] == "type") Type(Find(words[1]).GetComponent<UIInput>(), words.Length > 2 ? Unquote(words[2]) : "");
 		else if (words[0] == "key") EngineHost.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1]));
 		else if (words[0] == "drop-sessions") Server.DropSessions();
 		else if (words[0] == "clock") Server.MoveClock(TimeSpan.FromMinutes(double.Parse(words[1])));
@@ -116,6 +117,12 @@ public class GameHost : IDisposable
 				Console.Error.WriteLine("nothing on " + words[0] + " takes " + words[1]);
 		}
 		return RunUntilIdle();
+	}
+
+	// Typing stops at the input's limit (0 is none).
+	static void Type(UIInput input, string text)
+	{
+		input.text = input.maxChars > 0 && text.Length > input.maxChars ? text.Substring(0, input.maxChars) : text;
 	}
 
 	void SetServer(string name, string value)
@@ -216,11 +223,12 @@ public class GameHost : IDisposable
 		return shownNow;
 	}
 
-	// A copy of a prefab, as the rows of a list are: its images are left out of what is printed.
+	// A part of a copy of a prefab, as the rows of a list are: its images are left out of what is
+	// printed. A copied image of its own or on a copied panel (a stamp, a help page) is printed.
 	static bool Copied(GameObject go)
 	{
-		for (Transform t = go.transform; t != null; t = t.parent)
-			if (t.gameObject.name.EndsWith("(Clone)")) return true;
+		for (Transform t = go.transform.parent; t != null; t = t.parent)
+			if (t.gameObject.name.EndsWith("(Clone)") && t.gameObject.GetComponent<UIPanel>() == null) return true;
 		return false;
 	}
 

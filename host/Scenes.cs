@@ -64,7 +64,7 @@ public static class Scenes
 		{ "UI_OBJ/Obj_UISprite", new[] { typeof(UISprite) } },
 		{ "UI_OBJ/ObjSliceSprite_MainUI", new[] { typeof(UISlicedSprite) } },
 		{ "UI_OBJ/Obj_PageTitle", new[] { typeof(Obj_PageTitle) } },
-		{ "UI_OBJ/Obj_CommonMenuBtn", new[] { typeof(Obj_CommonBtn) } },
+		{ "UI_OBJ/Obj_CommonMenuBtn", new[] { typeof(Obj_CommonBtn), typeof(UIButtonMessage) } },
 		{ "UI_OBJ/Obj_CharThumbnail", new[] { typeof(Obj_CharThumbnail) } },
 		{ "UI_OBJ/Obj_Label", new[] { typeof(MultiLanguageLabel) } },
 		{ "UI_OBJ/Obj_MailBox/Obj_MailListbtn", new[] { typeof(Obj_MailListBtn) } },
@@ -75,7 +75,9 @@ public static class Scenes
 		{ "ThumbnailAtlas", new[] { typeof(UIAtlas), typeof(ThumbnailAtlasControl) } },
 		{ "ThumbnailAtlas2", new[] { typeof(UIAtlas), typeof(ThumbnailAtlasControl) } } };
 
-	static readonly Dictionary<string, string> RowClicks = new Dictionary<string, string> { { "UI_OBJ/PvP/Obj_PvPUser", "ClickMe" } };
+	// The message each of these prefabs' buttons sends, to itself until the code points it elsewhere.
+	static readonly Dictionary<string, string> RowClicks = new Dictionary<string, string> {
+		{ "UI_OBJ/PvP/Obj_PvPUser", "ClickMe" }, { "UI_OBJ/Obj_CommonMenuBtn", "ClickMe" }, { "UI_OBJ/Obj_Gacha/pSheild", "ClickBack" } };
 
 	// The events at the end of the animation clips: the method each calls on its object.
 	static readonly Dictionary<string, string> ClipEvents = new Dictionary<string, string> {
@@ -215,6 +217,8 @@ public static class Scenes
 			if (depth > 6 || owner.GetType().Assembly != typeof(GameManager).Assembly) continue;
 			foreach (FieldInfo field in owner.GetType().GetFields(BindingFlags.Public | BindingFlags.Instance))
 			{
+				// A public text that the scene leaves unset is empty, not null, as the engine keeps it.
+				if (field.FieldType == typeof(string) && field.GetValue(owner) == null) field.SetValue(owner, string.Empty);
 				if (field.IsDefined(typeof(HideInInspector)) || (field.GetValue(owner) is UnityEngine.Object o && o)) continue;
 				if (field.FieldType.IsArray && field.GetValue(owner) == null && ArrayLength.TryGetValue(field.Name, out int length))
 				{
@@ -247,6 +251,12 @@ public static class Scenes
 		Component made = type == typeof(Transform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
 		// A button of a component's own sends to that component's object.
 		if (made is UIButtonMessage button) button.target = owner.gameObject;
+		// The option popup's choices show their state by the scene's sprites: placeholder names here, as the art is missing.
+		if (made is Controller_Button choice && owner is Obj_OptionPopup)
+		{
+			choice.ms_Default = "option_btn";
+			choice.ms_Active = "option_btn_on";
+		}
 		open.Enqueue((made, depth + 1));
 		return made;
 	}

@@ -1089,7 +1089,7 @@ public class InventoryManager : MonoBehaviour {
 		else if(b.m_sAtt == "F") Batt = 5;
 
 		if(Aatt <= Batt) {
-			return 0;
+			return Aatt == Batt ? 0 : 1;
 		} else {
 			return -1;
 		}
@@ -1100,7 +1100,7 @@ public class InventoryManager : MonoBehaviour {
 		HeroClass b = m2;
 
 		if(a.GetHeroATK() <= b.GetHeroATK()) {
-			return 0;
+			return a.GetHeroATK() == b.GetHeroATK() ? 0 : 1;
 		} else {
 			return -1;
 		}
@@ -1112,7 +1112,7 @@ public class InventoryManager : MonoBehaviour {
 		HeroClass b = m2;
 		
 		if(a.GetHeroHP() <= b.GetHeroHP()) {
-			return 0;
+			return a.GetHeroHP() == b.GetHeroHP() ? 0 : 1;
 		} else {
 			return -1;
 		}
@@ -1124,7 +1124,7 @@ public class InventoryManager : MonoBehaviour {
 		HeroClass b = m2;
 		
 		if(a.GetHeroREC() <= b.GetHeroREC()) {
-			return 0;
+			return a.GetHeroREC() == b.GetHeroREC() ? 0 : 1;
 		} else {
 			return -1;
 		}
@@ -1136,7 +1136,7 @@ public class InventoryManager : MonoBehaviour {
 		HeroClass b = m2;
 		
 		if(a.m_nLV <= b.m_nLV) {
-			return 0;
+			return a.m_nLV == b.m_nLV ? 0 : 1;
 		} else {
 			return -1;
 		}

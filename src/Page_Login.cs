@@ -408,6 +408,7 @@ public class Page_Login : MonoBehaviour {
 				// receives the server's comma-separated active_hero list.
 				InventoryManager.instance.ServerSyncProccess_DeleteNotinHero("-1");
 				CMData.instance.InsertMember( data );
+				dbAccess.instance.UpdateLastJoinServer(GameManager.instance.m_nCurrentJoinServerIndex);
 
 				Debug.Log(CMData.instance.mPlayerInfo.m_nQuestRank);
 				
@@ -597,6 +598,7 @@ public class Page_Login : MonoBehaviour {
 				// The member is inserted before the local data is cleared, the reverse of the join
 				// order. The hero list is then rebuilt from this reply.
 				CMData.instance.InsertMember( result );
+				dbAccess.instance.UpdateLastJoinServer(GameManager.instance.m_nCurrentJoinServerIndex);
                 SaveLoadManager.instance.ClearDB();
                 InventoryManager.instance.DeleteAllDogam();
 				InventoryManager.instance.DeleteAllEmail();
@@ -756,6 +758,7 @@ public class Page_Login : MonoBehaviour {
 					CMData.instance.mNewFriendRequestCount		= CMFunction.GetJsonStringToInt( recvJson["f_mail_cnt"].ToString().Trim() );
 					CMData.instance.mAppear_cnt					= CMFunction.GetJsonStringToInt( recvJson["mem_data"]["appear_cnt"].ToString().Trim() );
 				}catch{}
+				PlayerPanelControl.instance.SetPlayerInfo();
 				GameManager.instance.WriteLog("=6=");
 				// Local heroes that are not in the server's active list are removed before
 				// hero_data is applied.

@@ -1138,6 +1138,13 @@ public class dbAccess : MonoBehaviour
 
 		return iResult;
 	}
+
+	// The channel whose member data the device now holds, which GetLastJoinServer reads.
+	public void UpdateLastJoinServer(int channelIndex)
+	{
+		IDataReader reader = BasicParamQuery("UPDATE TBMB_OPTION SET CHANNEL_IDX=@p0", channelIndex);
+		reader.Close();
+	}
 	#endregion
 
 }

@@ -43,6 +43,9 @@ public class AccountTests
 			play.Do("Page_Login OnSubmit hero1", "mComfirmPopup_yesno ClickYes");
 			Assert.True(play.Shows("That nickname is taken."));
 			Assert.Empty(play.Rows("SELECT * FROM TBMB_MEMBER"));
+			// Typing stops at the nickname's eight letters.
+			play.Do("mWarning_Ok ClickOk", "type mObj_Input abcdefghijkl", "Page_Login ClickNickNameOverlapCheck");
+			Assert.True(play.Shows("\"abcdefgh\""));
 		}
 	}
 
@@ -57,6 +60,28 @@ public class AccountTests
 			play.Do("drop-sessions", "PageManager Click_MainBtn gomainpage_home");
 			Assert.True(play.Host.Server.HasSession(play.Host.Server.Members[0]));
 			Assert.True(play.Shows("Rank 1"));
+		}
+	}
+
+	[Fact]
+	public void ALoginShowsTheBadgesEachNoticeAndTheAttendanceBoardThenHome()
+	{
+		using (Play play = new Play())
+		{
+			play.Join("hero1").Do("restart dev2").Join("bob").Do("PageManager Click_MainBtn gomainpage_friend", "Page_FriendList ClickTab_Recommend",
+				"tap hero1/mbtn_2", "server Notice First notice", "server Notice Second notice", "clock 1500", "restart device-1").ToLogin();
+			Assert.Equal("mlb_NewMail/mlb_MainTxt: 2", play.Screen.Last(s => s.StartsWith("mlb_NewMail/")));
+			Assert.Equal("mlb_NewFriend/mlb_MainTxt: 1", play.Screen.Last(s => s.StartsWith("mlb_NewFriend/")));
+			Assert.Equal("mlb_Contents/mlb_MainTxt: First notice", play.Screen.Last(s => s.StartsWith("mlb_Contents/")));
+			play.Do("mObj_NoticePopup ClickOk");
+			Assert.Equal("mlb_Contents/mlb_MainTxt: Second notice", play.Screen.Last(s => s.StartsWith("mlb_Contents/")));
+			int from = play.Screen.Count;
+			play.Do("mObj_NoticePopup ClickOk");
+			// A stamp for each day of a login: the day of the join and the day after.
+			Assert.Equal(2, play.Screen.Skip(from).Count(s => s.EndsWith("[icon_attendance]")));
+			from = play.Screen.Count;
+			play.Do("tap pSheild(Clone)");
+			Assert.Contains(play.Screen.Skip(from), s => s.EndsWith("Rank 1"));
 		}
 	}
 

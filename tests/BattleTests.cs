@@ -10,7 +10,10 @@ public class BattleTests
 	{
 		using (Play play = new Play())
 		{
-			play.TwoMembers().EnterQuest("1", "1");
+			play.TwoMembers();
+			// Ten exp short of level 2, which the quest's 20 exp reach.
+			play.Host.Server.Members[1]["mem_exp"] = "90";
+			play.Do("restart", "tap 1", "tap StartImg").EnterQuest("1", "1");
 			Assert.True(play.Shows("Boss_health_value: 90"));
 			// A move that lines up nothing passes the turn: the enemy's countdown falls.
 			play.MoveUntil("scr_turnTextNumMesh: 1", "").MoveUntil("Combo").MoveUntil("StageClearPop/Contents");
@@ -22,6 +25,11 @@ public class BattleTests
 			Assert.Single(play.Rows("SELECT * FROM TBMB_DOGAM WHERE HRO_SQ=9"));
 			Assert.Equal(2, CMData.instance.mPlayerInfo.m_nQuestRank);
 			Assert.True(play.Shows("FriendAddMercRewardPop/Text_NickName: helper"));
+			// The level up fills the mana to the new most, on the client and on the server alike.
+			Assert.Equal(11, CMData.instance.mPlayerInfo.m_nCurrentMana);
+			play.Do("PageManager Click_MainBtn gomainpage_home");
+			Assert.Equal("11", play.Host.Server.Members[1]["curr_mana"]);
+			Assert.Equal(11, CMData.instance.mPlayerInfo.m_nCurrentMana);
 		}
 	}
 
@@ -99,6 +107,9 @@ public class BattleTests
 				Assert.Equal("N", play.Rows("SELECT GAME_TUTO FROM TBMB_OPTION").Single()[0]);
 				play.Do("tap pSheild(Clone)", "tap pSheild(Clone)", "tap pSheild(Clone)");
 				Assert.True(play.Shows("mlb_MainTxt: 3"));
+				// The attendance board follows the help, then the home page.
+				play.Do("tap pSheild(Clone)");
+				Assert.Equal("gomainpage_home", PageManager.instance.mNowPageName);
 			}
 		}
 		finally { Scenes.NormalLogin = true; }

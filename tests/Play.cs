@@ -24,6 +24,7 @@ public sealed class Play : IDisposable
 	void Lines(List<string> shown)
 	{
 		Screen.AddRange(shown);
+		Assert.DoesNotContain(shown, s => s.Contains("Txt Error"));
 		Assert.DoesNotContain(EngineHost.Errors, e => !e.ToString().Contains("OnApplicationQuit"));
 	}
 

@@ -32,7 +32,7 @@ public class ShopTests
 				play.Host.Server.StorePays = true;
 				Buy(play);
 				Assert.Equal("W", play.Rows("SELECT PM_STATE FROM TBMB_PAYMENT").Single()[0]);
-				Assert.Equal(20, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
+				Assert.Equal(21, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
 			}
 		}
 		finally { StoreSdk.Paid = false; }
@@ -86,11 +86,18 @@ public class ShopTests
 			play.Join("amy").Do("restart dev2").Join("bob").Do("PageManager Click_MainBtn gomainpage_etc", "Page_ETC Click_CodeEvent",
 				"Page_ETC Click_CheckEventCode", "type InputBox(Clone) WELCOME", "Page_ETC Click_CheckEventCode");
 			Assert.Equal(6, play.Rows("SELECT * FROM TBMB_HERO").Count);
+			// The message names the drawn hero by its name.
+			string drawn = play.Rows("SELECT HRO_NM FROM TBMB_HERO ORDER BY MHRO_SQ DESC").First()[0];
+			Assert.True(play.Shows("The code gave you " + drawn + "."));
+			Assert.DoesNotContain("_", drawn);
 			play.Do("mObj_WarningPopup_ok ClickOk", "Page_ETC Click_CodeEvent", "type InputBox(Clone) WELCOME", "Page_ETC Click_CheckEventCode");
 			Assert.True(play.Shows("That code is not valid."));
-			play.Do("mObj_WarningPopup_ok ClickOk", "Page_ETC Click_Recommend", "type InputBox(Clone) M1001", "Page_ETC Click_RecommendCheck");
+			play.Do("mObj_WarningPopup_ok ClickOk", "Page_ETC Click_Recommend", "type InputBox(Clone) amy", "Page_ETC Click_RecommendCheck");
 			Assert.Equal(3, play.Host.Server.Members[0].Mails.Count(m => m["send_type"] == "T"));
 			Assert.Equal(3, CMData.instance.mNewGiftMailCount);
+			play.Do("mObj_WarningPopup_ok ClickOk", "Page_ETC Click_Recommend", "type InputBox(Clone) amy", "Page_ETC Click_RecommendCheck");
+			Assert.True(play.Shows("That recommendation can't be taken."));
+			Assert.Equal(3, play.Host.Server.Members[0].Mails.Count(m => m["send_type"] == "T"));
 		}
 	}
 
@@ -117,10 +124,16 @@ public class ShopTests
 	{
 		using (Play play = new Play())
 		{
-			play.Join().Do("PageManager Click_MainBtn gomainpage_etc", "Page_ETC Click_Option", "mOptionPopup ClickBGM_Off x", "mOptionPopup ClickAutoSkill_On x", "mOptionPopup ClickOk");
+			// The second row of the menu is the options.
+			play.Join().Do("PageManager Click_MainBtn gomainpage_etc", "tap Obj_CommonMenuBtn(Clone)#2", "mOptionPopup ClickBGM_Off x", "mOptionPopup ClickAutoSkill_On x", "mOptionPopup ClickOk");
 			Assert.Equal(new[] { "N", "Y", "Y" }, play.Rows("SELECT BG_SOUND, EFFECT_SOUND, AUTO_SKILL FROM TBMB_OPTION").Single());
 			Assert.False(SoundManager.instance.m_bPlaySoundBG);
 			Assert.True(GameManager.instance.m_bAutoSkill);
+			// After a restart the popup shows each chosen side active.
+			play.Do("restart", "tap 1", "tap StartImg", "PageManager Click_MainBtn gomainpage_etc", "Page_ETC Click_Option");
+			foreach (string active in new[] { "mbtn_BGM_off", "mbtn_EffectM_on", "mbtn_AutoSkill_on" })
+				Assert.Equal(active + "/mimg_btnSprite: [option_btn_on]", play.Screen.Last(s => s.StartsWith(active + "/")));
+			Assert.Equal("mbtn_BGM_on/mimg_btnSprite: [option_btn]", play.Screen.Last(s => s.StartsWith("mbtn_BGM_on/")));
 		}
 	}
 }

@@ -38,12 +38,33 @@ public class VersionTests
 		{
 			using (Play play = new Play())
 			{
-				play.Join("store").MoveUntil("StageClearPop/Contents").Do("restart", "tap 1", "tap StartImg");
+				play.Join("store").MoveUntil("StageClearPop/Contents").Do("restart", "tap 1", "tap StartImg", "MenuGameLoadPop ClickNoBTN");
 				Assert.Equal("device-1", play.Host.Server.Members.Single().Uin);
 				Assert.Equal("gomainpage_home", PageManager.instance.mNowPageName);
 				play.Do("PageManager Click_MainBtn gomainpage_etc", "Page_ETC Click_ChangeMemberShip");
 				Assert.Equal("device-1-1", BaiduEventListener.instance.m_sLoginUin);
 				Assert.True(play.Shows("ServerCheckPop/Contents"));
+			}
+		}
+		finally { Scenes.NormalLogin = true; }
+	}
+
+	[Fact]
+	public void AStoreMemberStartsAgainOnItsChannelWithItsSavedBattleAndAnotherChannelRestores()
+	{
+		Scenes.NormalLogin = false;
+		try
+		{
+			using (Play play = new Play())
+			{
+				play.Do("server Channel Channel 2", "restart", "tap 2", "tap StartImg", "Page_Login OnSubmit store", "mComfirmPopup_yesno ClickYes", "tap Char1")
+					.MoveUntil("StageText: 2/3");
+				Assert.Equal(2, dbAccess.instance.GetLastJoinServer());
+				play.Do("restart", "tap 2", "tap StartImg");
+				Assert.True(MenuGameLoadPop.instance.m_bShow);
+				play.Do("restart", "tap 1", "tap StartImg");
+				Assert.False(SaveLoadManager.instance.LoadSaveState());
+				Assert.Equal(1, dbAccess.instance.GetLastJoinServer());
 			}
 		}
 		finally { Scenes.NormalLogin = true; }

@@ -131,6 +131,12 @@ public partial class GameServer
 			["mem_exp"] = exp.ToString(), ["mem_exp_sq"] = level["EXP_SQ"], ["curr_max_exp"] = level["MAX_EXP"], ["max_mana"] = level["MAX_MANA"],
 			["max_fnd_cnt"] = level["MAX_FND_DECK"], ["mem_curr_rank"] = Math.Max(member.Int("mem_curr_rank"), rank + 1).ToString(),
 			["mem_curr_mis"] = next != null ? next["MIS_SQ"] : member["mem_curr_mis"], ["mem_curr_qst"] = next != null ? next["QST_SQ"] : member["mem_curr_qst"] };
+		// A level up fills the mana to the new most, as the client shows it.
+		if (ToInt(level["EXP_SQ"]) > member.Int("mem_exp_sq"))
+		{
+			battle.Won["curr_mana"] = level["MAX_MANA"];
+			battle.Won["mana_chan_dttm"] = Now();
+		}
 
 		List<string> questsOfMission = QuestsOf(quest["MIS_SQ"]);
 		int cleared = questsOfMission.Count(q => q == quest["QST_SQ"] || Cleared(member, q));

@@ -24,6 +24,11 @@ public partial class GameServer : IDisposable
 	public string AppVersion = "1.0";
 	public string PatchVersion = "1.0";
 	public readonly List<string> PatchList = new List<string>();
+	/// <summary>The notices, each shown in a popup after a login, and the short notices of the home page's ticker.</summary>
+	public readonly List<string> Notice = new List<string>();
+	public readonly List<string> MiniNotice = new List<string>();
+	/// <summary>The channels after "Channel 1" that the channel list names, each served by this same server.</summary>
+	public readonly List<string> Channel = new List<string>();
 	/// <summary>An answer "-201" with this message to every call but the channel list while it is set.</summary>
 	public string Maintenance;
 	/// <summary>The next answer to this call is lost on its way (a dropped connection), after the server did the work.</summary>
@@ -140,6 +145,15 @@ public partial class GameServer : IDisposable
 		return data;
 	}
 
+	// The notices as a login answer carries them, each a text, or as the dashboard does, each a {"content": text}.
+	static JsonData Notices(List<string> notices, bool withContent)
+	{
+		if (withContent) return Rows(notices.Select(notice => new Dictionary<string, string> { ["content"] = notice }));
+		JsonData list = NewArray();
+		foreach (string notice in notices) list.Add(notice);
+		return list;
+	}
+
 	void RegisterHandlers()
 	{
 		On("channel_list", call => Result("1", "ch_list", ChannelList()));
@@ -157,12 +171,15 @@ public partial class GameServer : IDisposable
 	JsonData ChannelList()
 	{
 		JsonData list = NewArray();
-		JsonData channel = new JsonData();
-		channel["idx"] = "1";
-		channel["ch_nm"] = "Channel 1";
-		channel["ch_ip"] = Address;
-		channel["patch_ip"] = Address;
-		list.Add(channel);
+		foreach (string name in new[] { "Channel 1" }.Concat(Channel))
+		{
+			JsonData channel = new JsonData();
+			channel["idx"] = (list.Count + 1).ToString();
+			channel["ch_nm"] = name;
+			channel["ch_ip"] = Address;
+			channel["patch_ip"] = Address;
+			list.Add(channel);
+		}
 		return list;
 	}
 }

@@ -27,7 +27,7 @@ public partial class GameServer
 		{
 			JsonData top = NewArray();
 			foreach (Member ranked in Ranking().Where(m => m.Heroes.Count > 0).Take(3)) top.Add(RankRow(ranked));
-			return Result("1", "my_rank", RankRow(member), "top_rank", top, "mnotice", NewArray(), "notice", NewArray());
+			return Result("1", "my_rank", RankRow(member), "top_rank", top, "mnotice", Notices(MiniNotice, true), "notice", Notices(Notice, true));
 		});
 	}
 }

@@ -43,7 +43,13 @@ public partial class GameServer
 
 	void RegisterMail()
 	{
-		OnMember("mail_list_normal", (call, member) => Result("1", "mail_data", Rows(member.Mails.Where(m => m["send_type"] == "N").Take(call.Int("requet_cnt")))));
+		// The device keeps the normal mails it was given and asks only for more: each goes to a device once.
+		OnMember("mail_list_normal", (call, member) =>
+		{
+			List<Dictionary<string, string>> mails = member.Mails.Where(m => m["send_type"] == "N" && !member.HandedMails.Contains((member.Uid, m["mail_sq"]))).Take(call.Int("requet_cnt")).ToList();
+			foreach (Dictionary<string, string> mail in mails) member.HandedMails.Add((member.Uid, mail["mail_sq"]));
+			return Result("1", "mail_data", Rows(mails));
+		});
 		OnMember("mail_list_gift", (call, member) => Result("1", "mail_data", Rows(member.Mails.Where(m => m["send_type"] == "T"))));
 		OnMember("check_gift_new", (call, member) =>
 		{

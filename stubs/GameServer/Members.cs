@@ -24,8 +24,10 @@ public partial class GameServer
 		public List<Dictionary<string, string>> Quests = new List<Dictionary<string, string>>();
 		public List<Dictionary<string, string>> Mails = new List<Dictionary<string, string>>();
 		public Dictionary<string, JsonData> Processes = new Dictionary<string, JsonData>();
+		// The normal mails handed to each device, by its id.
+		public HashSet<(string, string)> HandedMails = new HashSet<(string, string)>();
 		public List<Member> Friends = new List<Member>();
-		public string Uid, Uin, Email, EmailPassword;
+		public string Uid, Uin, Email, EmailPassword, LastLoginDay;
 		public string this[string key] { get { return Data.TryGetValue(key, out string v) ? v : "0"; } set { Data[key] = value; } }
 		public int Int(string key) { return int.TryParse(this[key], out int v) ? v : 0; }
 		public void Add(string key, int amount) { this[key] = (Int(key) + amount).ToString(); }
@@ -80,10 +82,10 @@ public partial class GameServer
 	/// </summary>
 	Dictionary<string, string> GiveHero(Member member, int heroSq, int level = 1)
 	{
-		Dictionary<string, string> table = Query("SELECT * FROM TBSH_HERO WHERE HRO_SQ=@p0", heroSq)[0];
+		Dictionary<string, string> table = Query("SELECT TBSH_HERO.*, TXT_STR FROM TBSH_HERO LEFT JOIN TBSH_TXT ON TXT_SQ=HRO_NM_SQ WHERE HRO_SQ=@p0", heroSq)[0];
 		Dictionary<string, string> hero = new Dictionary<string, string> {
 			["mhro_sq"] = (++lastHeroSq).ToString(), ["hro_sq"] = heroSq.ToString(), ["hro_id"] = table["HRO_ID"],
-			["hro_nm"] = table["HRO_ID"], ["lv_up_type_no"] = table["LV_UP_TYPE_NO"], ["max_lv"] = table["LV_UP_MAX"],
+			["hro_nm"] = table["TXT_STR"], ["lv_up_type_no"] = table["LV_UP_TYPE_NO"], ["max_lv"] = table["LV_UP_MAX"],
 			["curr_skl_lv"] = "1", ["curr_cost"] = table["HRO_COST"], ["sok_cnt"] = "0", ["curr_sok_cnt"] = "0",
 			["sell_money"] = table["SELL_GOLD"], ["ad_hp"] = "0", ["ad_atk"] = "0", ["ad_heal"] = "0", ["curr_state"] = "U",
 			["new_yn"] = "Y", ["use_yn"] = "Y", ["ins_dttm"] = Now() };
@@ -139,7 +141,7 @@ public partial class GameServer
 	// What every login answer carries beside the member.
 	JsonData LoginAnswer(Member member, bool withHeroes)
 	{
-		JsonData answer = Result("1", "mem_data", MemData(member), "mnotice", NewArray(), "notice", NewArray(),
+		JsonData answer = Result("1", "mem_data", MemData(member), "mnotice", Notices(MiniNotice, false), "notice", Notices(Notice, false),
 			"t_mail_cnt", member.Mails.Count(m => m["send_type"] == "T"), "f_mail_cnt", member.Mails.Count(m => m["send_type"] == "F"));
 		answer["hero_data"] = withHeroes ? Rows(member.Heroes) : NewArray();
 		answer["mis_data"] = Rows(member.Missions);
@@ -151,6 +153,9 @@ public partial class GameServer
 	{
 		call.SetCookie = Guid.NewGuid().ToString("N");
 		sessions[call.SetCookie] = member;
+		// appear_cnt counts the days, by the server's clock, on which the member logged in.
+		if (member.LastLoginDay != Now().Substring(0, 10)) member.Add("appear_cnt", 1);
+		member.LastLoginDay = Now().Substring(0, 10);
 		return LoginAnswer(member, withHeroes);
 	}
 

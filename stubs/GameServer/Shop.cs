@@ -41,7 +41,7 @@ public partial class GameServer
 	List<Dictionary<string, string>> Packs(string market)
 	{
 		return Query("SELECT TBSH_CHARGE.rowid AS chg_sq, CHG_ID AS chg_id, CHG_NM_SQ AS chg_nm_sq, CHG_PRICE AS chg_price, CRYSTAL_CNT AS crystal_cnt, "
-			+ "TXT_STR AS txt_str, CHG_ID AS chg_img_1, CHG_ID AS chg_img_2 FROM TBSH_CHARGE LEFT JOIN TBSH_TXT ON TXT_SQ=CHG_NM_SQ WHERE MARKET_ID=@p0 ORDER BY CRYSTAL_CNT", market);
+			+ "TXT_STR AS txt_str, CHG_IMG AS chg_img_1, CHG_IMG AS chg_img_2 FROM TBSH_CHARGE LEFT JOIN TBSH_TXT ON TXT_SQ=CHG_NM_SQ WHERE MARKET_ID=@p0 ORDER BY CRYSTAL_CNT", market);
 	}
 
 	// An order for a pack: its access key goes to the store with the payment.
@@ -78,10 +78,10 @@ public partial class GameServer
 			Dictionary<string, string> hero = DrawHero(member);
 			return Result("1", "rmem_data", MemData(member), "hero_data", Rows(new[] { hero }), "mail_msg", "The code gave you " + hero["hro_nm"] + ".");
 		});
-		// A member recommended by another (once) and the one who recommended get a gift of 5 crystals each.
+		// A member recommended by another (once, by the other's member code or nickname) and the one who recommended get a gift of 5 crystals each.
 		OnMember("recomm_reward", (call, member) =>
 		{
-			Member other = ByCode(call["recomm_mem_cd"]);
+			Member other = ByCode(call["recomm_mem_cd"]) ?? ByNick(call["recomm_mem_cd"]);
 			if (other == null || other == member || member["recomm_yn"] == "Y") return Error("-11", "That recommendation can't be taken.");
 			member["recomm_yn"] = "Y";
 			SendMail(member, null, "T", "A gift for joining on " + other["mem_nnm"] + "'s word: 5 crystals.", crystal: 5);
