@@ -82,7 +82,7 @@ INSERT INTO TBSH_HERO VALUES
   (7, 'mon_t1', 1007, 7, 'T', 1, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'T4', 'MonsterAtlas1', 40, 8, 5, 400, 80, 50, 'ThumbnailAtlas', 1, 20),
   (8, 'mon_w1', 1008, 8, 'W', 1, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 2, 'T3', 'MonsterAtlas1', 60, 10, 5, 600, 100, 50, 'ThumbnailAtlas', 1, 20),
   (9, 'mon_f1', 1009, 9, 'F', 1, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'M', 3, 'T2', 'MonsterAtlas1', 90, 12, 5, 900, 120, 50, 'ThumbnailAtlas', 1, 20),
-  (10, 'mon_d1', 1010, 10, 'D', 3, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'F', 1, 'T1', 'MonsterAtlas1', 5000, 3000, 5, 50000, 30000, 50, 'ThumbnailAtlas', 1, 20);
+  (10, 'mon_d1', 1010, 10, 'D', 3, 'M', 'A', 0, 0, 0, 'A', 10, 50, 10, 0, 0, 0, 0, 0, 0, 0, 0, 'F', 1, 'T1', 'MonsterAtlas1', 600, 150, 5, 6000, 1500, 50, 'ThumbnailAtlas', 1, 20);
 CREATE TABLE TBSH_EXP_HERO (LV_UP_TYPE_NO TEXT, HRO_LV_NO INTEGER, NEED_EXP INTEGER, MAX_EXP INTEGER);
 INSERT INTO TBSH_EXP_HERO VALUES ('A', 1, 0, 100), ('A', 2, 100, 200), ('A', 3, 200, 300), ('A', 4, 300, 400), ('A', 5, 400, 500),
   ('A', 6, 500, 600), ('A', 7, 600, 700), ('A', 8, 700, 800), ('A', 9, 800, 900), ('A', 10, 900, 1000);

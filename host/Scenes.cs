@@ -87,6 +87,8 @@ public static class Scenes
 
 	/// <summary>The inspector's GameManager.m_bNormalLogin: off, the game signs in through the store SDK.</summary>
 	public static bool NormalLogin = true;
+	/// <summary>The inspector's CMData.mPuzzle_DungeonRaid: on, battles are played on the raid board.</summary>
+	public static bool DungeonRaid;
 
 	public static void Register(string address)
 	{
@@ -143,6 +145,7 @@ public static class Scenes
 			typeof(MercenaryManager), typeof(API91COMEventListener), typeof(DownJoyEventListener),
 			typeof(BaiduEventListener), typeof(UCGameSdk), typeof(DownLoadAssetBudle) })
 			Add(type.Name, null, type);
+		GameObject.Find("CMData").GetComponent<CMData>().mPuzzle_DungeonRaid = DungeonRaid;
 		Add("ServerListManager", null, typeof(ServerListManager)).GetComponent<ServerListManager>().mUseURL = serverAddress;
 
 		GameObject main = Add("MainOBJ", null);

@@ -48,12 +48,14 @@ public class Puzzle_DungeonRaid : PuzzleBoard
 		SetDropAtt(attList);
 	}
 
+	// A new battle: a new board, and its first stage begins.
 	public void StartPuzzle(GameObject receiver)
 	{
 		mDungeon = receiver.GetComponent<mg_dungeon>();
 		ResetPuzzle();
 		FillBoard();
 		SetStatus(PUZZLESTATUS.READY);
+		mDungeon.SetStageTextSetting();
 	}
 
 	public void SetStatus(PUZZLESTATUS status)

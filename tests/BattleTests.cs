@@ -60,11 +60,12 @@ public class BattleTests
 		{
 			play.TwoMembers().Do("PageManager Click_MainBtn gomainpage_play", "1.Mission-List ClickSpecialNormal");
 			Assert.True(play.Shows("MissionBosang: Gold x1.5"));
-			play.Do("tap 4", "tap 7", "tap 0", "PartyBossPanelControl ClickEnterBattle").MoveUntil("ContinueMenuPop/Contents");
+			// Moves that line up nothing leave the party to the dragon.
+			play.Do("tap 4", "tap 7", "tap 0", "PartyBossPanelControl ClickEnterBattle").MoveUntil("ContinueMenuPop/Contents", "");
 			play.Do("ContinueMenuPop ClickYesBTN ContinueMenuPop");
 			Assert.Equal(7, CMData.instance.mPlayerInfo.m_nCurrentCrystal);
 			Assert.True(play.Shows("HealthText: 1,260 / 1,260"));
-			play.MoveUntil("Value_CrystalNum: 7").Do("ContinueMenuPop ClickNoBTN ContinueMenuPop", "EndMenuPop ClickYesBTN EndMenuPop");
+			play.MoveUntil("Value_CrystalNum: 7", "").Do("ContinueMenuPop ClickNoBTN ContinueMenuPop", "EndMenuPop ClickYesBTN EndMenuPop");
 			Assert.Equal("1", play.Host.Server.Members[1]["curr_mana"]);
 
 			play.Do("1.Mission-List ClickSpecialNormal", "tap 4", "tap 7", "tap 0", "PartyBossPanelControl ClickEnterBattle");
@@ -73,6 +74,43 @@ public class BattleTests
 			Assert.Equal("10", play.Host.Server.Members[1]["curr_mana"]);
 			Assert.Equal("6", play.Host.Server.Members[1]["mem_crystal"]);
 		}
+	}
+
+	[Fact]
+	public void TheSpecialMissionIsWonForHalfAsMuchGoldAgain()
+	{
+		using (Play play = new Play())
+		{
+			play.TwoMembers().Do("PageManager Click_MainBtn gomainpage_play", "1.Mission-List ClickSpecialNormal", "tap 4", "tap 7", "tap 0", "PartyBossPanelControl ClickEnterBattle")
+				.MoveUntil("StageClearPop/Contents").Do("StageClearPop ClickYesBTN StageClearPop", "tap ResultPanelControl", "tap ResultPanelControl");
+			// The quest's 100 gold, the first two dragons' 10 each and 5 a stage, at 150 %.
+			Assert.True(play.Shows("GetMoney_Value: 202"));
+			Assert.Equal("1202", play.Rows("SELECT MEM_GOLD FROM TBMB_MEMBER").Single()[0]);
+			Assert.Equal("1202", play.Host.Server.Members[1]["mem_gold"]);
+		}
+	}
+
+	[Fact]
+	public void OnTheRaidBoardAQuestAndAPvPMatchArePlayedToTheirResults()
+	{
+		Scenes.DungeonRaid = true;
+		try
+		{
+			// Seed 2: with seed 1 the raid board comes to hold no line of three.
+			using (Play play = new Play(2))
+			{
+				play.TwoMembers().EnterQuest("1", "1");
+				Assert.True(Puzzle_DungeonRaid.instance.gameObject.activeInHierarchy);
+				Assert.False(mg_puzzle_cross.instance.gameObject.activeInHierarchy);
+				play.MoveUntil("StageText: 2/3").MoveUntil("StageClearPop/Contents").Do("StageClearPop ClickYesBTN StageClearPop", "tap ResultPanelControl", "tap ResultPanelControl");
+				Assert.Equal("CLR", play.Rows("SELECT QST_STATE FROM TBMB_QUEST WHERE QST_SQ=1").Single()[0]);
+
+				play.Do("FriendAddMercRewardPop ClickNo", "PageManager Click_MainBtn gomainpage_pvp", "tap Obj_PvPUser(Clone)", "mObj_ServerCallYesNoPopup ClickYes")
+					.MoveUntil(" beat ");
+				Assert.True(play.Shows("You beat helper!") || play.Shows("helper beat you."));
+			}
+		}
+		finally { Scenes.DungeonRaid = false; }
 	}
 
 	[Fact]

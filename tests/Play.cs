@@ -41,7 +41,7 @@ public sealed class Play : IDisposable
 	public Play MoveUntil(string text, string wanted = "WFT")
 	{
 		int from = Screen.Count;
-		for (int i = 0; i < 15 && !Screen.Skip(from).Any(s => s.Contains(text)); i++) Do(Move(wanted));
+		for (int i = 0; i < 15 && !Screen.Skip(from).Any(s => s.Contains(text)); i++) Do(Scenes.DungeonRaid ? Link(wanted) : Move(wanted));
 		Assert.Contains(Screen.Skip(from), s => s.Contains(text));
 		return this;
 	}
@@ -73,6 +73,32 @@ public sealed class Play : IDisposable
 				int score = wanted == "" ? (lines.Count == 0 ? 1 : 0) : lines.Count * 10 + lines.Count(wanted.Contains) * 20 - next.Count;
 				if ((wanted == "" || lines.Count > 0) && score > best.score) best = (score, next);
 				if (path.Count < 3 && wanted != "") Search(moved, next, wanted, ref best);
+			}
+	}
+
+	// A link on the raid board: the longest path of touching bubbles (across a corner too) of one
+	// colour, a wanted colour first.
+	string Link(string wanted)
+	{
+		char[][] board = Board();
+		List<(int x, int y)> best = new List<(int, int)>();
+		for (int y = 0; y < 5; y++)
+			for (int x = 0; x < 6; x++)
+				Extend(board, new List<(int, int)> { (x, y) }, wanted, ref best);
+		return "drag " + string.Join(" ", best.Select(p => "Bubble_" + p.x + "_" + p.y));
+	}
+
+	static void Extend(char[][] board, List<(int x, int y)> path, string wanted, ref List<(int x, int y)> best)
+	{
+		int Score(List<(int x, int y)> p) => p.Count < 3 ? 0 : p.Count + (wanted.Contains(board[p[0].y][p[0].x]) ? 10 : 0);
+		if (Score(path) > Score(best)) best = path;
+		(int x, int y) = path[path.Count - 1];
+		for (int dx = -1; dx <= 1; dx++)
+			for (int dy = -1; dy <= 1; dy++)
+			{
+				int nx = x + dx, ny = y + dy;
+				if (nx >= 0 && nx < 6 && ny >= 0 && ny < 5 && !path.Contains((nx, ny)) && board[ny][nx] == board[y][x])
+					Extend(board, new List<(int, int)>(path) { (nx, ny) }, wanted, ref best);
 			}
 	}
 
