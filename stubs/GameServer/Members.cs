@@ -154,8 +154,9 @@ public partial class GameServer
 		call.SetCookie = Guid.NewGuid().ToString("N");
 		sessions[call.SetCookie] = member;
 		// appear_cnt counts the days, by the server's clock, on which the member logged in.
-		if (member.LastLoginDay != Now().Substring(0, 10)) member.Add("appear_cnt", 1);
-		member.LastLoginDay = Now().Substring(0, 10);
+		string today = Now().Substring(0, 10);
+		if (member.LastLoginDay != today) member.Add("appear_cnt", 1);
+		member.LastLoginDay = today;
 		return LoginAnswer(member, withHeroes);
 	}
 
