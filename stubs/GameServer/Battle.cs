@@ -100,8 +100,7 @@ public partial class GameServer
 		bool special = IsSpecial(quest);
 		int mana = ToInt(quest["ENTER_MANA"]);
 		if (member.Int("curr_mana") < mana) return Error("-14", "Not enough mana.");
-		if (member.Int("curr_mana") >= member.Int("max_mana")) member["mana_chan_dttm"] = Now();
-		member.Add("curr_mana", -mana);
+		SpendMana(member, mana);
 		Member helper = Members.FirstOrDefault(m => m["mem_cd"] == call["hs_mem_cd"] && m != member);
 		helper?.Add("fnd_help_cnt", 1);
 

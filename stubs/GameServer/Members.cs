@@ -138,6 +138,13 @@ public partial class GameServer
 		return Rows(new[] { member.Data })[0];
 	}
 
+	// Mana spent: the ten minutes to its next point start when it falls from the most.
+	static void SpendMana(Member member, int mana)
+	{
+		if (member.Int("curr_mana") >= member.Int("max_mana")) member["mana_chan_dttm"] = Now();
+		member.Add("curr_mana", -mana);
+	}
+
 	// What every login answer carries beside the member.
 	JsonData LoginAnswer(Member member, bool withHeroes)
 	{

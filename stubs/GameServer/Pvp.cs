@@ -42,8 +42,7 @@ public partial class GameServer
 			List<Dictionary<string, string>> deck = opponent == null ? new List<Dictionary<string, string>>() : Deck(opponent);
 			if (deck.Count == 0) return Error("-12", "That player can't be challenged.");
 			if (member.Int("curr_mana") < PvpMana) return Error("-12", "Not enough mana.");
-			if (member.Int("curr_mana") >= member.Int("max_mana")) member["mana_chan_dttm"] = Now();
-			member.Add("curr_mana", -PvpMana);
+			SpendMana(member, PvpMana);
 			string sq = (++lastMatch).ToString();
 			matches[sq] = (member, opponent);
 			JsonData enemy = Rows(new[] { new Dictionary<string, string>(opponent.Data) {
