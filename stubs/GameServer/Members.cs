@@ -203,11 +203,7 @@ public partial class GameServer
 			answer["hero_data"] = Rows(member.Heroes);
 			return answer;
 		});
-		On("login", call =>
-		{
-			Member member = Members.FirstOrDefault(m => m["mem_cd"] == call["mem_cd"] && Hash(m.Uid) == call["mem_auth"]);
-			return member == null ? Error("-11", "No such member.") : StartSession(call, member, false);
-		});
+		On("login", call => Relogin(call));
 		On("login_light", call => Relogin(call));
 		On("login_middle", call => Relogin(call));
 		OnMember("hero_sync", (call, member) =>
