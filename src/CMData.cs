@@ -171,7 +171,7 @@ public class CMData : MonoBehaviour
 						CMFunction.GetJsonStringToInt(jsonData["mem_data"]["mem_curr_mis"].ToString()) + ", " +
 						CMFunction.GetJsonStringToInt(jsonData["mem_data"]["mem_curr_qst"].ToString()) + ", " +
 						CMFunction.GetJsonStringToInt(jsonData["mem_data"]["max_fnd_cnt"].ToString()) + ", '" +
-						SqlText(jsonData["mem_data"]["mem_type"]) + "', " +
+						SqlText(jsonData["mem_data"].ContainsKey("mem_type") ? jsonData["mem_data"]["mem_type"] : null) + "', " +
 						CMFunction.GetJsonStringToInt(jsonData["mem_data"]["bsc_prec_step"].ToString()) + ", " +
 						CMFunction.GetJsonStringToInt(jsonData["mem_data"]["pvp_prec_step"].ToString()) + ", " +
 						CMFunction.GetJsonStringToInt(jsonData["mem_data"]["evo_prec_step"].ToString()) + ", " +
@@ -324,7 +324,7 @@ public class CMData : MonoBehaviour
 						"MEM_CURR_MIS=" + CMFunction.GetJsonStringToInt(jsonData["mem_data"]["mem_curr_mis"].ToString()) + ", " +
 						"MEM_CURR_QST=" + CMFunction.GetJsonStringToInt(jsonData["mem_data"]["mem_curr_qst"].ToString()) + ", " +
 						"MAX_FND_CNT=" + CMFunction.GetJsonStringToInt(jsonData["mem_data"]["max_fnd_cnt"].ToString()) + ", " +
-						"MEM_TYPE='" + SqlText(jsonData["mem_data"]["mem_type"]) + "', " +
+						"MEM_TYPE='" + SqlText(jsonData["mem_data"].ContainsKey("mem_type") ? jsonData["mem_data"]["mem_type"] : null) + "', " +
 						"BSC_PREC_STEP=" + CMFunction.GetJsonStringToInt(jsonData["mem_data"]["bsc_prec_step"].ToString()) + ", " +
 						"PVP_PREC_STEP=" + CMFunction.GetJsonStringToInt(jsonData["mem_data"]["pvp_prec_step"].ToString()) + ", " +
 						"EVO_PREC_STEP=" + CMFunction.GetJsonStringToInt(jsonData["mem_data"]["evo_prec_step"].ToString()) + ", " +
