@@ -42,7 +42,10 @@ public class CameraShake : MonoBehaviour
 	{
 		// Recaptures the rest position so StopShake restores where the shake began, not where
 		// Start saw it.
-		CurrentPos = base.transform.localPosition;
+		if (!isShake)
+		{
+			CurrentPos = base.transform.localPosition;
+		}
 		isShake = true;
 	}
 
