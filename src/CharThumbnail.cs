@@ -125,9 +125,12 @@ public class CharThumbnail : MonoBehaviour
 			one2.y = 0.8249035f;
 			one2.z = 1f;
 		}
-		// Renames the atlas object the sprite already references rather than assigning another
-		// atlas.
-		mCharImg.atlas.name = atlasName;
+		// Assigns the loaded atlas whose name matches to the sprite.
+		UIAtlas uIAtlas = GameManager.instance.GetAtlasName(atlasName);
+		if (uIAtlas != null)
+		{
+			mCharImg.atlas = uIAtlas;
+		}
 		mCharImg.spriteName = boxinfo.mSpriteName;
 		mCharImg.transform.localScale = one;
 		mCharScale.transform.localScale = one2;
