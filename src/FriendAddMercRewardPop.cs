@@ -170,8 +170,8 @@ public class FriendAddMercRewardPop : MonoBehaviour
 		BTN_No.SetActiveRecursively( false );
 		
 		HeroClass myHero = PartyManager.instance.GetMercHero();
-		// When m_nMyHeroSQ is not -1 nothing is filled in, and m_bFriend keeps its value from the
-		// previous showing.
+		m_bFriend = ( myHero.m_sFriendType == "F" );
+		// When m_nMyHeroSQ is not -1 nothing else is filled in.
 		if ( myHero.m_nMyHeroSQ != -1 )
 		{
 			//받을수 없는 경우..
@@ -254,6 +254,8 @@ public class FriendAddMercRewardPop : MonoBehaviour
 	public void ClickNo()
 	{
 		m_bShowHeroInfo = false;
+		// Declining skips the friend request and goes straight on.
+		m_bFriend = true;
 		SoundManager.instance.PlaySound( "ClickNormal", false );
 		Invoke("StopAniFriendAddMerc", 0.4f);
 		MainAni.animation.Play("DisAppear_scaleMax1.1");

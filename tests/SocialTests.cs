@@ -39,14 +39,16 @@ public class SocialTests
 		}
 	}
 
-	[Fact]
-	public void AfterABattleTheHelperIsAskedToBeAFriend()
+	[Theory]
+	[InlineData("ClickYes", 1)]
+	[InlineData("ClickNo", 0)]
+	public void AfterABattleTheHelperIsAskedToBeAFriend(string answer, int requests)
 	{
 		using (Play play = new Play())
 		{
 			play.TwoMembers().EnterQuest("1", "1").MoveUntil("StageClearPop/Contents")
-				.Do("StageClearPop ClickYesBTN StageClearPop", "tap ResultPanelControl", "tap ResultPanelControl", "FriendAddMercRewardPop ClickYes");
-			Assert.Single(play.Host.Server.Members[0].Mails, m => m["send_type"] == "F" && m["mem_nnm"] == "hero2");
+				.Do("StageClearPop ClickYesBTN StageClearPop", "tap ResultPanelControl", "tap ResultPanelControl", "FriendAddMercRewardPop " + answer);
+			Assert.Equal(requests, play.Host.Server.Members[0].Mails.Count(m => m["send_type"] == "F" && m["mem_nnm"] == "hero2"));
 		}
 	}
 
