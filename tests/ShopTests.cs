@@ -54,7 +54,10 @@ public class ShopTests
 	{
 		using (Play play = new Play())
 		{
-			play.Join().Do("PageManager Click_MainBtn gomainpage_shop", "Page_CommonMenuBtnList Btn_InventoryExtend", "ShopInvenExtendControl/InvenExtendPop ClickYesBTN");
+			// The purchase's answer is lost and so is the session: the retry and the login after it
+			// ask for the lost answer and buy nothing more.
+			play.Join().Do("PageManager Click_MainBtn gomainpage_shop", "Page_CommonMenuBtnList Btn_InventoryExtend", "server LoseAnswerTo inven_buy",
+				"ShopInvenExtendControl/InvenExtendPop ClickYesBTN", "drop-sessions", "ShopInvenExtendControl/InvenExtendPop/mObj_ServerCallErrorPopup ClickRetry");
 			Assert.Equal(35, CMData.instance.mPlayerInfo.m_nMaxHeroInven);
 			Assert.Equal("9", play.Host.Server.Members[0]["mem_crystal"]);
 			play.Host.Server.Members[0]["inven_size"] = "100";
