@@ -205,7 +205,7 @@ public class MenuManaRecuPop : MonoBehaviour
 	{
 		if(MyGood != null)
 		{
-			m_bNodata = false;
+			m_bNodata = true;
 			StartTimeOut(30.0f);
 			Page_StandBy.instance.Show();
 			ServerManager.instance.SCall_GameItemRE(gameObject, "Receive_GoodsResultData");
