@@ -158,7 +158,7 @@ public class MercenaryPanelControl : MonoBehaviour
 				// The buttons slide in from the right toward lower x. Once the first one is within
 				// 2 units of its target, all of them are snapped exactly into place, because the
 				// Lerp only approaches its target and never lands on it.
-				if( CurrentList[0].transform.position.x <= fCurrentSlidetPosX[0] + 2.0f )
+				if( CurrentList.Count == 0 || CurrentList[0].transform.position.x <= fCurrentSlidetPosX[0] + 2.0f )
 				{
 					for (int j = 0; j < CurrentList.Count; j++)
 					{
@@ -179,9 +179,8 @@ public class MercenaryPanelControl : MonoBehaviour
 					                                                CurrentList[i].transform.position.y,
 					                                                CurrentList[i].transform.position.z );
 				}
-				// The mirror of the slide-in check for the slide-out to the right. This assumes
-				// CurrentList is not empty, because CurrentList[0] would throw on an empty list.
-				if( CurrentList[0].transform.position.x >= fCurrentSlidetPosX[0] - 2.0f )
+				// The mirror of the slide-in check for the slide-out to the right.
+				if( CurrentList.Count == 0 || CurrentList[0].transform.position.x >= fCurrentSlidetPosX[0] - 2.0f )
 				{
 					for (int j = 0; j < CurrentList.Count; j++)
 					{

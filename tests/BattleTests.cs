@@ -91,6 +91,16 @@ public class BattleTests
 	}
 
 	[Fact]
+	public void TheHelperPageOpensAndGoesBackWhenNoHelperIsOffered()
+	{
+		using (Play play = new Play())
+		{
+			play.Join().Do("PageManager Click_MainBtn gomainpage_play", "tap 1", "tap 1", "wait 1", "1.Mission-Mercenary ClickBack", "wait 1");
+			Assert.Equal("QuestPanel", PageManager.instance.mNowPageName);
+		}
+	}
+
+	[Fact]
 	public void OnTheRaidBoardAQuestAndAPvPMatchArePlayedToTheirResults()
 	{
 		Scenes.DungeonRaid = true;
