@@ -176,6 +176,7 @@ public class MissionListBTNContorl : MonoBehaviour
 	/// </summary>
 	public void SetMission(MissionClass mission)
 	{
+		m_bStartMin = false;
 		switch(mission.m_sType)
 		{
 		case "S":
