@@ -217,7 +217,7 @@ public class MissionListPanelControl : MonoBehaviour
 					                                                CurrentList[i].transform.position.y,
 					                                                CurrentList[i].transform.position.z);
 				}
-				if(CurrentList[0].transform.position.x <= (fCurrentSlidetPosX[0] + 2.0f))
+				if(CurrentList.Count == 0 || CurrentList[0].transform.position.x <= (fCurrentSlidetPosX[0] + 2.0f))
 				{
 					for(int i=0; i<CurrentList.Count; i++)
 					{
@@ -238,7 +238,7 @@ public class MissionListPanelControl : MonoBehaviour
 					                                                CurrentList[i].transform.position.y,
 					                                                CurrentList[i].transform.position.z);
 				}
-				if(CurrentList[0].transform.position.x >= (fCurrentSlidetPosX[0] - 2.0f ))
+				if(CurrentList.Count == 0 || CurrentList[0].transform.position.x >= (fCurrentSlidetPosX[0] - 2.0f ))
 				{
 					for(int i=0; i<CurrentList.Count; i++)
 					{
@@ -402,7 +402,7 @@ public class MissionListPanelControl : MonoBehaviour
 		// Each button's final x is saved as its slide target, and the button is then pushed 750 to
 		// the right. For example, a button placed at x 0 starts at 750 and FixedUpdate lerps it
 		// back to 0.
-		for( int i=0; i<AllMissionList.Count; i++ ) {
+		for( int i=0; i<CurrentList.Count; i++ ) {
 			fCurrentSlidetPosX.Add ( CurrentList[i].transform.position.x );
 		
 			CurrentList[i].transform.position = new Vector3( CurrentList[i].transform.position.x + 750, 
