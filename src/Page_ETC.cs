@@ -12,6 +12,11 @@ public class Page_ETC : MonoBehaviour
 	/// </summary>
 	private bool misServerCall = false;
 	
+	/// <summary>
+	/// Name of the request method that the retry button calls after a re-login.
+	/// </summary>
+	private string mReLoginRetry = "CallServer_Recommend";
+	
     private GameObject mObjListParent = null; //리스트 목록
 	private ArrayList mObjList = null; //리스트 오브젝트
 	
@@ -1027,6 +1032,7 @@ public class Page_ETC : MonoBehaviour
 		misServerCall = true;
 		
 		Page_StandBy.instance.Show();
+		mReLoginRetry = "CallServer_CheckEventCode";
 		ServerManager.instance.SCall_CodeEvent(mObj_InputBox.text, gameObject, "Receive_CheckEventCode");
 	}
 	
@@ -1104,7 +1110,7 @@ public class Page_ETC : MonoBehaviour
 	private void Receive_ReLogin()
 	{
 		Page_StandBy.instance.Hide();
-		mObj_ErrorPopup_retrycancel.ShowPopup(CMData.instance.GetText(92062), gameObject, string.Empty, string.Empty, string.Empty, "CallServer_Recommend", "Click_ClosePopup");
+		mObj_ErrorPopup_retrycancel.ShowPopup(CMData.instance.GetText(92062), gameObject, string.Empty, string.Empty, string.Empty, mReLoginRetry, "Click_ClosePopup");
 	}
 	
 	//--------------------------------------------------------------
@@ -1200,6 +1206,7 @@ public class Page_ETC : MonoBehaviour
 		Page_StandBy.instance.Show();
 		string mCodeNum = mObj_InputBox.text;
 		Debug.Log("recommend ID : " + mCodeNum);
+		mReLoginRetry = "CallServer_Recommend";
 		ServerManager.instance.SCall_Recommend(mCodeNum, gameObject, "Receive_Recommend");
 	}
 	

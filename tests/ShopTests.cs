@@ -87,7 +87,9 @@ public class ShopTests
 		using (Play play = new Play())
 		{
 			play.Join("amy").Do("restart dev2").Join("bob").Do("PageManager Click_MainBtn gomainpage_etc", "Page_ETC Click_CodeEvent",
-				"Page_ETC Click_CheckEventCode", "type InputBox(Clone) WELCOME", "Page_ETC Click_CheckEventCode");
+				"Page_ETC Click_CheckEventCode", "type InputBox(Clone) WELCOME", "drop-sessions", "Page_ETC Click_CheckEventCode");
+			// The lost session is logged in again, and the retry sends the code again.
+			play.Do("mObj_ErrorPopup_retrycancel ClickRetry");
 			Assert.Equal(6, play.Rows("SELECT * FROM TBMB_HERO").Count);
 			// The message names the drawn hero by its name.
 			string drawn = play.Rows("SELECT HRO_NM FROM TBMB_HERO ORDER BY MHRO_SQ DESC").First()[0];
