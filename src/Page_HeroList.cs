@@ -557,10 +557,9 @@ public class Page_HeroList : MonoBehaviour {
 			((Obj_CharThumbnail)mSelectHeroThumbnailList[i]).SetProtect(isprotect);
 		}
 		
-		// The protect flag is applied, then the selection is dropped without clearing the number
-		// badges.
-		mSelectHeroThumbnailList.Clear();
-		mSelectHeroList.Clear();
+		// The protect flag is applied, then the selection is dropped and the number badges are
+		// cleared.
+		ResetSelectHeroList();
 	}
 	
 	public void RefreshHeroInfo_All(ArrayList herolist,bool isthrow)
