@@ -438,9 +438,9 @@ public class Page_HeroListBox : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// misServerCall is set here and cleared only in Receive_SellHeroList, so a second call before
-	/// the server answers returns at once. ClickBack also checks this flag, so the page cannot be
-	/// left while a sale is pending.
+	/// misServerCall is set here and cleared in Receive_SellHeroList, or at once when no request
+	/// is sent, so a second call before the server answers returns at once. ClickBack also checks
+	/// this flag, so the page cannot be left while a sale is pending.
 	/// </summary>
 	private void CallServer_SellHeroList()
 	{
@@ -507,6 +507,8 @@ public class Page_HeroListBox : MonoBehaviour {
 			mSelectHeroList.Clear();
 			mSelectHeroMSQlist_servercall.Clear();
 			mHeroList.ResetSelectHeroList();
+			misServerCall = false;
+			Page_StandBy.instance.Hide();
 		}
 		else
 		{
