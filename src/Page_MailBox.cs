@@ -1017,8 +1017,8 @@ public class Page_MailBox : MonoBehaviour
 		}
 		else
 		{
-			// Retry calls CallServer_MailList, not the gift list call.
-			mObj_ErrorPopup_retrycancel.ShowPopup(CMData.instance.GetText(92062), gameObject, string.Empty, string.Empty, string.Empty, "CallServer_MailList", "Click_ClosePopup");
+			// Retry calls the gift list call again.
+			mObj_ErrorPopup_retrycancel.ShowPopup(CMData.instance.GetText(92062), gameObject, string.Empty, string.Empty, string.Empty, "CallServer_GiftList", "Click_ClosePopup");
 		}
 	}
 
