@@ -265,7 +265,7 @@ public class PvPEnemyControl : MonoBehaviour {
         path[5] = new Vector3(fRandX, fRandY, mMyObjectPos.z);
 
         // EndMove2 runs when the shake ends; that is where the death check happens, not here.
-        iTween.MoveTo(gameObject, iTween.Hash("path", path, "time", 0.3f, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none, "oncomplete", "EndMove2", "oncompletetarget", gameObject));
+        iTween.MoveTo(gameObject, iTween.Hash("path", path, "islocal", true, "time", 0.3f, "easetype", iTween.EaseType.linear, "looptype", iTween.LoopType.none, "oncomplete", "EndMove2", "oncompletetarget", gameObject));
 
         SetBarValue(nDamage);
     }
