@@ -771,6 +771,13 @@ public class ResultPanelControl : MonoBehaviour
     /// </summary>
     void Receive_ResultData(string result)
     {
+        // A reply that comes after the timeout opened the retry popup is dropped, because the
+        // retry asks for the same result again.
+        if (m_bStartTimeOutCheck == false)
+        {
+            return;
+        }
+
         StopTimeOut();
 
         if (result != string.Empty)
