@@ -231,7 +231,7 @@ public class SaveLoadManager : MonoBehaviour
 		{
 			strGameData += "\"AT14TurnPass\":\"" + "1" + "\",";
 
-			strGameData += "\"AT14TurnPassVal\":\"" + mg_dungeon.instance.m_fAT17TurnAttVal.ToString() + "\",";
+			strGameData += "\"AT14TurnPassVal\":\"" + mg_dungeon.instance.m_fAT14TurnPassVal.ToString() + "\",";
 		}
 		else
 		{
