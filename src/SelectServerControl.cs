@@ -12,6 +12,7 @@ public class SelectServerControl:MonoBehaviour
 	private bool m_bStartTimeOutCheck = false;
 	private float m_fTimeOutTimeLimit = 30.0f;
 	private List<ServerList> m_listServerList = new List<ServerList>();
+	private List<string> m_listPatchPath = new List<string>();
 	public GameObject TopIcon;
 
 	// Use this for initialization
@@ -73,6 +74,7 @@ public class SelectServerControl:MonoBehaviour
 					m_listServerList.RemoveRange(0, m_listServerList.Count-1);
 				}
 				m_listServerList.Clear();
+				m_listPatchPath.Clear();
 
 				if(recisteninfo["ch_list"].Count <= 0)
 				{
@@ -143,6 +145,7 @@ public class SelectServerControl:MonoBehaviour
 					}					
 					
 					m_listServerList.Add(setinfo);
+					m_listPatchPath.Add(recisteninfo["ch_list"][i]["patch_ip"].ToString().Trim() + sAssetName);
 				}
 			}
 			else
@@ -150,6 +153,10 @@ public class SelectServerControl:MonoBehaviour
 				string sErrorCode = recisteninfo["msg"].ToString().Trim();
 				ErrorPopup.instance.ShowPopup(gameObject, "ClickRetry_FromPopup", "ClickCancel_FromPopup");
 			}
+		}
+		else
+		{
+			RetryPopupCall();
 		}
 	}
 	
@@ -164,6 +171,9 @@ public class SelectServerControl:MonoBehaviour
 			if(m_listServerList[i].m_nServerIndex == nJoinServerIndex)
 			{
 				GameManager.instance.m_sSelectServerAddr = m_listServerList[i].m_sServerAddr;
+				DownLoadAssetBudle.instance.WebServerVersionPath = m_listPatchPath[i] + "version.html";
+				DownLoadAssetBudle.instance.WebServerPatchListPath = m_listPatchPath[i] + "PatchList.txt";
+				DownLoadAssetBudle.instance.WebServerDownLoadPath = m_listPatchPath[i] + "download/";
 				break;
 			}
 		}
