@@ -572,6 +572,7 @@ public class SpecialMissionListPanelControl : MonoBehaviour
 	//   특수 미션 리스트 받기
 	////////////////////////////////////////////// 
 	private void CallServer_SpecialMissionList() {
+		m_bRecvSpecial = true;
 		StartTimeOut(30f);
 		Page_StandBy.instance.Show();
 		ServerManager.instance.SCall_SpecialMissionList( gameObject, "Receive_SpecialMissionList" );
@@ -581,6 +582,7 @@ public class SpecialMissionListPanelControl : MonoBehaviour
 	//   이벤트 미션 리스트 받기
 	////////////////////////////////////////////// 
 	private void CallServer_EventMissionList() {
+		m_bRecvSpecial = false;
 		StartTimeOut(30f);
 		Page_StandBy.instance.Show();
 		ServerManager.instance.SCall_EventMissionList( gameObject, "Receive_EventMissionList");
@@ -659,6 +661,8 @@ public class SpecialMissionListPanelControl : MonoBehaviour
 
 	private void Receive_EventMissionList(string result) {
 		
+		Page_StandBy.instance.Hide();
+		
 		StopTimeOut();
 		
 		if( !m_bShowIn )
@@ -725,8 +729,8 @@ public class SpecialMissionListPanelControl : MonoBehaviour
 	// 로그인해서 받아옴
 	public void Receive_ResultLiteLogin() {
 
-		// m_bRecvSpecial is set to false in InitMissionList, and nothing shown sets it to true. So
-		// these calls always resend the event-mission request.
+		// m_bRecvSpecial is true while the special-mission request is the pending one, so the
+		// request that was pending is the one sent again.
 		if( !m_bRecvSpecial )
 		{
 			CallServer_EventMissionList();
