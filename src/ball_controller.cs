@@ -181,7 +181,8 @@ public class ball_controller : MonoBehaviour
 
 				transform.localScale = BubbleScale;
 				
-				SBubble.gameObject.SetActiveRecursively(true);
+				if( SBubble )
+					SBubble.gameObject.SetActiveRecursively(true);
 				m_fCreateSBubbleTime = 0.0f;
 				
 				m_bSBubble = false;
