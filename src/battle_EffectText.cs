@@ -455,6 +455,7 @@ public class battle_EffectText : MonoBehaviour
         NowValue = MaxValue;
         comboText.text = m_strPlusMinus + MaxValue;
         comboTextBG.text = m_strPlusMinus + MaxValue;
+        CheckTextResetReserve();
     }
 
     void LoopEnd2()
@@ -484,6 +485,8 @@ public class battle_EffectText : MonoBehaviour
 
     public void Start_BounceAniOutFaidOut(int val)
     {
+        backPos = this.gameObject.transform.position;
+
         if (IsPossibleToStart(val))
         {
             AniType = ANITYPE.BOUNCEOUTFAIDOUT;
@@ -581,6 +584,7 @@ public class battle_EffectText : MonoBehaviour
         {
             AniType = ANITYPE.FIXEDPLACEFADEOUT;
             MaxValue = maxval;
+            TotalValue = totalval;
         }
     }
 
