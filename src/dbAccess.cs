@@ -64,6 +64,8 @@ public class dbAccess : MonoBehaviour
 			filepath = Application.dataPath+"/" + p;
 		else if(Application.platform==RuntimePlatform.IPhonePlayer)
 			filepath = Application.persistentDataPath+"/"+p;
+		else if(Application.platform==RuntimePlatform.Android)
+			filepath = Application.persistentDataPath+"/"+p;
 
 		GameManager.instance.WriteLog("Application.platform : "+ Application.platform);
 		
@@ -78,9 +80,13 @@ public class dbAccess : MonoBehaviour
 			{
 				loadDB = new WWW("file://" + Application.dataPath+"/../" + p);
 			}
-			else
+			else if(Application.platform==RuntimePlatform.Android)
 			{
 				loadDB = new WWW("jar:file://" + Application.dataPath + "!/assets/" + p);
+			}
+			else
+			{
+				loadDB = new WWW("file://" + Application.streamingAssetsPath + "/" + p);
 			}
 			GameManager.instance.WriteLog("Application.platform : "+ Application.platform);
 			
@@ -90,7 +96,14 @@ public class dbAccess : MonoBehaviour
 				// completion would write an incomplete file.
 				yield return loadDB;
 				
-				File.WriteAllBytes(filepath, loadDB.bytes);
+				if(string.IsNullOrEmpty(loadDB.error))
+					File.WriteAllBytes(filepath, loadDB.bytes);
+				else
+				{
+					// No file is left behind, so the next start copies the database again.
+					GameManager.instance.WriteLog("Load DB error : " + loadDB.error);
+					yield break;
+				}
 			}
 			else
 			{
@@ -125,6 +138,8 @@ public class dbAccess : MonoBehaviour
 			else if(Application.platform==RuntimePlatform.WindowsPlayer||Application.platform==RuntimePlatform.OSXEditor||Application.platform==RuntimePlatform.WindowsEditor)
 				strQuery = "ATTACH DATABASE '" + Application.dataPath + "/SHDB_DATA.db' AS SHD";
 			else if(Application.platform == RuntimePlatform.IPhonePlayer)
+				strQuery = "ATTACH DATABASE '" + Application.persistentDataPath + "/SHDB_DATA.db' AS SHD";
+			else if(Application.platform == RuntimePlatform.Android)
 				strQuery = "ATTACH DATABASE '" + Application.persistentDataPath + "/SHDB_DATA.db' AS SHD";
 			
 			BasicQuery(strQuery);

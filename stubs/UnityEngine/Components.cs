@@ -12,6 +12,7 @@ namespace UnityEngine
 	{
 		public static string dataPath { get; internal set; } = ".";
 		public static string persistentDataPath { get { return dataPath; } }
+		public static string streamingAssetsPath { get { return dataPath + "/StreamingAssets"; } }
 		// A desktop player: the scripts keep their data files in dataPath there.
 		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
 		public static int targetFrameRate { get; set; }
