@@ -3624,7 +3624,7 @@ public class mg_dungeon : MonoBehaviour {
           PlayerArea.gameObject, "Hit", vSendString);
 
         // 현재 공격한 적을 담기
-        m_nAttackEnemyList.Add(nEnemyAttackCount);
+        m_nAttackEnemyList.Add(nIndex);
 
         m_nCurrentPlayerHealth -= nFinalDamage;
 
