@@ -16,7 +16,7 @@ public class mg_popup : MonoBehaviour {
 	public static mg_popup Instance {
 		get {
 			if(instance==null)
-				new mg_popup();
+				instance = (mg_popup)FindObjectOfType(typeof(mg_popup));
 			
 			return instance;
 		}
@@ -24,9 +24,9 @@ public class mg_popup : MonoBehaviour {
 		
 	public void Start()
 	{
-		// Only the first mg_popup to start registers as the instance; later ones return before
-		// looking up their child objects.
-		if(instance != null) return;
+		// Only the registered mg_popup, or the first to start if none is registered, becomes the
+		// instance; others return before looking up their child objects.
+		if(instance != null && instance != this) return;
 		instance = this;
 		
 		sptBG = uiPopup.transform.Find("bg_popup").GetComponent<UISlicedSprite>();
