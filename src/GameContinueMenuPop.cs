@@ -142,7 +142,7 @@ public class GameContinueMenuPop : MonoBehaviour
 		GoodClass myGoods = ShopManager.instance.GetGoodItem( "CONTI" );
 		if( myGoods != null )
 		{
-			m_bNodata = false;
+			m_bNodata = true;
 			StartTimeOut( 30.0f );
 			Page_StandBy.instance.Show();
 			ServerManager.instance.SCall_GameItemRE( gameObject, "Receive_GoodsResultData" );
