@@ -12,7 +12,6 @@ public class SelectServerControl:MonoBehaviour
 	private bool m_bStartTimeOutCheck = false;
 	private float m_fTimeOutTimeLimit = 30.0f;
 	private List<ServerList> m_listServerList = new List<ServerList>();
-	private List<string> m_listPatchPath = new List<string>();
 	public GameObject TopIcon;
 
 	// Use this for initialization
@@ -74,7 +73,6 @@ public class SelectServerControl:MonoBehaviour
 					m_listServerList.RemoveRange(0, m_listServerList.Count-1);
 				}
 				m_listServerList.Clear();
-				m_listPatchPath.Clear();
 
 				if(recisteninfo["ch_list"].Count <= 0)
 				{
@@ -144,8 +142,8 @@ public class SelectServerControl:MonoBehaviour
 						dragcontent.enabled = true;
 					}					
 					
+					setinfo.m_sPatchPath = recisteninfo["ch_list"][i]["patch_ip"].ToString().Trim() + sAssetName;
 					m_listServerList.Add(setinfo);
-					m_listPatchPath.Add(recisteninfo["ch_list"][i]["patch_ip"].ToString().Trim() + sAssetName);
 				}
 			}
 			else
@@ -171,9 +169,9 @@ public class SelectServerControl:MonoBehaviour
 			if(m_listServerList[i].m_nServerIndex == nJoinServerIndex)
 			{
 				GameManager.instance.m_sSelectServerAddr = m_listServerList[i].m_sServerAddr;
-				DownLoadAssetBudle.instance.WebServerVersionPath = m_listPatchPath[i] + "version.html";
-				DownLoadAssetBudle.instance.WebServerPatchListPath = m_listPatchPath[i] + "PatchList.txt";
-				DownLoadAssetBudle.instance.WebServerDownLoadPath = m_listPatchPath[i] + "download/";
+				DownLoadAssetBudle.instance.WebServerVersionPath = m_listServerList[i].m_sPatchPath + "version.html";
+				DownLoadAssetBudle.instance.WebServerPatchListPath = m_listServerList[i].m_sPatchPath + "PatchList.txt";
+				DownLoadAssetBudle.instance.WebServerDownLoadPath = m_listServerList[i].m_sPatchPath + "download/";
 				break;
 			}
 		}
