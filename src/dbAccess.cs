@@ -62,9 +62,7 @@ public class dbAccess : MonoBehaviour
 			filepath = Application.dataPath+"/../../Documents/"+p;
 		else if(Application.platform==RuntimePlatform.WindowsPlayer||Application.platform==RuntimePlatform.OSXEditor||Application.platform==RuntimePlatform.WindowsEditor)
 			filepath = Application.dataPath+"/" + p;
-		else if(Application.platform==RuntimePlatform.IPhonePlayer)
-			filepath = Application.persistentDataPath+"/"+p;
-		else if(Application.platform==RuntimePlatform.Android)
+		else if(Application.platform==RuntimePlatform.IPhonePlayer||Application.platform==RuntimePlatform.Android)
 			filepath = Application.persistentDataPath+"/"+p;
 
 		GameManager.instance.WriteLog("Application.platform : "+ Application.platform);
@@ -137,9 +135,7 @@ public class dbAccess : MonoBehaviour
 				strQuery = "ATTACH DATABASE '" + Application.dataPath + "/../../Documents/SHDB_DATA.db' AS SHD";
 			else if(Application.platform==RuntimePlatform.WindowsPlayer||Application.platform==RuntimePlatform.OSXEditor||Application.platform==RuntimePlatform.WindowsEditor)
 				strQuery = "ATTACH DATABASE '" + Application.dataPath + "/SHDB_DATA.db' AS SHD";
-			else if(Application.platform == RuntimePlatform.IPhonePlayer)
-				strQuery = "ATTACH DATABASE '" + Application.persistentDataPath + "/SHDB_DATA.db' AS SHD";
-			else if(Application.platform == RuntimePlatform.Android)
+			else if(Application.platform == RuntimePlatform.IPhonePlayer || Application.platform == RuntimePlatform.Android)
 				strQuery = "ATTACH DATABASE '" + Application.persistentDataPath + "/SHDB_DATA.db' AS SHD";
 			
 			BasicQuery(strQuery);
