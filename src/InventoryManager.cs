@@ -156,7 +156,7 @@ public class InventoryManager : MonoBehaviour {
 				for(int i = 0; i < jd["hero_data"].Count; i++) {
 					string Quary = string.Empty;
 					Quary = "UPDATE TBMB_HERO SET ";
-					if(data.Contains("hro_sq") == true) Quary += " HRO_SQ=" + CMFunction.GetJsonStringToInt(jd["hero_data"][i]["hro_sq"].ToString()) + ",";
+					if(jd["hero_data"][i].ContainsKey("hro_sq") == true) Quary += " HRO_SQ=" + CMFunction.GetJsonStringToInt(jd["hero_data"][i]["hro_sq"].ToString()) + ",";
 					if(data.Contains("hro_id") == true) Quary += " HRO_ID='" + EscapeSql(jd["hero_data"][i]["hro_id"]) + "',";
 					if(data.Contains("hro_nm") == true) Quary += " HRO_NM='" + EscapeSql(jd["hero_data"][i]["hro_nm"]) + "',";
 					if(data.Contains("lv_up_type_no") == true) Quary += " LV_UP_TYPE_NO='" + EscapeSql(jd["hero_data"][i]["lv_up_type_no"]) + "',";
@@ -166,7 +166,7 @@ public class InventoryManager : MonoBehaviour {
 					if(data.Contains("max_exp") == true) Quary += " MAX_EXP=" + CMFunction.GetJsonStringToInt(jd["hero_data"][i]["max_exp"].ToString()) + ",";
 					if(data.Contains("curr_skl_lv") == true) Quary += " CURR_SKL_LV=" + CMFunction.GetJsonStringToInt(jd["hero_data"][i]["curr_skl_lv"].ToString()) + ",";
 					if(data.Contains("curr_cost") == true) Quary += " CURR_COST=" + CMFunction.GetJsonStringToInt(jd["hero_data"][i]["curr_cost"].ToString()) + ",";
-					if(data.Contains("sok_cnt") == true) Quary += " SOK_CNT=" + CMFunction.GetJsonStringToInt(jd["hero_data"][i]["sok_cnt"].ToString()) + ",";
+					if(jd["hero_data"][i].ContainsKey("sok_cnt") == true) Quary += " SOK_CNT=" + CMFunction.GetJsonStringToInt(jd["hero_data"][i]["sok_cnt"].ToString()) + ",";
 					if(data.Contains("curr_sok_cnt") == true) Quary += " CURR_SOK_CNT=" + CMFunction.GetJsonStringToInt(jd["hero_data"][i]["curr_sok_cnt"].ToString()) + ",";
 					if(data.Contains("sok_1_mhro_sq") == true) Quary += " SOK_1_MHRO_SQ=" + CMFunction.GetJsonStringToLong(jd["hero_data"][i]["sok_1_mhro_sq"].ToString()) + ",";
 					if(data.Contains("sok_2_mhro_sq") == true) Quary += " SOK_2_MHRO_SQ=" + CMFunction.GetJsonStringToLong(jd["hero_data"][i]["sok_2_mhro_sq"].ToString()) + ",";
@@ -190,7 +190,7 @@ public class InventoryManager : MonoBehaviour {
 					// 영웅 리스트 업데이트
 					long heromsq = CMFunction.GetJsonStringToLong(jd["hero_data"][i]["mhro_sq"].ToString());
 					if(mHoldHeroList.ContainsKey(heromsq) == true) {
-						if(data.Contains("hro_sq") == true) mHoldHeroList[heromsq].m_nHeroSQ = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["hro_sq"].ToString());
+						if(jd["hero_data"][i].ContainsKey("hro_sq") == true) mHoldHeroList[heromsq].m_nHeroSQ = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["hro_sq"].ToString());
 						if(data.Contains("hro_id") == true) mHoldHeroList[heromsq].m_sHeroID = jd["hero_data"][i]["hro_id"].ToString();
 						if(data.Contains("hro_nm") == true) mHoldHeroList[heromsq].m_sHeroName = jd["hero_data"][i]["hro_nm"].ToString();
 						if(data.Contains("lv_up_type_no") == true) mHoldHeroList[heromsq].m_sLvUpTypeNo = jd["hero_data"][i]["lv_up_type_no"].ToString();
@@ -200,7 +200,7 @@ public class InventoryManager : MonoBehaviour {
 						if(data.Contains("max_exp") == true) mHoldHeroList[heromsq].m_nMaxExp = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["max_exp"].ToString());
 						if(data.Contains("curr_skl_lv") == true) mHoldHeroList[heromsq].m_nSkillLV = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["curr_skl_lv"].ToString());
 						if(data.Contains("curr_cost") == true) mHoldHeroList[heromsq].m_nCost = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["curr_cost"].ToString());
-						if(data.Contains("sok_cnt") == true) mHoldHeroList[heromsq].m_nMaxSocket = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["sok_cnt"].ToString());
+						if(jd["hero_data"][i].ContainsKey("sok_cnt") == true) mHoldHeroList[heromsq].m_nMaxSocket = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["sok_cnt"].ToString());
 						if(data.Contains("curr_sok_cnt") == true) mHoldHeroList[heromsq].m_nUseSocketHero = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["curr_sok_cnt"].ToString());
 						if(data.Contains("sok_1_mhro_sq") == true) mHoldHeroList[heromsq].m_nSocket1_HeroSQ = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["sok_1_mhro_sq"].ToString());
 						if(data.Contains("sok_2_mhro_sq") == true) mHoldHeroList[heromsq].m_nSocket2_HeroSQ = CMFunction.GetJsonStringToInt(jd["hero_data"][i]["sok_2_mhro_sq"].ToString());
@@ -223,7 +223,7 @@ public class InventoryManager : MonoBehaviour {
 			else {
 				string Quary = string.Empty;
 				Quary = "UPDATE TBMB_HERO SET ";
-				if(data.Contains("hro_sq") == true) Quary += " HRO_SQ=" + CMFunction.GetJsonStringToInt(jd["hero_data"]["hro_sq"].ToString()) + ",";
+				if(jd["hero_data"].ContainsKey("hro_sq") == true) Quary += " HRO_SQ=" + CMFunction.GetJsonStringToInt(jd["hero_data"]["hro_sq"].ToString()) + ",";
 				if(data.Contains("hro_id") == true) Quary += " HRO_ID='" + EscapeSql(jd["hero_data"]["hro_id"]) + "',";
 				if(data.Contains("hro_nm") == true) Quary += " HRO_NM='" + EscapeSql(jd["hero_data"]["hro_nm"]) + "',";
 				if(data.Contains("lv_up_type_no") == true) Quary += " LV_UP_TYPE_NO='" + EscapeSql(jd["hero_data"]["lv_up_type_no"]) + "',";
@@ -233,7 +233,7 @@ public class InventoryManager : MonoBehaviour {
 				if(data.Contains("max_exp") == true) Quary += " MAX_EXP=" + CMFunction.GetJsonStringToInt(jd["hero_data"]["max_exp"].ToString()) + ",";
 				if(data.Contains("curr_skl_lv") == true) Quary += " CURR_SKL_LV=" + CMFunction.GetJsonStringToInt(jd["hero_data"]["curr_skl_lv"].ToString()) + ",";
 				if(data.Contains("curr_cost") == true) Quary += " CURR_COST=" + CMFunction.GetJsonStringToInt(jd["hero_data"]["curr_cost"].ToString()) + ",";
-				if(data.Contains("sok_cnt") == true) Quary += " SOK_CNT=" + CMFunction.GetJsonStringToInt(jd["hero_data"]["sok_cnt"].ToString()) + ",";
+				if(jd["hero_data"].ContainsKey("sok_cnt") == true) Quary += " SOK_CNT=" + CMFunction.GetJsonStringToInt(jd["hero_data"]["sok_cnt"].ToString()) + ",";
 				if(data.Contains("curr_sok_cnt") == true) Quary += " CURR_SOK_CNT=" + CMFunction.GetJsonStringToInt(jd["hero_data"]["curr_sok_cnt"].ToString()) + ",";
 				if(data.Contains("sok_1_mhro_sq") == true) Quary += " SOK_1_MHRO_SQ=" + CMFunction.GetJsonStringToLong(jd["hero_data"]["sok_1_mhro_sq"].ToString()) + ",";
 				if(data.Contains("sok_2_mhro_sq") == true) Quary += " SOK_2_MHRO_SQ=" + CMFunction.GetJsonStringToLong(jd["hero_data"]["sok_2_mhro_sq"].ToString()) + ",";
@@ -257,7 +257,7 @@ public class InventoryManager : MonoBehaviour {
 				// 영웅 리스트 업데이트
 				long heromsq = CMFunction.GetJsonStringToLong(jd["hero_data"]["mhro_sq"].ToString());
 				if(mHoldHeroList.ContainsKey(heromsq) == true) {
-					if(data.Contains("hro_sq") == true) mHoldHeroList[heromsq].m_nHeroSQ = CMFunction.GetJsonStringToInt(jd["hero_data"]["hro_sq"].ToString());
+					if(jd["hero_data"].ContainsKey("hro_sq") == true) mHoldHeroList[heromsq].m_nHeroSQ = CMFunction.GetJsonStringToInt(jd["hero_data"]["hro_sq"].ToString());
 					if(data.Contains("hro_id") == true) mHoldHeroList[heromsq].m_sHeroID = jd["hero_data"]["hro_id"].ToString();
 					if(data.Contains("hro_nm") == true) mHoldHeroList[heromsq].m_sHeroName = jd["hero_data"]["hro_nm"].ToString();
 					if(data.Contains("lv_up_type_no") == true) mHoldHeroList[heromsq].m_sLvUpTypeNo = jd["hero_data"]["lv_up_type_no"].ToString();
@@ -267,7 +267,7 @@ public class InventoryManager : MonoBehaviour {
 					if(data.Contains("max_exp") == true) mHoldHeroList[heromsq].m_nMaxExp = CMFunction.GetJsonStringToInt(jd["hero_data"]["max_exp"].ToString());
 					if(data.Contains("curr_skl_lv") == true) mHoldHeroList[heromsq].m_nSkillLV = CMFunction.GetJsonStringToInt(jd["hero_data"]["curr_skl_lv"].ToString());
 					if(data.Contains("curr_cost") == true) mHoldHeroList[heromsq].m_nCost = CMFunction.GetJsonStringToInt(jd["hero_data"]["curr_cost"].ToString());
-					if(data.Contains("sok_cnt") == true) mHoldHeroList[heromsq].m_nMaxSocket = CMFunction.GetJsonStringToInt(jd["hero_data"]["sok_cnt"].ToString());
+					if(jd["hero_data"].ContainsKey("sok_cnt") == true) mHoldHeroList[heromsq].m_nMaxSocket = CMFunction.GetJsonStringToInt(jd["hero_data"]["sok_cnt"].ToString());
 					if(data.Contains("curr_sok_cnt") == true) mHoldHeroList[heromsq].m_nUseSocketHero = CMFunction.GetJsonStringToInt(jd["hero_data"]["curr_sok_cnt"].ToString());
 					if(data.Contains("sok_1_mhro_sq") == true) mHoldHeroList[heromsq].m_nSocket1_HeroSQ = CMFunction.GetJsonStringToInt(jd["hero_data"]["sok_1_mhro_sq"].ToString());
 					if(data.Contains("sok_2_mhro_sq") == true) mHoldHeroList[heromsq].m_nSocket2_HeroSQ = CMFunction.GetJsonStringToInt(jd["hero_data"]["sok_2_mhro_sq"].ToString());
@@ -308,7 +308,7 @@ public class InventoryManager : MonoBehaviour {
 				mHoldHeroList.Remove((long)deleteherolist[i]);
 			}
 		}
-		else {
+		else if(deleteherolist == null) {
 			Quary = "DELETE FROM TBMB_HERO";
 			Debug.Log("HeroDelete quary : " + Quary);
 

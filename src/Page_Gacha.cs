@@ -248,9 +248,9 @@ public class Page_Gacha : MonoBehaviour {
 	{
         UIAtlas atlas = GameManager.instance.LoadAtlas("Banner");
         Debug.Log("test =================");
+        Page_StandBy.instance.Hide();
 		if(atlas != null) {
             Debug.Log("load complete");
-            Page_StandBy.instance.Hide();
             
             // The popup may already be destroyed if the page was left while the atlas was loading.
             // In that case the slide-in is skipped too.
@@ -281,8 +281,8 @@ public class Page_Gacha : MonoBehaviour {
 	private void LoadCompleteRollBannerAtlas_CrystalGacha() 
 	{
 		UIAtlas atlas = GameManager.instance.LoadAtlas("Banner_CrystalGacha");
+        Page_StandBy.instance.Hide();
 		if(atlas != null) {
-            Page_StandBy.instance.Hide();
             
             if(mObj_CrystalGachaPopup==null){
                 Debug.Log("mObj_CrystalGachaPopup is null -----");

@@ -271,8 +271,8 @@ public class PartyBossPanelControl : MonoBehaviour
 		
 	/// <summary>
 	/// Entry point when the screen opens. It clears the double-click guard and hides both popups.
-	/// It also sets m_bStartBossCheck, so a re-login or retry routes to the boss request until a
-	/// boss reply clears the flag.
+	/// It also sets m_bStartBossCheck, so a re-login or retry routes to the boss request until
+	/// ClickEnterBattle clears the flag.
 	/// </summary>
 	public void ShowPartyBoss()
 	{
@@ -454,6 +454,8 @@ public class PartyBossPanelControl : MonoBehaviour
 		System.GC.Collect();
 			
 		m_bEnterBTNClick = true;
+		// From here on, re-login and retry go to the battle request instead of the boss request.
+		m_bStartBossCheck = false;
 		
 		SoundManager.instance.PlaySound("ClickNormal",false);
 		
@@ -779,9 +781,6 @@ public class PartyBossPanelControl : MonoBehaviour
 			
 			mObj_ServerCallErrorPopup.ShowPopup(CMData.instance.GetText(92062),gameObject,"","","","ClickRetry_FromPopup","ClickCancel_FromPopup");
 		}
-		
-		// From here on, re-login and retry go to the battle request instead of the boss request.
-		m_bStartBossCheck = false;
 	}
 			
 	

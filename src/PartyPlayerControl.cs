@@ -39,6 +39,7 @@ public class PartyPlayerControl : MonoBehaviour
 
         // The original scale is captured once, so later pulses can restore it.
         m_vBackScale = mWindowAni.transform.localScale;
+        m_cCalScale = new Vector3(m_vBackScale.x * 1.1f, m_vBackScale.y * 1.1f, m_vBackScale.z);
     }
 
     // Use this for initialization

@@ -1,8 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Walks this object along a curve through itself and the three cubes, one sampled point per step;
-/// nothing here sets m_bStart, so the walk runs only once it is set from outside.
+/// Walks this object along a curve through itself and the three cubes, one sampled point per step,
+/// once, from Start.
 /// </summary>
 public class test : MonoBehaviour {
 	
@@ -38,7 +38,7 @@ public class test : MonoBehaviour {
 	    bezierPath.SetCurveCount(10);
 	    bezierPath.Interpolate(insertionpoints, 0.25f);
 	    drawingPoints = bezierPath.GetDrawingPoints0();
-		
+		m_bStart = true;
 	}
 	
 	// Update is called once per frame
@@ -52,8 +52,7 @@ public class test : MonoBehaviour {
 			{
 				this.transform.position = drawingPoints[m_nCount];
 				m_nCount++;
-				// After the last point the index goes back to 0 and the walk stops until m_bStart
-				// is set again.
+				// After the last point the index goes back to 0 and the walk stops.
 				if(m_nCount >= drawingPoints.Count)
 				{
 					m_nCount = 0;

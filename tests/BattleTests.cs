@@ -13,8 +13,11 @@ public class BattleTests
 			play.TwoMembers();
 			// Ten exp short of level 2, which the quest's 20 exp reach.
 			play.Host.Server.Members[1]["mem_exp"] = "90";
-			play.Do("restart", "tap 1", "tap StartImg").EnterQuest("1", "1");
+			// A session lost before the boss's answer asks for the boss again, and no battle starts before its button.
+			play.Do("restart", "tap 1", "tap StartImg", "PageManager Click_MainBtn gomainpage_play", "tap 1", "tap 1", "drop-sessions", "tap 0");
 			Assert.True(play.Shows("Boss_health_value: 90"));
+			Assert.Equal("10", play.Host.Server.Members[1]["curr_mana"]);
+			play.Do("PartyBossPanelControl ClickEnterBattle");
 			// A move that lines up nothing passes the turn: the enemy's countdown falls.
 			play.MoveUntil("scr_turnTextNumMesh: 1", "").MoveUntil("Combo").MoveUntil("StageClearPop/Contents");
 			play.Do("StageClearPop ClickYesBTN StageClearPop", "tap ResultPanelControl", "tap ResultPanelControl");
